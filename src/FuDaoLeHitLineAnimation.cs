@@ -1,0 +1,9 @@
+using EvleRio;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to LineAnimationPlayer.
+/// </summary>
+public class FuDaoLeHitLineAnimation : TalviVan.LineAnimationPlayer
+{
+}

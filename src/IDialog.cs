@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IDialog
+{
+    void Open();
+
+    void Close();
+
+}

@@ -1,0 +1,31 @@
+using System;
+using TalviVan;
+namespace TalviVan.buffalocharge{
+
+    /// <summary>
+    /// Overrides only the trigger, the rotation helper, the special hit-line player and the
+    /// animation chain; every other part uses the base defaults.
+    /// </summary>
+    public class BuffaloChargeSlotsClasses : SlotsClasses
+    {
+        public override Type GetTriggerFreeSpin()
+        {
+            return typeof(BuffaloChargeTriggerFreeSpin);
+        }
+
+        public override Type GetRotationUnitHelper()
+        {
+            return typeof(RotationUnitHelper02);
+        }
+
+        public override Type GetSpecialHitLineItemsPlayer()
+        {
+            return typeof(BuffaloChargeSpecialHitLineItemPlayer);
+        }
+
+        public override Type GetAnimationChain()
+        {
+            return typeof(BuffaloChargeAnimationChain);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using TalviVan;
+
+namespace TalviVan.butterflykiss{
+    /// <summary>
+    /// Overrides only the rotation helper, the spin result, the free UI and the trigger.
+    /// </summary>
+    public class ButterflyKissSlotsClasses : SlotsClasses
+    {      
+        public override Type GetRotationUnitHelper()
+        {
+            return typeof(RotationUnitHelper01);
+        }
+        public override Type GetSpinResult()
+        {
+            return typeof(ButterflyKissSpinResult);
+        }
+
+        public override Type GetFreeUILogicController()
+        {
+            return typeof(ButterflyKissFreeUILogicController);
+        }
+
+        public override Type GetTriggerFreeSpin()
+        {
+            return typeof(ButterflyKissTriggerFreeSpin);
+        }
+    }
+}

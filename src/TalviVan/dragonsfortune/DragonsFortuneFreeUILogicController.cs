@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TalviVan.dragonsfortune
+{
+	public class DragonsFortuneFreeUILogicController : FreeUILogicController {
+		/// <summary>
+		/// Clears the stored free-spin hit result before returning to the normal scene.
+		/// </summary>
+		public override void SwitchNormalScene ()
+		{
+			ThemeSession.Instance.HitFreeSpinResult = null;
+			base.SwitchNormalScene ();
+		}
+		
+		private bool IsFullItemInHitColumn (int column, int itemId ,List<List<Item>> listItem){
+			List<Item> items = listItem [column];
+			for (int i = 0; i < items.Count; i++) {
+				if (items [i].symbol.ItemID != itemId) {
+					return false;
+				}
+			}
+			return true;
+		}
+	}
+}

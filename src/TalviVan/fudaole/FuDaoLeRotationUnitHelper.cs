@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace TalviVan.fudaole
+{
+    public class FuDaoLeRotationUnitHelper: RotationUnitHelper02
+    {
+        protected override bool IsColumnNeverSpeedUp(int column)
+        {
+            // The last column always spins at normal speed.
+            return column == ThemeConfigPool.GetCurrentConfig().Columns - 1;
+        }
+    }
+}

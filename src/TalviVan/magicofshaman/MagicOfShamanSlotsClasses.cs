@@ -1,0 +1,22 @@
+using System;
+
+namespace TalviVan.magicofshaman
+{
+    /// <summary>
+    /// Type registry for MagicOfShaman. It uses the shared RotationUnitHelper02, and its lines are
+    /// all-line.
+    /// </summary>
+    public class MagicOfShamanSlotsClasses : SlotsClasses
+    {
+        public override Type GetTriggerFreeSpin(){
+            return typeof(MagicOfShamanTriggerFreeSpin);
+        }
+        public override Type GetRotationUnitHelper(){
+            return typeof(RotationUnitHelper02);
+        }
+        public override bool IsAllLine(){
+            return true;
+        }
+    }
+
+}

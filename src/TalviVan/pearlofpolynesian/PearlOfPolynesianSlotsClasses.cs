@@ -1,0 +1,33 @@
+using System;
+using TalviVan.macaucity;
+using TalviVan.pelicanstreasure;
+namespace TalviVan.pearlofpolynesian
+{
+	/// <summary>
+	/// Registers the pearl of polynesian types; all-line scoring is turned on.
+	/// </summary>
+	public class PearlOfPolynesianSlotsClasses : SlotsClasses
+	{
+		public override Type GetThemeController()
+		{
+			return typeof (PearlOfPolynesianController);
+		}
+		public override Type GetRotationUnitHelper()
+		{
+			return typeof(RotationUnitHelper01);
+		}
+		public override Type GetClassicRotationUnit()
+		{
+			return typeof(PearlOfPolynesianRotationUnit);
+		}
+		public override Type GetTriggerFreeSpin()
+		{
+			return typeof(PearlOfPolynesianTriggerFreeSpin);
+		}
+		public override bool IsAllLine()
+		{
+			return true;
+		}
+	}
+	
+}

@@ -1,0 +1,16 @@
+using TalviVan;
+using UnityEngine;
+
+namespace TalviVan.zhaocaijinbao
+{
+    public class ZhaocaijinbaoRotationUnitHelper : RotationUnitHelper02
+    {
+        public ZhaocaijinbaoRotationUnitHelper() : base() { }
+
+        protected override bool IsColumnNeverSpeedUp(int column)
+        {
+            return column == 3 || column == 1;
+        }
+
+    }
+}
