@@ -102,6 +102,11 @@ namespace EvleRio
             return 0;
         }
 
+        public int GetPaidWheelStrategy()
+        {
+            return 0; //免费轮盘，显示Paid Times(为0)
+        }
+
         public int GetPointIndex()
         {
             return index;

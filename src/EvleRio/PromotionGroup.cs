@@ -8,7 +8,7 @@ namespace EvleRio
 		
         public PromotionGroup(JsonData jsonData, List<Promotion> promotionList)
         {
-            group_items = new List<string>();
+            this.group_items = new List<string>();
             group_type = JsonUtil.GetString(jsonData,"group_type");
             JsonData group_items = JsonUtil.GetJsonData(jsonData, "group_items");
             if (group_items != null)

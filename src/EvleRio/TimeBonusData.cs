@@ -65,6 +65,18 @@ namespace EvleRio
             return TimeBonusStatus.Collect;
         }
 
+        /// <summary>The timing bonus has a single step.</summary>
+        public int GetIndex()
+        {
+            return 0;
+        }
+
+        /// <summary>No ad views are counted for the timing bonus.</summary>
+        public int GetADLeft()
+        {
+            return 0;
+        }
+
         /// <summary>
         /// 获取获得的金币数。
         /// </summary>
