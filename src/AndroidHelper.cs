@@ -1,5 +1,4 @@
 using LitJson;
-using RealBigWin;
 using PritaTra;
 using UnityEngine;
 using UnityEngine.SceneManagement;

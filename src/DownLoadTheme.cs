@@ -1,6 +1,5 @@
 using EvleRio;
 using TalviVan;
-using Tools;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

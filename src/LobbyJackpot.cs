@@ -1,5 +1,4 @@
 using UnityEngine;
-using DoozyUI.Internal;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using RealBigWin;
 using UnityEngine;
 
 /// <summary>

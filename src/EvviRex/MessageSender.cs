@@ -47,7 +47,7 @@ namespace EvviRex
             TcpClient.Instance.SocketSend("click_advertisement", data, callback);
         }
 
-        public void EnterTheme(string themeName, string themeType, MessageCallback callback)
+        public void EnterTheme(string themeName, string themeType, MessageCallback callback = null)
         {
             JsonData data = new JsonData();
 
@@ -131,7 +131,7 @@ namespace EvviRex
             TcpClient.Instance.SocketSend("enter_lobby", null, callback);
         }
 
-        public void Profile(MessageCallback callback)
+        public void Profile(MessageCallback callback = null)
         {
             TcpClient.Instance.SocketSend("get_profile", null, callback);
         }
@@ -189,7 +189,7 @@ namespace EvviRex
             TcpClient.Instance.SocketSend("enter_timing_bonus_game", null, callback);
         }
 
-        public void FaceBook(string fbId, string fbName, MessageCallback callback)
+        public void FaceBook(string fbId, string fbName, MessageCallback callback = null)
         {
             JsonData data = new JsonData();
             data["facebook_id"] = fbId;
@@ -228,7 +228,7 @@ namespace EvviRex
             TcpClient.Instance.SocketSend("ios_payment_comeback", data, callback);
         }
 
-        public void FCM(string token, MessageCallback callback)
+        public void FCM(string token, MessageCallback callback = null)
         {
             JsonData data = new JsonData();
             data["deviceflag"] = token;

@@ -577,6 +577,7 @@ namespace TalviVan
                 // start scene is loaded.
                 Destroy(GameManager.Instance.gameObject);
                 SceneManager.LoadScene("start");
+                return;
             }
 
             EnterLobby();

@@ -1,4 +1,3 @@
-using GameDataPackage;
 using LitJson;
 using EvleRio;
 using EvviRex;
@@ -51,7 +50,7 @@ namespace TalviVan
             // Jackpot data is keyed by theme name. A duplicate "themeName" in the list makes
             // Dictionary.Add throw, and the rest of Start does not run.
             var jsonData = LobbyResourcesLoader.BaseResourcesLoader.GetJsonData("home__lobby_jackpot");
-            lobbyJackpotDic = this.GetJackpotDic(jsonData.GetJsonData("jackpot_list"));
+            lobbyJackpotDic = this.GetJackpotDic(JsonUtil.GetJsonData(jsonData, "jackpot_list"));
             var chips_text = TranformHelper.FindTransformWithName(transform, "chips_text");
             // Reuse an AddUserCoins that is already on the chips label, so a second counter is
             // never stacked on the same text.
@@ -89,7 +88,7 @@ namespace TalviVan
             var dic = new Dictionary<string, LobbyJackpotData>();
             for (int i = 0; i < jsonData.Count; i++)
             {
-                dic.Add(jsonData[i].GetString("themeName"), new LobbyJackpotData(jsonData[i]));
+                dic.Add(JsonUtil.GetString(jsonData[i], "themeName"), new LobbyJackpotData(jsonData[i]));
             }
             return dic;
         }

@@ -33,13 +33,13 @@ namespace TalviVan{
             graphic.CrossFadeAlpha(raw_alpha, time, false);
         }
 
-        public static void FadeIn(Transform parent, float targetAlpha, float time, bool includeInactive) {
+        public static void FadeIn(Transform parent, float targetAlpha, float time, bool includeInactive = false) {
             // Zero-time fade to 0 first, then the timed fade to the target.
             FadeTo(parent, 0, 0, includeInactive);
             FadeTo(parent, targetAlpha, time, includeInactive);
         }
 
-        public static void FadeOut(Transform parent, float time, bool includeInactive) {
+        public static void FadeOut(Transform parent, float time, bool includeInactive = false) {
             FadeTo(parent, 0, time, includeInactive);
         }
 
@@ -52,7 +52,7 @@ namespace TalviVan{
             }
         }
 
-        public static void FadeFrom(Transform parent, float targetAlpha, float time, bool includeInactive) {
+        public static void FadeFrom(Transform parent, float targetAlpha, float time, bool includeInactive = false) {
             var graphics = parent.GetComponentsInChildren<Graphic>(includeInactive);
 
             foreach (var graphic in graphics) {

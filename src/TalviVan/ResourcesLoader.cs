@@ -1,26 +1,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using I2.Loc;
 using LitJson;
 using CalneTia;
 using PritaTra;
 using EvleRio;
 using TalviVan;
 using UnityEngine;
-using UnityEngine.Purchasing.Extension;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace TalviVan
 {
-    public enum AnimationType
-    {
-        NONE,
-        FRAME,
-        SPINE
-    }
-
     /// <summary>
     /// One loader per BundleType, kept in a static table; each instance caches every asset of its
     /// bundle by asset name so lookups never touch the bundle again after loading.

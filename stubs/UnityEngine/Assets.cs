@@ -252,7 +252,22 @@ namespace UnityEngine
             bool text = TextAsset.Extensions.Any(e => key.EndsWith(e, StringComparison.OrdinalIgnoreCase));
             if (text && (type == typeof(Object) || type == typeof(TextAsset))) return new TextAsset(Stem(key), entries[key]);
             if (type == typeof(TextAsset)) return null;
+            if (type == typeof(Object)) type = TypeOfEntry(key);
             return Resources.Blank(Stem(key), type);
+        }
+
+        /// <summary>The asset type an entry stands for, from its extension: art is a blank of that type.</summary>
+        static Type TypeOfEntry(string key)
+        {
+            switch (Path.GetExtension(key).ToLowerInvariant())
+            {
+                case ".png": case ".jpg": case ".psd": return typeof(Sprite);
+                case ".mp3": case ".wav": case ".ogg": return typeof(AudioClip);
+                case ".mat": return typeof(Material);
+                case ".ttf": case ".fontsettings": return typeof(Font);
+                case ".anim": return typeof(AnimationClip);
+                default: return typeof(GameObject);
+            }
         }
 
         public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }

@@ -92,7 +92,7 @@ namespace UnityEngine
 
         internal static void Raise(string text, LogType type)
         {
-            logMessageReceived?.Invoke(text, string.Empty, type);
+            if (Host.IsMainThread) logMessageReceived?.Invoke(text, string.Empty, type);
             logMessageReceivedThreaded?.Invoke(text, string.Empty, type);
         }
 

@@ -27,6 +27,14 @@ namespace UnityEngine.StandIn
 
         public static string ActiveSceneName { get; private set; } = string.Empty;
 
+        static int mainThread = -1;
+
+        /// <summary>The thread that runs the frames, as the engine's main thread.</summary>
+        internal static bool IsMainThread
+        {
+            get { return mainThread == -1 || mainThread == Environment.CurrentManagedThreadId; }
+        }
+
         /// <summary>True for the Player (time runs with the wall clock), false for tests (each frame advances a fixed step).</summary>
         public static bool RealTime { get; set; }
 
@@ -270,6 +278,7 @@ namespace UnityEngine.StandIn
         {
             lock (Lock)
             {
+                mainThread = Environment.CurrentManagedThreadId;
                 Time.Advance(dt);
                 RunStarts();
                 while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)

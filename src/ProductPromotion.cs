@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using EvleRio;
+using UnityEngine;
+
+/// <summary>
+/// The promotions the lobby and the themes offer: those of get_promotion_list whose art ships in the app.
+/// </summary>
+public class ProductPromotion
+{
+    private static readonly ProductPromotion Instance = new ProductPromotion();
+
+    private readonly List<Promotion> products = new List<Promotion>();
+
+    public static ProductPromotion GetInstance()
+    {
+        return Instance;
+    }
+
+    public void InitProduct()
+    {
+        products.Clear();
+        foreach (Promotion promotion in PromotionData.GetInstance().promotion_List)
+        {
+            if (promotion.IsResourceReady())
+            {
+                products.Add(promotion);
+            }
+            else
+            {
+                Debug.LogWarning("Promotion art not in the app: " + promotion.GetAssetPath());
+            }
+        }
+    }
+}
