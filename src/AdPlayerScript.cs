@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
+using EvleRio;
 using EvviRex;
-using VIPFreeCoin;
 using TalviVan;
 using PritaTra;
 

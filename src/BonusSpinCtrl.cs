@@ -87,7 +87,7 @@ public class BonusSpinCtrl : MonoBehaviour
         Debug.Log("播放动画");
         FrameAnimation fa = GameObjectHelper.AddComponent<FrameAnimation>(light_image.gameObject);
         fa.InitAnimationList(anim);
-        fa.Play(2);
+        fa.Play(2f, 0f, 1);
     }
 
     private void SetSpinBtnImage(float alph)

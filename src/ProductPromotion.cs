@@ -11,6 +11,11 @@ public class ProductPromotion
 
     private readonly List<Promotion> products = new List<Promotion>();
 
+    /// <summary>
+    /// The promotion shown last, which a purchase counts against.
+    /// </summary>
+    public Promotion currentPromotion { get; private set; }
+
     public static ProductPromotion GetInstance()
     {
         return Instance;
@@ -28,6 +33,24 @@ public class ProductPromotion
             else
             {
                 Debug.LogWarning("Promotion art not in the app: " + promotion.GetAssetPath());
+            }
+        }
+    }
+
+    /// <summary>
+    /// Shows the first promotion whose show rules match the scene ("first_enter_lobby",
+    /// "back_to_lobby", "enter_theme", "spin_end").
+    /// </summary>
+    public void CheckPromotion(string scene)
+    {
+        foreach (Promotion promotion in products)
+        {
+            if (promotion.IsAvailable(scene))
+            {
+                currentPromotion = promotion;
+                promotion.SetLastOpen();
+                PromotionCtrl.Open(promotion);
+                return;
             }
         }
     }

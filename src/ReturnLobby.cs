@@ -1,4 +1,3 @@
-using Lobby.UI;
 using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using EvleRio;
 using TalviVan;
-using Tools;
 
 
 /// <summary>

@@ -145,6 +145,14 @@ public partial class SlotsClasses
     /// Creates a fresh helper on every call; the type comes from GetRotationUnitHelper, which a
     /// subclass or the other part of this class supplies.
     /// </summary>
+    /// <summary>
+    /// The reels' speed-up and scatter rules; RotationUnitHelper01 is the default rule.
+    /// </summary>
+    public virtual Type GetRotationUnitHelper()
+    {
+        return typeof(RotationUnitHelper01);
+    }
+
     public virtual IRotationUnitHelper GetRotationUnitHelperInst()
     {
         return (IRotationUnitHelper)Activator.CreateInstance(GetRotationUnitHelper());

@@ -54,10 +54,10 @@ public class TimeBonus : MonoBehaviour
     /// </summary>
     public void InitTimingBonus()
     {
-        // Any status other than Count shows the collect button.
+        // Any status other than Timing shows the collect button.
         switch (TimeBonusData.GetTimeBonus().GetStatus())
         {
-            case TimeBonusStatus.Count:
+            case TimeBonusStatus.Timing:
                 timing_btn.gameObject.SetActive(false);
                 timing_count_down.gameObject.SetActive(true);
                 time = TimeBonusData.GetTimeBonus().GetTimeLeft();
@@ -97,7 +97,7 @@ public class TimeBonus : MonoBehaviour
     {
         switch (TimeBonusData.GetTimeBonus().GetStatus())
         {
-            case TimeBonusStatus.Count:
+            case TimeBonusStatus.Timing:
                 timing_btn.gameObject.SetActive(false);
                 timing_count_down.gameObject.SetActive(true);
 

@@ -109,12 +109,12 @@ public class PlayingScene : MonoBehaviour
         {
             var view = CreateViewPort(backGround, SlotsPrefabs.Viewport, base_play_plane, "View_3");
             view.AddComponent(slots.GetGridRotationController());
-            var view2 = CreateViewPort(backGround, SlotsPrefabs.Viewport2, base_play_plane, "View_4");
+            var view4 = CreateViewPort(backGround, SlotsPrefabs.Viewport2, base_play_plane, "View_4");
 
             if (themeConfig.rotationType == RotationType.ClassicAndGrid)
             {
                 view.SetActive(false);
-                view2.SetActive(false);
+                view4.SetActive(false);
             }
             else
             {

@@ -54,6 +54,10 @@ namespace TalviVan
 {
     public delegate void DelayedMethod();
 
+    public delegate void E_EnterFreeGame();
+
+    public delegate void E_EnterNormalGame();
+
     public enum AnimationType
     {
         NONE,

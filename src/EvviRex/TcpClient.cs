@@ -175,7 +175,7 @@ namespace EvviRex
         /// <param name="message"></param>
         private void Send(SentMessage message)
         {
-            int c2 = _socket.Send(message.GetBytes(), SocketFlags.Partial);
+            int c2 = _socket.Send(message.GetBytes(), SocketFlags.None);
             message.SentTime = TimeUtils.GetCurrentTimeUnix();
             if("echo" != message.Cmd)
             {

@@ -29,7 +29,7 @@ namespace TalviVan
             SetLabelCoins(0);
         }
 
-        public void AddCoins(long addedCoins, float time, float delay)
+        public void AddCoins(long addedCoins, float time, float delay = 0f)
         {
             isAddCoins = true;
             // Stopping first snaps any running count to its target, so the new count starts from

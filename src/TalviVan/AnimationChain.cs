@@ -1,5 +1,4 @@
 using EvleRio;
-using TalviVan.ThemeManage;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -240,9 +239,9 @@ namespace TalviVan
 
             WinType win_type = spinResult.WinType;
 
-            // NONE skips this step. Types not listed below, apart from huge, mega and the four
+            // NOWIN skips this step. Types not listed below, apart from huge, mega and the four
             // big-win levels, fall back to the small-win player.
-            if (win_type == WinType.NONE)
+            if (win_type == WinType.NOWIN)
             {
                 yield break;
             }

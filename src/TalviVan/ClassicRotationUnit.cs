@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using PritaTra;
-using SelnoDorAudio;
 namespace TalviVan
 {
     /// <summary>

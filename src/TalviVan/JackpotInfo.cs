@@ -1,7 +1,6 @@
 using LitJson;
 using UnityEngine;
 using System;
-using SelnoDor;
 
 namespace TalviVan
 {

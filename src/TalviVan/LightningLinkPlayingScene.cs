@@ -4,7 +4,6 @@ using TalviVan;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing.MiniJSON;
 
 namespace TalviVan
 {

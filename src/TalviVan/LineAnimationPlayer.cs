@@ -50,9 +50,9 @@ namespace TalviVan {
             // round's coroutine keeps running.
             forever = true;
             while (forever) {
-                // Grouped display needs more than one line and a win no higher than WinTier3.
+                // Grouped display needs more than one line and a win no bigger than a small win.
                 // Bigger wins, or a single line, always go one line at a time.
-                if (HitLineCount > 1 && spinResult.WinType <= WinType.WinTier3) {
+                if (HitLineCount > 1 && spinResult.WinType <= WinType.SMALL_WIN_60) {
                     if (ThemeSession.Instance.IsFreeSpin() || UILogicController.Instance.GetAutoStatus() || ThemeSession.Instance.HasReSpinLeft()) {
                         yield return StartCoroutine(ShowAllHitLine(this.spinResult));
                         // Rechecks the mode each round, so a change to free spin, autoplay or
@@ -151,7 +151,7 @@ namespace TalviVan {
 
         protected virtual IEnumerator ShowOneHitLine(IHitLine hitLine, SpinResult spinResult) {
             var hitLinePositions = hitLine.GetItems();
-            var allPositions = AdjacentHitLine.DuplicateRemoval(hitLinePositions);
+            var allPositions = AdjacentHitLine.DuplicateRemoval(new List<Position>(hitLinePositions));
             foreach (var pos in allPositions) {
                 var itemImage = RotationController.Instance.GetItemImage(pos.Column, pos.Row);
                 if (itemImage != null) {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SelnoDorApi;
 using PritaTra;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +9,7 @@ namespace TalviVan{
     /// <summary>
     /// 转轮开始和停止逻辑控制类
     /// </summary>
-    public partial class RotationController:ViewportHelper {
+    public abstract partial class RotationController:ViewportHelper {
         protected double _spinStartedTime;//开始点击spin时间
         #region 快速停止中用到的变量
         protected List<int> CurRotationGroups;
@@ -33,6 +32,20 @@ namespace TalviVan{
 
         public void Start() {
         }
+
+        public abstract RotationMode GetRotationMode();
+
+        /// <summary>
+        /// Builds the reels' containers and groups from the theme's config.
+        /// </summary>
+        public abstract void Initialize();
+
+        /// <summary>
+        /// Puts the symbols of a result on the reels without spinning.
+        /// </summary>
+        public abstract void ResetResult(SpinResult result);
+
+        public abstract void ResetResult(List<List<Item>> itemList);
 
         public TopViewPort GetTopViewPort() {
             return FindObjectOfType<TopViewPort>();

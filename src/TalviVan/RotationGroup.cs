@@ -75,7 +75,7 @@ namespace TalviVan
                 // Units already stopped, bouncing back or never started are left alone so a fast
                 // stop cannot restart or cut short their settle.
                 if (unit.rotationRules.rotationState == RotationState.STOPED || unit.rotationRules.rotationState == RotationState.BACK ||
-                    unit.rotationRules.rotationState == RotationState.NOT_STARTED)
+                    unit.rotationRules.rotationState == RotationState.IDLE)
                 {
                     continue;
                 }

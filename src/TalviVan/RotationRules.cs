@@ -1,6 +1,5 @@
 using UnityEngine;
 using PritaTra;
-using RealBigWinUtil;
 
 namespace TalviVan
 {
@@ -40,9 +39,9 @@ namespace TalviVan
         public float _currentSpeed = 0;
 
         public bool IsSpeedUp = false;
-        public RotationState rotationState = RotationState.NonRunning;
-        public StopMode stopMode = StopMode.Normal;
-        public SpinMode spinMode = SpinMode.CommonSpinGame;
+        public RotationState rotationState = RotationState.IDLE;
+        public StopMode stopMode = StopMode.NormalStop;
+        public SpinMode spinMode = SpinMode.NormalSpin;
 
         public RotationRules(RotationMode rotationMode)
         {

@@ -1,7 +1,6 @@
 using LitJson;
 using PritaTra;
 using EvleRio;
-using SelnoDorModuleAdapter;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using IMUniFramework;
 using LitJson;
 using UnityEngine.Assertions;
 

@@ -50,7 +50,7 @@ namespace TalviVan
             {
                 return ThemeResourcesLoader.GetSound(name);
             }
-            else if (BaseSeriesLoader != null && BaseSeriesLoader.GetSound(name))
+            else if (BaseSeriesLoader != null && BaseSeriesLoader.ContainsSounds(name))
             {
                 return BaseSeriesLoader.GetSound(name);
             }

@@ -31,7 +31,7 @@ namespace TalviVan
             else
                 promoteResult = 2;
 
-            return new SpinResult(itemList, hitLines, 200, promoteResult);
+            return new SpinResult(itemList, hitLines, 200, promoteResult, 0);
         }
 
 		public static SpinResultList BuildSpinResultList(int column, int row, int[][] itemIds)

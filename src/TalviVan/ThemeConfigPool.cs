@@ -1,4 +1,4 @@
-using SlotsResourcesLoader;
+using static TalviVan.SlotsResourcesLoader;
 using UnityEngine;
 using LitJson;
 using System.Collections.Generic;

@@ -86,7 +86,7 @@ namespace TalviVan
         {
             PlatformHelper.GetPlatformHelper().SetSpinEvent(
                 UserData.user.GetUserID().ToString(),
-                ThemeNameHelper.GetThemeName());
+                EvleRio.ThemeManager.GetInstance().GetThemeName());
             UILogicController.Instance.OnRotationStart();
             // A stored re-spin is replayed locally after a short delay and no server request is
             // sent. The replayed result is then treated as a re-spin, so no bet is charged.

@@ -1,6 +1,6 @@
 using LitJson;
 using EvleRio;
-using SlotsResourcesLoader;
+using static TalviVan.SlotsResourcesLoader;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -122,8 +122,11 @@ namespace UnityEngine
 
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
 
+        /// <summary>On a placeholder a missing child is made, as the prefab would hold it.</summary>
         public Transform GetChild(int index)
         {
+            while (gameObject.placeholder && index >= children.Count && index >= 0)
+                Placeholders.MakeChild(this, "child_" + children.Count);
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }

@@ -1,4 +1,3 @@
-using CommonService;
 using EvleRio;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using CommonService;
-using DG.Tweening;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

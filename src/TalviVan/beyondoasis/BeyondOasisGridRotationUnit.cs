@@ -1,4 +1,3 @@
-using PDFB;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

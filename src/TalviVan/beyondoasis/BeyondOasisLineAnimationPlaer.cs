@@ -1,4 +1,3 @@
-using CommonService;
 using EvleRio;
 using System.Collections;
 using System.Collections.Generic;

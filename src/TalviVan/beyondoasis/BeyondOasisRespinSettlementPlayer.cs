@@ -1,6 +1,3 @@
-using PDFB;
-using PDFB.common;
-using PDFB.Model;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,9 +1,6 @@
 using UnityEngine;
-using PDFB;
 using PritaTra;
-using PDFB.common;
 using LitJson;
-using EvleRio.MiniGames.Bonus;
 
 namespace TalviVan.bigkangaroo
 {

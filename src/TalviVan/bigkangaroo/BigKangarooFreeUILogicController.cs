@@ -2,7 +2,6 @@ using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityVideoPlayer;
 
 namespace TalviVan.bigkangaroo
 {

@@ -1,5 +1,4 @@
 using PritaTra;
-using PritaTra.UI;
 using UnityEngine;
 using UnityEngine.UI;
 namespace TalviVan.bigkangaroo

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using EvviRex;
-using SelnoDorEnum;
 
 namespace TalviVan.dolphinriches
 {

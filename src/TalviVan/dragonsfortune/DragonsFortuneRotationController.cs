@@ -1,5 +1,4 @@
 using UnityEngine;
-using SelnoDorEnum;
 
 namespace TalviVan.dragonsfortune
 {

@@ -1,5 +1,4 @@
 using System;
-using TalviVan.fuguiliuqing;
 
 namespace TalviVan.fudaole
 {

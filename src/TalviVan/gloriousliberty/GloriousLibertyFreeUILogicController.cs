@@ -1,4 +1,3 @@
-using PritaTra.Audio;
 using EvleRio;
 using UnityEngine;
 

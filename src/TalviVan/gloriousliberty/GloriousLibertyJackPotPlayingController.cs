@@ -39,10 +39,10 @@ namespace TalviVan.gloriousliberty
         private void SetJackpotFrame(Image jackpotTypeImage,Text winLabel)
 		{
 			var jackpotName=GetTypeName(this.jackpotType);
-			jackpotTypeImage.overrideSprite = SlotsResourcesLoader.GetSprite(ThemeNameHelper.GetResoureName() + "/base/" + jackpotName);
+			jackpotTypeImage.overrideSprite = SlotsResourcesLoader.GetSprite(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/base/" + jackpotName);
 			Image mJackpotBase=TranformHelper.FindTransformWithName(this.jackPot.transform,"progressive_awarde").GetComponent<Image>();
 			jackpotTypeImage.SetNativeSize();
-            mJackpotBase.overrideSprite = SlotsResourcesLoader.GetSprite(ThemeNameHelper.GetResoureName() + "/base/jackpot/awarden_" + jackpotName);
+            mJackpotBase.overrideSprite = SlotsResourcesLoader.GetSprite(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/base/jackpot/awarden_" + jackpotName);
 			mJackpotBase.SetNativeSize();
 			// With the "0,0" format, 1234567 shows as "1,234,567" and zero shows as "00".
 			winLabel.text = string.Format("{0:0,0}", this.jackpotCoins);

@@ -139,7 +139,7 @@ namespace TalviVan.gloriousliberty
 			// A value of 3 means a fresh start or a reset, so the reset particle plays.
 			if (left == 3) {
 
-				GameObject ptc_Go_Left = SlotsResourcesLoader.GetGameObject (ThemeNameHelper.GetResoureName () + "/particle/respin_reset");
+				GameObject ptc_Go_Left = SlotsResourcesLoader.GetGameObject (EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/particle/respin_reset");
 				ParticleSystem ps_left = ParticleManager.AddParticle (ptc_Go_Left, ReMaining.transform);
 				ps_left.transform.localPosition = new Vector3 (0, 0, 0);
 				ps_left.Play ();
@@ -255,7 +255,7 @@ namespace TalviVan.gloriousliberty
 		void CreatCollectionBar()
 		{
 			Transform topJackpotPanel=TranformHelper.FindTransformWithName (transform, "topJackpotPanel");
-			Collection_Bonus = Instantiate (SlotsResourcesLoader.GetGameObject (ThemeNameHelper.GetResoureName () + "/prefabs/collection"), basePanel);
+			Collection_Bonus = Instantiate (SlotsResourcesLoader.GetGameObject (EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/prefabs/collection"), basePanel);
 			Collection_Bonus.transform.SetParent (view_2);
 			Collection_Bonus.transform.localPosition = new Vector3 (0, 250f) * DynamicAdaptation.GetPositionPercentage (Collection_Bonus.transform)  ;
 			Collection_Bonus.name = "Collection_Bonus";
@@ -324,7 +324,7 @@ namespace TalviVan.gloriousliberty
 			base.EnterFreeGame();
 			HideCollectionBar ();
 			Transform topJackpotPanel=TranformHelper.FindTransformWithName (transform, "topJackpotPanel");
-			GameObject go = SlotsResourcesLoader.GetGameObject (ThemeNameHelper.GetResoureName () + "/prefabs/freespin");
+			GameObject go = SlotsResourcesLoader.GetGameObject (EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/prefabs/freespin");
 			freespinRemain = Instantiate (go, basePanel);
 			freespinRemain.transform.localPosition = new Vector3 (0, 235f, 0)* DynamicAdaptation.GetPositionPercentage (freespinRemain.transform); 
 			freespinRemain.transform.SetParent (TopView);
@@ -373,7 +373,7 @@ namespace TalviVan.gloriousliberty
 					var to = star.transform.position;
 					var spine = SymbolAnimationBuilder.BuildSpineAnimation (to_Symbol.Image, "bonus_settlement", true);
 					spine.Play (1, 0, 1);
-					GameObject go = SlotsResourcesLoader.GetGameObject (ThemeNameHelper.GetResoureName () + "/particle/fly");
+					GameObject go = SlotsResourcesLoader.GetGameObject (EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/particle/fly");
 					ParticleSystem ptc = ParticleManager.AddParticle (go, to_Symbol.Image.transform);
 					if (ptc != null) {
 						ptc.Play ();
@@ -424,7 +424,7 @@ namespace TalviVan.gloriousliberty
 			SlotsSoundPlayer.Instance.Play("bonus_fly_end", childStarChild.gameObject);
 			var spine = SymbolAnimationBuilder.BuildSpineAnimation (childStarChild.GetComponent<Image>(), "bonus_collect", true);
 			spine.Play (1, 0, 1);
-			GameObject go = SlotsResourcesLoader.GetGameObject (ThemeNameHelper.GetResoureName () + "/particle/collect");
+			GameObject go = SlotsResourcesLoader.GetGameObject (EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/particle/collect");
 			ParticleSystem ps = ParticleManager.AddParticle (go, childStarChild);
 		}
 	}

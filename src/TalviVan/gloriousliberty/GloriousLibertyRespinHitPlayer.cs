@@ -70,7 +70,7 @@ namespace TalviVan.gloriousliberty
 		{
 			// The start prompt appears 3 seconds into the 4.5 second animation.
 			yield return new WaitForSeconds (3f);
-			var go = SlotsResourcesLoader.GetGameObject (string.Format ("{0}__prefabs__respinstart", ThemeNameHelper.GetResoureName()));
+			var go = SlotsResourcesLoader.GetGameObject (string.Format ("{0}__prefabs__respinstart", EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()));
 			respinStart = Instantiate (go, PlayBarUIController.Instance.TopView);
 			SlotsSoundPlayer.Instance.Play ("respin_start", respinStart);
 			respinFrame = TranformHelper.FindTransformWithName (respinStart.transform, "frame");

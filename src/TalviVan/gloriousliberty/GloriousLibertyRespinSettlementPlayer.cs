@@ -108,7 +108,7 @@ namespace TalviVan.gloriousliberty
         /// </summary>
         private IEnumerator ShowCollectPar(Image image)
         {
-            GameObject collect_line = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName() + "__particle__collect_line");
+            GameObject collect_line = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "__particle__collect_line");
             ParticleSystem ptc_line = ParticleManager.AddParticle(collect_line,image.transform);
             ptc_line.Play();
 
@@ -118,7 +118,7 @@ namespace TalviVan.gloriousliberty
             // tween.
             Object.DestroyImmediate(ptc_line.gameObject);
             
-            GameObject collect_win = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName() + "__particle__collect_win");
+            GameObject collect_win = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "__particle__collect_win");
             ParticleSystem ptc_win = ParticleManager.AddParticle(collect_win,BottomBarUIController.Instance.label_total_win.transform);
             ptc_win.Play();
         }
@@ -131,7 +131,7 @@ namespace TalviVan.gloriousliberty
         protected virtual IEnumerator SettlementPop(long respin_win_coin)
         {
             bool IsFinished = false;
-            var go = SlotsResourcesLoader.GetGameObject(string.Format("{0}/prefabs/respinend", ThemeNameHelper.GetResoureName()));
+            var go = SlotsResourcesLoader.GetGameObject(string.Format("{0}/prefabs/respinend", EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()));
             var respinEnd = Object.Instantiate<GameObject>(go,PlayBarUIController.Instance.TopView);
             var popupEffect = respinEnd.AddComponent<PopupEffect>();
             popupEffect.SetCoins(respin_win_coin, "win_coins", true);

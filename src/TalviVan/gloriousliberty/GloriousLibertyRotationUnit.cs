@@ -95,7 +95,7 @@ namespace TalviVan.gloriousliberty
         /// </summary>
         private void CreateBuonus_Up(List<ItemImage> symbolList, int row, string featureType, string featureStr)
         {
-            string jackpot_path = ThemeNameHelper.GetResoureName() + "/base/jackpot_";
+            string jackpot_path = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/base/jackpot_";
             Text[] gg = symbolList[row].Image.GetComponentsInChildren<Text>();
             foreach (Text g in gg)
             {
@@ -143,7 +143,7 @@ namespace TalviVan.gloriousliberty
         /// </summary>
         private Text CreateText(string name,Transform tf,Vector3 pos,string featureStr)
         {
-            GameObject prefab = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName()+"__prefabs__bonustext");
+            GameObject prefab = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()+"__prefabs__bonustext");
             GameObject go = Object.Instantiate<GameObject>(prefab, tf);
             Text TextBet = go.GetComponent<Text>();
             TextBet.name = name;

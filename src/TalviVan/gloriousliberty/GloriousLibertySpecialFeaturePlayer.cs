@@ -68,7 +68,7 @@ namespace TalviVan.gloriousliberty
             var star = TranformHelper.FindTransformWithName(Collection_Bonus.transform, "star").GetComponent<Image>();
             
             yield return new WaitForSeconds(1f);
-            var collect_obj = Object.Instantiate(SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName()+"/prefabs/collectwin"),PlayBarUIController.Instance.TopView);
+            var collect_obj = Object.Instantiate(SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()+"/prefabs/collectwin"),PlayBarUIController.Instance.TopView);
             var collect_Bonus = TranformHelper.FindTransformWithName(collect_obj.transform, "bg").gameObject;
             var coins = TranformHelper.FindTransformWithName(collect_Bonus.transform,"win_coins").GetComponent<Text>();
             var collect_Button = TranformHelper.FindTransformWithName(collect_Bonus.transform, "Collect").GetComponent<Button>();

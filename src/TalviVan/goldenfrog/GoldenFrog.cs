@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using EvleRio;
 using EvviRex;
-using SelnoDorController;
 
 namespace TalviVan.goldenfrog
 {

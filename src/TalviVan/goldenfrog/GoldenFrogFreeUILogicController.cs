@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SelnoDorController;
 using System.Collections.Generic;
 using System;
 using EvviRex;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SelnoDorController;
 
 namespace TalviVan.goldenfrog
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using EvleRio;
 using TalviVan;
-using SelnoDorController;
 
 namespace TalviVan.goldenfrog
 {

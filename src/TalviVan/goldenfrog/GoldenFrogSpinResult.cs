@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using EvleRio;
-using SelnoDorController;
 
 namespace TalviVan.goldenfrog
 {

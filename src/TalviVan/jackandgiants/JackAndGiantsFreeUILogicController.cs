@@ -22,7 +22,7 @@ namespace TalviVan.jackandgiants
         {
             base.OnEnable();
             // The meter is built fresh on every enable and destroyed again in SwitchNormalScene.
-            GameObject keyController = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName()+"/prefabs/collection");
+            GameObject keyController = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()+"/prefabs/collection");
             Transform parent = GameObject.Find("Base_Plane").transform;
             Collection_Key = GameObject.Instantiate(keyController, parent);
             Collection_Key.transform.localPosition = new Vector3(0, 275, 0);

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Policy;
-using DG.Tweening;
 using EvleRio;
 using TalviVan.beyondoasis;
-using TalviVan.fortuneChassis_1;
 using UnityEngine;
 using UnityEngine.UI;
 using GridRotationUnit = TalviVan.lanternFestival.GridRotationUnit;

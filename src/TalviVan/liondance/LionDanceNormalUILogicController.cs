@@ -1,4 +1,3 @@
-using TalviVan.fishOcean;
 using UnityEngine;
 using UnityEngine.UI;
 

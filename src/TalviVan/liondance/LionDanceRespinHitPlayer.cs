@@ -1,4 +1,3 @@
-using SlotsCommon;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

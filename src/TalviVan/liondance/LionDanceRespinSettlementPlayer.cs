@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using EvleRio;
 using TalviVan.beyondoasis;
-using SlotsCommon;
 using Spine.Unity;
 using LitJson;
 

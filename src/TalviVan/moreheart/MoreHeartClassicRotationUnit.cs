@@ -69,7 +69,7 @@ namespace TalviVan.moreheart
             string image_prefix;
             Transform tf = image.transform;
 
-            image_prefix = ThemeNameHelper.GetResoureName() + "/symbol/" + ThemeNameHelper.GetThemeName().ToLower() + "_";
+            image_prefix = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/symbol/" + EvleRio.ThemeManager.GetInstance().GetThemeName().ToLower() + "_";
 
             if (item_id == bonus)
             {
@@ -146,11 +146,11 @@ namespace TalviVan.moreheart
             // The enlarged free-spin column 2 uses the "_big_" sprite set.
             if (ThemeSession.Instance.IsFreeSpin() && current_column == 2)
             {
-                image_prefix = ThemeNameHelper.GetResoureName() + "/symbol/" + ThemeNameHelper.GetThemeName().ToLower() + "_big_";
+                image_prefix = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/symbol/" + EvleRio.ThemeManager.GetInstance().GetThemeName().ToLower() + "_big_";
             }
             else
             {
-                image_prefix = ThemeNameHelper.GetResoureName() + "/symbol/" + ThemeNameHelper.GetThemeName().ToLower() + "_";
+                image_prefix = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/symbol/" + EvleRio.ThemeManager.GetInstance().GetThemeName().ToLower() + "_";
             }
 
             // Existing coin texts are removed first so the placeholder value from CreateSymbolUp
@@ -214,7 +214,7 @@ namespace TalviVan.moreheart
         protected Text CreateText(string name, Transform tf, UnityEngine.Vector3 pos, string featureStr)
         {
 
-            GameObject tg = SlotsResourcesLoader.GetGameObject(string.Format("{0}__prefabs__bonustext", ThemeNameHelper.GetResoureName()));
+            GameObject tg = SlotsResourcesLoader.GetGameObject(string.Format("{0}__prefabs__bonustext", EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()));
             var text = Instantiate(tg, tf).GetComponent<Text>();
             text.name = name;
             text.text = GetBet(featureStr);

@@ -55,7 +55,7 @@ namespace TalviVan.moreheart
             string image_prefix;
             Transform tf = image.transform;
 
-            image_prefix = ThemeNameHelper.GetResoureName() + "/symbol/" + ThemeNameHelper.GetThemeName().ToLower() + "_";
+            image_prefix = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/symbol/" + EvleRio.ThemeManager.GetInstance().GetThemeName().ToLower() + "_";
 
             if (item_id == bonus)
             {
@@ -140,11 +140,11 @@ namespace TalviVan.moreheart
             // In free spins the middle columns 1 to 3 use the "_big_" sprites.
             if (ThemeSession.Instance.IsFreeSpin() && GetColumn() != 0 && GetColumn() != 4)
             {
-                image_prefix = ThemeNameHelper.GetResoureName() + "/symbol/" + ThemeNameHelper.GetThemeName().ToLower() + "_big_";
+                image_prefix = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/symbol/" + EvleRio.ThemeManager.GetInstance().GetThemeName().ToLower() + "_big_";
             }
             else
             {
-                image_prefix = ThemeNameHelper.GetResoureName() + "/symbol/" + ThemeNameHelper.GetThemeName().ToLower() + "_";
+                image_prefix = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/symbol/" + EvleRio.ThemeManager.GetInstance().GetThemeName().ToLower() + "_";
             }
 
             var texts = tf.GetComponentsInChildren<Text>();
@@ -192,7 +192,7 @@ namespace TalviVan.moreheart
 
         private Text CreateText(string name, Transform tf, UnityEngine.Vector3 pos, string featureStr)
         {
-            GameObject tg = SlotsResourcesLoader.GetGameObject(string.Format("{0}__prefabs__bonustext", ThemeNameHelper.GetResoureName()));
+            GameObject tg = SlotsResourcesLoader.GetGameObject(string.Format("{0}__prefabs__bonustext", EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()));
             var text = Instantiate(tg, tf).GetComponent<Text>();
             text.name = name;
             text.text = GetBet(featureStr);

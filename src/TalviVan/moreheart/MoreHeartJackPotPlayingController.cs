@@ -48,9 +48,9 @@ namespace TalviVan.moreheart
             // in "/pops/" and "awarden_".
             string type = GetTypeName(this.jackpotType);
 
-            jackpotTypeImage.overrideSprite = SlotsResourcesLoader.GetSprite(ThemeNameHelper.GetResoureName() + "/base/pops/" + type);
+            jackpotTypeImage.overrideSprite = SlotsResourcesLoader.GetSprite(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/base/pops/" + type);
             jackpotTypeImage.SetNativeSize();
-            progressive_awarde.overrideSprite = SlotsResourcesLoader.GetSprite(ThemeNameHelper.GetResoureName() + "/base/pops/awarden_" + type);
+            progressive_awarde.overrideSprite = SlotsResourcesLoader.GetSprite(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/base/pops/awarden_" + type);
             progressive_awarde.SetNativeSize();
         }
 

@@ -147,7 +147,7 @@ namespace TalviVan.moreheart
         {
             if (index==3)
             {
-                var respin_reset = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName() + "/particle/respin_reset");
+                var respin_reset = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/particle/respin_reset");
                 var ptc = ParticleManager.AddParticle(respin_reset, ReMaining.transform);
                 ptc.transform.localPosition = new Vector3(0, 0, 0);
                 ptc.Play();
@@ -304,7 +304,7 @@ namespace TalviVan.moreheart
         }
         public void ReSpinFramePtc() 
         {
-            var respin_Frame = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName()+ "__particle__respin_frame");
+            var respin_Frame = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()+ "__particle__respin_frame");
             var ptc = ParticleManager.AddParticle(respin_Frame, basePanel);
             ptc.Play();
             Ptc_RespinFrame = ptc.gameObject;

@@ -1,4 +1,3 @@
-using TalviVan.common;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -70,7 +69,7 @@ namespace TalviVan.moreheart
         {
             SlotsSoundPlayer.Instance.Play(@"heartbeat");
             yield return new WaitForSeconds(3);
-            var res = SlotsResourcesLoader.GetGameObject($"{ThemeNameHelper.GetResoureName()}__prefabs__respinstart");
+            var res = SlotsResourcesLoader.GetGameObject($"{EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()}__prefabs__respinstart");
             respinStart = GameObject.Instantiate(res, PlayBarUIController.Instance.TopView);
             SlotsSoundPlayer.Instance.Play(@"respin_start", respinStart);
             respinFrame = TranformHelper.FindTransformWithName(respinStart.transform, "frame");

@@ -1,5 +1,4 @@
 using EvleRio;
-using TalviVan.common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,21 +100,21 @@ namespace TalviVan.moreheart
         
         protected virtual IEnumerator Bonus_Ptc_OneByOne(ItemImage bonus)
         {
-            GameObject prefab = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName() + "__particle__collect_line");
+            GameObject prefab = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "__particle__collect_line");
             ParticleSystem ptc = ParticleManager.AddParticle(prefab, bonus.Image.transform);
             ptc.Play();
             iTween.MoveTo(ptc.gameObject, BottomBarUIController.Instance.label_total_win.transform.position, 0.3f);
             yield return new WaitForSeconds(0.3f);
             GameObject.DestroyImmediate(ptc.gameObject);
 
-            GameObject prefab2 = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName() + "__particle__collect_win");
+            GameObject prefab2 = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "__particle__collect_win");
             ParticleSystem ptc2 = ParticleManager.AddParticle(prefab2, BottomBarUIController.Instance.label_total_win.transform);
             ptc2.Play();
         }
         protected virtual IEnumerator SettlementPop(long respin_win_coin)
         {
             bool IsFinished = false;
-            var respinend = SlotsResourcesLoader.GetGameObject($"{ThemeNameHelper.GetResoureName()}/prefabs/respinend");
+            var respinend = SlotsResourcesLoader.GetGameObject($"{EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()}/prefabs/respinend");
             GameObject respinEnd = GameObject.Instantiate(respinend, PlayBarUIController.Instance.TopView);
             var popupEffect = respinEnd.AddComponent<PritaTra.PopupEffect>();
             popupEffect.SetCoins(respin_win_coin, "win_coins", true);

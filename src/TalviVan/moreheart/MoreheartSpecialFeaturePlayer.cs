@@ -1,5 +1,4 @@
 using EvleRio;
-using TalviVan.common;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using DG.Tweening;
 
 namespace TalviVan.peachtreasures
 {

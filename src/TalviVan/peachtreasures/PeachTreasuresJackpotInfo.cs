@@ -1,5 +1,4 @@
 using LitJson;
-using TalviVan.goldenjin;
 
 namespace TalviVan.peachtreasures
 {

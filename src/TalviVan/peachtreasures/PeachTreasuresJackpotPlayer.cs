@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalviVan.goldenjin;
 using System.Collections;
 using System.Collections.Generic;
 

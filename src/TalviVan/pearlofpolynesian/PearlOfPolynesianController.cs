@@ -1,4 +1,3 @@
-using TalviVan.mysteryofosiris;
 using UnityEngine;
 
 namespace TalviVan.pearlofpolynesian

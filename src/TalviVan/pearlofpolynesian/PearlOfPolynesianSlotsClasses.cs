@@ -1,5 +1,4 @@
 using System;
-using TalviVan.macaucity;
 using TalviVan.pelicanstreasure;
 namespace TalviVan.pearlofpolynesian
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using TalviVan.foodworldtrip;
 namespace TalviVan.shedevil
 {
     

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using PritaTra;
-using PritaTra.Json;
 
 namespace TalviVan.shedevil
 {

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using PritaTra;
-using PritaTra.Json;
-using TalviVan.extendCommon;
 
 namespace TalviVan.shedevil_fast
 {

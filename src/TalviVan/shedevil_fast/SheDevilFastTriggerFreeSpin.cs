@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using PritaTra;
-using PritaTra.Json;
 
 namespace TalviVan.shedevil_fast
 {

@@ -126,7 +126,7 @@ namespace TalviVan.shedevil_fast
             SheDevilFastSpinResult sheDevilSpinResult =(SheDevilFastSpinResult) this.spinResult;
             // With no popup prefab nothing is shown or counted here; the coins themselves are
             // credited in the theme controller.
-            GameObject money_win_prefab = SlotsResourcesLoader.GetGameObject(ThemeNameHelper.GetResoureName() + "/prefabs/fash_money_win");
+            GameObject money_win_prefab = SlotsResourcesLoader.GetGameObject(EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/prefabs/fash_money_win");
             if (money_win_prefab != null)
             {
                 fast_money_win = GameObject.Instantiate(money_win_prefab, PlayBarUIController.Instance.TopView);
@@ -135,7 +135,7 @@ namespace TalviVan.shedevil_fast
                 coin_image = TranformHelper.FindTransformWithName(fast_money_win.transform, "coin_image").gameObject;
                 if (image != null && coins != null)
                 {
-                    string type_path = ThemeNameHelper.GetResoureName() + "/base/fastcash/popup/tc_" + sheDevilSpinResult.fastMoney.FastMoney_type;
+                    string type_path = EvleRio.ThemeManager.GetInstance().GetThemeResourcesName() + "/base/fastcash/popup/tc_" + sheDevilSpinResult.fastMoney.FastMoney_type;
                     image.sprite = SlotsResourcesLoader.GetSprite(type_path);
                     image.overrideSprite = image.sprite;
 

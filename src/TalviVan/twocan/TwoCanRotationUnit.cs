@@ -1,4 +1,3 @@
-using com.dw.slots.proto;
 using System.Collections.Generic;
 using UnityEngine;
 namespace TalviVan.twocan

@@ -1,4 +1,3 @@
-using com.dw.slots.proto;
 using LitJson;
 using EvleRio;
 using System.Collections.Generic;

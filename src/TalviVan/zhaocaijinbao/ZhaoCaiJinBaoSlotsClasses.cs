@@ -1,5 +1,4 @@
 using System;
-using DreamWinSlots;
 using UnityEngine;
 
 namespace TalviVan.zhaocaijinbao

@@ -1,5 +1,4 @@
 using LitJson;
-using TalviVan.disanjiao;
 using UnityEngine;
 
 namespace TalviVan.zhaocaijinbao

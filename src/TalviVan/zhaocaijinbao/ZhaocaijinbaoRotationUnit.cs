@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DreamWinSlots;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

@@ -207,8 +207,8 @@ namespace UnityEngine.StandIn
 
         static object Blank(Component c, string name, Type t)
         {
-            // Engine types and the outside SDKs' stand-ins (Spine, …) are prefab data; the project's own scripts are not filled.
-            if (t.Assembly == c.GetType().Assembly) return null;
+            // Engine objects and assets are prefab data; the scripts of the component's own project are not filled.
+            if (typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly == c.GetType().Assembly) return null;
             return BlankOf(c, name, t);
         }
 

@@ -67,6 +67,9 @@ namespace UnityEngine.StandIn
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
         internal static int RootIndex(GameObject go) { return roots.IndexOf(go); }
 
+        /// <summary>A scene object that stands for a part of a scene file that is not written: it holds what is asked of it.</summary>
+        public static GameObject CreatePlaceholder(string name) { return Placeholders.Make(name, false); }
+
         public static IList<GameObject> Roots() { lock (Lock) return roots.Where(r => !r.destroyed).ToList(); }
 
         // ---- components and the lifecycle ----

@@ -1,0 +1,124 @@
+// The start: Unity is the host that loads the game and no registry serves it, so this program
+// does its part: it points the engine stand-in at Resources/, Bundles/ and a data folder,
+// registers each scene by name with the root objects the scene files would hold, loads "start"
+// and runs frames in real time. Commands on standard input let a person play:
+//   click NAME   invokes the button (or toggle) on the active object of that name or path
+//   wait SECONDS lets the game run
+//   tree         prints the active hierarchy with its texts
+//   quit
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Program
+    {
+        const float FrameSeconds = 1f / 30f;
+
+        public static int Main(string[] args)
+        {
+            string root = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
+            Scenes.Setup(root, Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(root, "data"));
+            Host.RealTime = true;
+            var commands = new BlockingCollection<string>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null) commands.Add(line);
+            }) { IsBackground = true }.Start();
+
+            UnityEngine.SceneManagement.SceneManager.LoadScene("start");
+            var clock = Stopwatch.StartNew();
+            double last = 0, waitUntil = 0;
+            while (!Host.QuitRequested)
+            {
+                double now = clock.Elapsed.TotalSeconds;
+                Host.Frame((float)(now - last));
+                last = now;
+                string command;
+                while (now >= waitUntil && commands.TryTake(out command))
+                {
+                    double wait = Run(command.Trim());
+                    if (wait > 0) { waitUntil = now + wait; break; }
+                }
+                Thread.Sleep(Math.Max(0, (int)((now + FrameSeconds - clock.Elapsed.TotalSeconds) * 1000)));
+            }
+            return 0;
+        }
+
+        /// <summary>Runs a command; a wait returns its seconds.</summary>
+        static double Run(string command)
+        {
+            if (command.Length == 0) return 0;
+            Console.WriteLine("> " + command);
+            string[] parts = command.Split(new[] { ' ' }, 2);
+            switch (parts[0])
+            {
+                case "wait":
+                    return double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                case "click":
+                    Console.WriteLine(Click(parts.Length > 1 ? parts[1] : ""));
+                    return 0;
+                case "tree":
+                    Console.Write(Tree());
+                    return 0;
+                case "quit":
+                    Application.Quit();
+                    return 0;
+                default:
+                    Console.WriteLine("commands: click NAME, wait SECONDS, tree, quit");
+                    return 0;
+            }
+        }
+
+        /// <summary>Clicks the button or toggle on the active object of that name or path.</summary>
+        public static string Click(string name)
+        {
+            var target = Host.Roots().SelectMany(Active).FirstOrDefault(t => t.name == name || PathOf(t).EndsWith("/" + name));
+            if (target == null) return "no active object " + name;
+            var click = target.GetComponents<Component>().OfType<IPointerClickHandler>().FirstOrDefault();
+            if (click == null) return name + " has no button";
+            click.OnPointerClick(new PointerEventData(EventSystem.current));
+            return "clicked " + PathOf(target);
+        }
+
+        static System.Collections.Generic.IEnumerable<Transform> Active(GameObject root)
+        {
+            return root.activeInHierarchy ? root.GetComponentsInChildren<Transform>() : Enumerable.Empty<Transform>();
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>The active objects, indented, with their scripts and texts.</summary>
+        public static string Tree()
+        {
+            var text = new StringBuilder("scene " + Host.ActiveSceneName + "\n");
+            foreach (var r in Host.Roots()) Describe(r.transform, 0, text);
+            return text.ToString();
+        }
+
+        static void Describe(Transform t, int depth, StringBuilder text)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            var scripts = t.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name).ToList();
+            var label = t.GetComponent<Text>();
+            text.Append(new string(' ', depth * 2)).Append(t.name);
+            if (scripts.Count > 0) text.Append(" [").Append(string.Join(", ", scripts)).Append(']');
+            if (label != null && label.text.Length > 0) text.Append(" \"").Append(label.text).Append('"');
+            text.Append('\n');
+            foreach (Transform child in t) Describe(child, depth + 1, text);
+        }
+    }
+}
