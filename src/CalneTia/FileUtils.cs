@@ -92,5 +92,16 @@ namespace CalneTia
             }
             return true;
         }
+
+        /// <summary>
+        /// The MD5 of the bytes, as lower-case hex.
+        /// </summary>
+        public static string GetMD5(byte[] data)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                return BitConverter.ToString(md5.ComputeHash(data)).Replace("-", string.Empty).ToLower();
+            }
+        }
     }
 }

@@ -53,14 +53,6 @@ namespace EvleRio
             return request == null ? 0 : (int)(request.downloadProgress * 100);
         }
 
-        private static string GetMD5(byte[] data)
-        {
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-            {
-                return BitConverter.ToString(md5.ComputeHash(data)).Replace("-", string.Empty).ToLower();
-            }
-        }
-
         private IEnumerator Fetch(string url, string localPath, Action<Result, UnityWebRequest> callback, string md5 = null)
         {
             request = UnityWebRequest.Get(url);
@@ -71,7 +63,7 @@ namespace EvleRio
                 callback(Result.Failed, request);
                 yield break;
             }
-            if (!string.IsNullOrEmpty(md5) && md5 != GetMD5(request.downloadHandler.data))
+            if (!string.IsNullOrEmpty(md5) && md5 != FileUtils.GetMD5(request.downloadHandler.data))
             {
                 Debug.LogError("Download failed MD5 check: " + url);
                 callback(Result.Failed, request);

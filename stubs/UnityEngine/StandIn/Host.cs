@@ -312,6 +312,22 @@ namespace UnityEngine.StandIn
             return condition();
         }
 
+        /// <summary>
+        /// Runs frames of FrameStep game time until the condition holds, resting a millisecond between
+        /// frames so that other threads (the network) keep up; false if the real timeout passes first.
+        /// </summary>
+        public static bool RunUntil(Func<bool> condition, TimeSpan timeout)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed < timeout)
+            {
+                if (condition()) return true;
+                Frame(FrameStep);
+                System.Threading.Thread.Sleep(1);
+            }
+            return condition();
+        }
+
         public static void RunFrames(int count)
         {
             for (int i = 0; i < count; i++) Frame(FrameStep);

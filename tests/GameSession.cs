@@ -1,0 +1,76 @@
+extern alias server;
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using EvviRex;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+
+namespace Tests
+{
+    /// <summary>
+    /// The game server stand-in and the game in one process, as the README's two commands start them:
+    /// the server on free ports, Resources/game.json pointing at them, the Player's scenes.
+    /// </summary>
+    public sealed class GameSession : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        public readonly server::GameServer.Server Server;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "slots-session-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>change edits a copy of the server's data file before it starts.</summary>
+        public GameSession(Action<JsonNode> change = null)
+        {
+            string data = server::GameServer.Server.DefaultDataFile;
+            if (change != null)
+            {
+                Directory.CreateDirectory(dir);
+                var json = JsonNode.Parse(File.ReadAllText(data));
+                change(json);
+                data = Path.Combine(dir, "data.json");
+                File.WriteAllText(data, json.ToJsonString());
+            }
+            Server = new server::GameServer.Server(data, Path.Combine(Root, "Bundles"));
+            Server.Log = line => { };
+            Server.Start(0, 0);
+            string resources = Path.Combine(dir, "Resources");
+            Directory.CreateDirectory(resources);
+            string config = File.ReadAllText(Path.Combine(Root, "Resources", "game.json"))
+                .Replace("7001", Server.TcpPort.ToString()).Replace("7002", Server.HttpPort.ToString());
+            File.WriteAllText(Path.Combine(resources, "game.json"), config);
+            Host.Reset();
+            Player.Scenes.Setup(Root, Path.Combine(dir, "data"));
+            Host.ResourcesPath = resources;
+        }
+
+        /// <summary>The device id the game registers with.</summary>
+        public string DeviceId { get { return SystemInfo.deviceUniqueIdentifier; } }
+
+        public void Start()
+        {
+            SceneManager.LoadScene("start");
+            Host.Frame(Host.FrameStep);
+        }
+
+        public bool RunUntil(Func<bool> condition, double seconds = 20)
+        {
+            return Host.RunUntil(condition, TimeSpan.FromSeconds(seconds));
+        }
+
+        public void Dispose()
+        {
+            NetworkingManager.Exit();
+            Server.Stop();
+            Host.Reset();
+            Directory.Delete(dir, true);
+        }
+
+        static string FindRoot()
+        {
+            var d = new DirectoryInfo(AppContext.BaseDirectory);
+            while (d != null && !Directory.Exists(Path.Combine(d.FullName, "Bundles"))) d = d.Parent;
+            return d.FullName;
+        }
+    }
+}
