@@ -9,33 +9,42 @@ namespace TalviVan
     /// </summary>
     public class BigWinAnimationPlayer : BaseWinPlayer
     {
-        private const float MIN_PLAYING_TIME = 2f;
-        private const float ANIMATION_TIME = 5f;
-        private const float MAX_PLAYING_TIME = 6f;
         private const float POPUP_TIME = 0.5f;
         private const float TITLE_LOOP_TIME = 2f;
 
+        private readonly float minimumPlayingTime;
+        private readonly float animationTime;
+        private readonly float maximumPlayingTime;
+        private readonly string titleAnimationName;
+
+        public BigWinAnimationPlayer() : this(2f, 5f, 6f, "big_win")
+        {
+        }
+
+        /// <summary>
+        /// The mega and huge wins play the same scene, longer and with their own title animation.
+        /// </summary>
+        protected BigWinAnimationPlayer(float minimumPlayingTime, float animationTime, float maximumPlayingTime, string titleAnimationName)
+        {
+            this.minimumPlayingTime = minimumPlayingTime;
+            this.animationTime = animationTime;
+            this.maximumPlayingTime = maximumPlayingTime;
+            this.titleAnimationName = titleAnimationName;
+        }
+
         public override float GetMinimumPlayingTime()
         {
-            return MIN_PLAYING_TIME;
+            return minimumPlayingTime;
         }
 
         public override float GetMaximumPlayingTime()
         {
-            return MAX_PLAYING_TIME;
+            return maximumPlayingTime;
         }
 
         public override float GetAnimationTime()
         {
-            return ANIMATION_TIME;
-        }
-
-        /// <summary>
-        /// The title's frame animation, named in the animation tables.
-        /// </summary>
-        protected virtual string GetTitleAnimationName()
-        {
-            return "big_win";
+            return animationTime;
         }
 
         protected override void PlayAnimation()
@@ -50,7 +59,7 @@ namespace TalviVan
 
             // Without the title frames the prefab's still title stays.
             Image title = bigWinObj.transform.FindChildByName<Image>("title");
-            string animationName = GetTitleAnimationName();
+            string animationName = titleAnimationName;
             if (title != null && SlotsResourcesLoader.GetAnimation(animationName) != null)
             {
                 FrameAnimation titleAnimation = SymbolAnimationBuilder.BuildFrameAnimation(title, animationName);
