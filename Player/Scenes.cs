@@ -37,12 +37,7 @@ namespace Player
                 root.AddComponent<MessageQueue>();
             });
             Host.RegisterScene("Loading_game", () => Host.CreatePlaceholder("LoadingGame").AddComponent<LoadingGame>());
-            Host.RegisterScene("lobby", () =>
-            {
-                var root = UnderCanvas("Lobby");
-                root.AddComponent<LobbySceneManager>();
-                root.AddComponent<LobbySceneBase>();
-            });
+            Host.RegisterScene("lobby", () => UnderCanvas("Lobby").AddComponent<LobbySceneManager>());
         }
     }
 }

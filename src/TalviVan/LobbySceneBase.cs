@@ -41,7 +41,6 @@ namespace TalviVan
 
         private void Awake()
         {
-            LobbySceneManager.enter_lobby_count += 1;
             Init();
         }
 

@@ -103,13 +103,23 @@ namespace UnityEngine
 
         public static Object Load(string path)
         {
-            return (Object)LoadText(path) ?? Placeholders.Make(Path.GetFileName(path), true);
+            return (Object)LoadText(path) ?? Prefab(path);
+        }
+
+        /// <summary>The prefab described in Resources/&lt;path&gt;.prefab, or a placeholder.</summary>
+        static GameObject Prefab(string path)
+        {
+            string file = Path.Combine(Host.ResourcesPath, path + ".prefab");
+            return File.Exists(file)
+                ? Placeholders.FromDescription(Path.GetFileName(path), File.ReadAllText(file), true)
+                : Placeholders.Make(Path.GetFileName(path), true);
         }
 
         public static Object Load(string path, Type type)
         {
             if (type == typeof(TextAsset)) return LoadText(path);
-            if (type == typeof(Object) || type == typeof(GameObject)) return Load(path);
+            if (type == typeof(Object)) return Load(path);
+            if (type == typeof(GameObject)) return Prefab(path);
             return Blank(Path.GetFileName(path), type);
         }
 
@@ -253,6 +263,8 @@ namespace UnityEngine
             if (text && (type == typeof(Object) || type == typeof(TextAsset))) return new TextAsset(Stem(key), entries[key]);
             if (type == typeof(TextAsset)) return null;
             if (type == typeof(Object)) type = TypeOfEntry(key);
+            if (type == typeof(GameObject) && entries[key].Length > 0 && key.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
+                return Placeholders.FromDescription(Stem(key), Encoding.UTF8.GetString(entries[key]), true);
             return Resources.Blank(Stem(key), type);
         }
 

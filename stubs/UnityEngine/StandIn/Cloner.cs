@@ -179,6 +179,59 @@ namespace UnityEngine.StandIn
             return go;
         }
 
+        /// <summary>
+        /// A prefab from its description in a bundle's or Resources' .prefab file, in the plainest form of
+        /// the prefab's data: {"components": [script type names], "active": bool, "children": {name: description}}.
+        /// The parts it leaves out are placeholders, as for any missing art.
+        /// </summary>
+        public static GameObject FromDescription(string name, string json, bool asset)
+        {
+            using (var doc = System.Text.Json.JsonDocument.Parse(json))
+                return Describe(null, name, doc.RootElement, asset);
+        }
+
+        static GameObject Describe(Transform parent, string name, System.Text.Json.JsonElement d, bool asset)
+        {
+            var go = parent == null ? Make(name, asset) : MakeChild(parent, name).gameObject;
+            System.Text.Json.JsonElement e;
+            if (d.TryGetProperty("children", out e))
+                foreach (var child in e.EnumerateObject()) Describe(go.transform, child.Name, child.Value, asset);
+            if (d.TryGetProperty("components", out e))
+                foreach (var typeName in e.EnumerateArray())
+                {
+                    var type = FindType(typeName.GetString());
+                    if (type == null) Debug.LogError("Prefab " + name + ": no script " + typeName.GetString());
+                    else go.AddComponent(type);
+                }
+            if (d.TryGetProperty("active", out e)) go.activeSelfFlag = e.GetBoolean();
+            return go;
+        }
+
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+        static Type FindType(string name)
+        {
+            Type t;
+            lock (types)
+            {
+                if (types.TryGetValue(name, out t)) return t;
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    try
+                    {
+                        t = a.GetType(name) ?? a.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+                    }
+                    catch (ReflectionTypeLoadException)
+                    {
+                        continue;
+                    }
+                    if (t != null) break;
+                }
+                types[name] = t;
+                return t;
+            }
+        }
+
         public static Transform MakeChild(Transform parent, string name)
         {
             var go = Make(name, parent.gameObject.isAsset);
