@@ -87,7 +87,15 @@ namespace Player
             if (target == null) return "no active object " + name;
             var click = target.GetComponents<Component>().OfType<IPointerClickHandler>().FirstOrDefault();
             if (click == null) return name + " has no button";
-            click.OnPointerClick(new PointerEventData(EventSystem.current));
+            try
+            {
+                click.OnPointerClick(new PointerEventData(EventSystem.current));
+            }
+            catch (Exception e)
+            {
+                // The event system logs what a handler throws, and the game goes on.
+                UnityEngine.Debug.LogException(e);
+            }
             return "clicked " + PathOf(target);
         }
 
@@ -113,7 +121,7 @@ namespace Player
         {
             if (!t.gameObject.activeInHierarchy) return;
             var scripts = t.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name).ToList();
-            var label = t.GetComponent<Text>();
+            var label = t.GetComponents<Text>().FirstOrDefault();
             text.Append(new string(' ', depth * 2)).Append(t.name);
             if (scripts.Count > 0) text.Append(" [").Append(string.Join(", ", scripts)).Append(']');
             if (label != null && label.text.Length > 0) text.Append(" \"").Append(label.text).Append('"');

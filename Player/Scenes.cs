@@ -12,15 +12,17 @@ namespace Player
     public static class Scenes
     {
         /// <summary>
-        /// The lobby's and the theme's root sits on the scene's "Canvas" beside the "TopView"
-        /// overlay, which the code finds by those names.
+        /// The lobby's and the theme's root sits on the scene's "Canvas", under "RootCanvas" beside
+        /// the "TopView" overlay; the code finds these by name.
         /// </summary>
         static GameObject UnderCanvas(string name)
         {
+            var rootCanvas = Host.CreatePlaceholder("RootCanvas");
             var canvas = Host.CreatePlaceholder("Canvas");
+            canvas.transform.SetParent(rootCanvas.transform, false);
+            Host.CreatePlaceholder("TopView").transform.SetParent(rootCanvas.transform, false);
             var root = Host.CreatePlaceholder(name);
             root.transform.SetParent(canvas.transform, false);
-            Host.CreatePlaceholder("TopView").transform.SetParent(canvas.transform, false);
             return root;
         }
 

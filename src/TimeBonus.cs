@@ -266,10 +266,7 @@ public class TimeBonus : MonoBehaviour
     void CoinsMove(Button btn)
     {
         Debug.Log("点击collection按钮，加钱，写好加钱以后加上！！");
-        // Adds coins_win to the coin display over the given durations. 20 coins then fly from the
-        // button.
-        user_coins.parent.GetComponentInChildren<AddUserCoins>().AddCoins(TimeBonusData.GetTimeBonus().coins_win, 1.0f, 1.5f);
-
+        // 20 coins fly from the button; ProductCoins adds coins_win to the coin display as they land.
         GameObject startPlane = new GameObject("startPlane");
         startPlane.transform.SetParent(this.transform);
 

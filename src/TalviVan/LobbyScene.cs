@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using EvleRio;
 using UnityEngine;
@@ -8,6 +9,7 @@ namespace TalviVan
     /// A lobby room, on the room's background prefab: the theme icons of the room (normal or High
     /// Roller, as LobbySceneManager.lobby_scene_type says) in one row on "theme_list" that scrolls by
     /// pages, with a dot for each page on "point_list". The row keeps its place across visits.
+    /// The normal room opens the daily bonus wheel while the player has free wheel spins.
     /// </summary>
     public class LobbyScene : LobbySceneBase
     {
@@ -37,7 +39,17 @@ namespace TalviVan
             else
             {
                 isIconReady = true;
+                if (UserData.wheelData.GetFreeWheelTimes() > 0)
+                {
+                    StartCoroutine(OpenDailyBonus());
+                }
             }
+        }
+
+        private IEnumerator OpenDailyBonus()
+        {
+            yield return StartCoroutine(ResourcesLoader.LoadAll(BundleType.lobby_dailybonus, false));
+            Instantiate(LobbyResourcesLoader.DailyBonusLoader.GetGameObject("roulette__prefabs__fab_dailybonus"), GameObject.Find("TopView").transform, false);
         }
 
         private void Update()

@@ -181,7 +181,8 @@ namespace UnityEngine.StandIn
 
         /// <summary>
         /// A prefab from its description in a bundle's or Resources' .prefab file, in the plainest form of
-        /// the prefab's data: {"components": [script type names], "active": bool, "children": {name: description}}.
+        /// the prefab's data: {"components": [script type names], "active": bool, "children": {name: description},
+        /// "fields": {field name: path of the child it refers to}}.
         /// The parts it leaves out are placeholders, as for any missing art.
         /// </summary>
         public static GameObject FromDescription(string name, string json, bool asset)
@@ -203,8 +204,26 @@ namespace UnityEngine.StandIn
                     if (type == null) Debug.LogError("Prefab " + name + ": no script " + typeName.GetString());
                     else go.AddComponent(type);
                 }
+            if (d.TryGetProperty("fields", out e))
+                foreach (var field in e.EnumerateObject()) Refer(go, field.Name, go.transform.FindExisting(field.Value.GetString()));
             if (d.TryGetProperty("active", out e)) go.activeSelfFlag = e.GetBoolean();
             return go;
+        }
+
+        /// <summary>Sets a script's field to the child it refers to (the object, its transform or its component).</summary>
+        static void Refer(GameObject go, string name, Transform target)
+        {
+            foreach (var c in go.components)
+            {
+                var f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null) continue;
+                if (target == null) { Debug.LogError("Prefab " + go.name + ": no child for " + name); return; }
+                object value = f.FieldType == typeof(GameObject) ? (object)target.gameObject
+                    : typeof(Transform).IsAssignableFrom(f.FieldType) ? target : target.gameObject.GetComponent(f.FieldType);
+                f.SetValue(c, value);
+                return;
+            }
+            Debug.LogError("Prefab " + go.name + ": no field " + name);
         }
 
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
