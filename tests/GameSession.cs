@@ -53,6 +53,13 @@ namespace Tests
             Host.Frame(Host.FrameStep);
         }
 
+        /// <summary>Clicks as a person would, a few frames after the button showed up (its Start has run).</summary>
+        public void Click(string name)
+        {
+            Host.RunFrames(3);
+            Xunit.Assert.StartsWith("clicked", Player.Program.Click(name));
+        }
+
         public bool RunUntil(Func<bool> condition, double seconds = 20)
         {
             return Host.RunUntil(condition, TimeSpan.FromSeconds(seconds));

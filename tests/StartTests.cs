@@ -26,7 +26,7 @@ namespace Tests
                 foreach (var cmd in new[] { "slots_theme_list", "get_profile", "shop_item_list", "get_promotion_list", "get_money_box", "game_config" })
                     Assert.True(session.Server.Received(cmd) >= 1, cmd);
 
-                Assert.StartsWith("clicked", Player.Program.Click("playGameBtn"));
+                session.Click("playGameBtn");
                 Assert.True(session.RunUntil(() => InScene("lobby") && GameObject.Find("chips_text") != null
                     && GameObject.Find("chips_text").GetComponent<Text>().text == "1,234,567"));
                 Assert.Equal(36, ThemeManager.GetInstance().GetNormalList().Count);

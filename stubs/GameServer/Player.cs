@@ -1,4 +1,6 @@
 // Stands in for the game's server: one player's state, kept in memory for the life of the server.
+using System.Collections.Generic;
+
 namespace GameServer
 {
     public class Player
@@ -22,5 +24,21 @@ namespace GameServer
         public long WheelDay;
         /// <summary>Days on which the wheel was spun.</summary>
         public int CheckInDays;
+        /// <summary>Free spin batches won in the themes, in the order they were won.</summary>
+        public List<FreeSpinBatch> FreeSpins = new List<FreeSpinBatch>();
+        public int NextFreeSpinId = 1;
+    }
+
+    /// <summary>One batch of free spins (the client's FreeSpin): played at the bet that won it.</summary>
+    public class FreeSpinBatch
+    {
+        public int Id;
+        /// <summary>The theme's bundle name, e.g. "wolves".</summary>
+        public string Theme;
+        public int Count;
+        public int Left;
+        /// <summary>Non-zero while the player has still to choose how many spins to play.</summary>
+        public int Choose;
+        public long TotalBets;
     }
 }

@@ -26,6 +26,7 @@ namespace GameServer
         readonly JsonObject data;
         readonly string clientKey;
         readonly AssetServer assets;
+        readonly string bundlesDir;
         readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
         readonly Dictionary<string, int> faults = new Dictionary<string, int>();
         readonly HashSet<string> drops = new HashSet<string>();
@@ -52,6 +53,7 @@ namespace GameServer
             {
                 throw new InvalidDataException(dataFile + ": client_key and asset_key are required");
             }
+            this.bundlesDir = bundlesDir;
             assets = new AssetServer(bundlesDir, (string)data["asset_key"], line => Log(line));
             handlers = Handlers();
             CheckPromotions();
@@ -140,6 +142,8 @@ namespace GameServer
             public NetworkStream Stream;
             public Player Player;
             public readonly object WriteLock = new object();
+            /// <summary>Messages a handler queues to follow its reply, e.g. a broadcast push.</summary>
+            public readonly List<JsonObject> Pushes = new List<JsonObject>();
         }
 
         void AcceptLoop()
@@ -254,6 +258,23 @@ namespace GameServer
                 ["identifier"] = identifier,
                 ["data"] = reply.Data ?? new JsonObject(),
             };
+            Send(c, message);
+            Log(string.Format("-> {0} code {1}", cmd, reply.Code));
+            List<JsonObject> pushes;
+            lock (sync)
+            {
+                pushes = new List<JsonObject>(c.Pushes);
+                c.Pushes.Clear();
+            }
+            foreach (JsonObject push in pushes)
+            {
+                Send(c, push);
+                Log(string.Format("-> {0} ({1})", Text(push, "cmd"), Text(push, "identifier")));
+            }
+        }
+
+        void Send(Connection c, JsonObject message)
+        {
             // The default encoder writes every non-ASCII character as \uXXXX.
             byte[] body = Encoding.ASCII.GetBytes(message.ToJsonString());
             byte[] frame = new byte[4 + body.Length];
@@ -266,7 +287,6 @@ namespace GameServer
             {
                 c.Stream.Write(frame, 0, frame.Length);
             }
-            Log(string.Format("-> {0} code {1}", cmd, reply.Code));
         }
 
         Reply Dispatch(Connection c, string cmd, JsonObject args)

@@ -1,0 +1,351 @@
+// Stands in for the game's server: the slot theme commands (entering a theme, spins, feature games).
+// A theme's size, lines and symbols come from its own bundle (Bundles/slots/<theme>/), its pays from data.json.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        /// <summary>A theme as its normal config and symbol table describe it.</summary>
+        class SlotTheme
+        {
+            /// <summary>The bundle's name, e.g. "wolves" (for "Wolves" and "WolvesVIP").</summary>
+            public string Name;
+            public int Rows;
+            public int Columns;
+            /// <summary>spinLines: for each line (line 1 first) the row it takes in each column.</summary>
+            public int[][] Lines;
+            /// <summary>For each column the symbol table's ids less that column's rotation.symbols, as the client draws.</summary>
+            public int[][] ReelSymbols;
+            /// <summary>rotation.single_symbols: at most one of each a column.</summary>
+            public HashSet<int> Single;
+        }
+
+        readonly Dictionary<string, SlotTheme> slotThemes = new Dictionary<string, SlotTheme>();
+
+        /// <summary>The name the client sends, lower-cased and without "vip" (Theme.GetThemeNameNotVIP).</summary>
+        static string BundleName(string themeName)
+        {
+            string name = themeName.ToLowerInvariant();
+            return name.EndsWith("vip") ? name.Substring(0, name.Length - 3) : name;
+        }
+
+        /// <summary>The theme read from slots__t__t_normal and slots__t__symbol in its bundle, or null when it has none.</summary>
+        SlotTheme SlotThemeOf(string themeName)
+        {
+            string name = BundleName(themeName);
+            SlotTheme t;
+            if (slotThemes.TryGetValue(name, out t))
+            {
+                return t;
+            }
+            string dir = Path.Combine(bundlesDir, "slots", name);
+            string configFile = Path.Combine(dir, string.Format("slots__{0}__{0}_normal.json", name));
+            string symbolFile = Path.Combine(dir, string.Format("slots__{0}__symbol.json", name));
+            if (name == "" || !File.Exists(configFile) || !File.Exists(symbolFile))
+            {
+                return null;
+            }
+            JsonNode config = JsonNode.Parse(File.ReadAllText(configFile));
+            int[] ids = JsonNode.Parse(File.ReadAllText(symbolFile))["symbols"].AsArray().Select(s => (int)Num(s, "id")).ToArray();
+            JsonNode rotation = config["rotation"];
+            t = new SlotTheme
+            {
+                Name = name,
+                Rows = (int)Num(config, "rows"),
+                Columns = (int)Num(config, "columns"),
+                Lines = IntArrays(config["spinLines"]),
+                Single = new HashSet<int>(Ints(rotation["single_symbols"])),
+            };
+            int[][] left = IntArrays(rotation["symbols"]);
+            t.ReelSymbols = new int[t.Columns][];
+            for (int c = 0; c < t.Columns; c++)
+            {
+                t.ReelSymbols[c] = ids.Except(c < left.Length ? left[c] : new int[0]).ToArray();
+            }
+            slotThemes[name] = t;
+            return t;
+        }
+
+        /// <summary>data.json's pay table of the theme: wild, scatter, free_spins by scatter count, pays by symbol and line length.</summary>
+        JsonNode PayTable(SlotTheme t)
+        {
+            JsonNode tables = data["pay_tables"];
+            return tables == null ? null : tables[t.Name];
+        }
+
+        long[] BetsList()
+        {
+            return data["slots"]["bets_list"].AsArray().Select(b => b.GetValue<long>()).ToArray();
+        }
+
+        /// <summary>free_spin_info lists the batches still to play; a pending batch makes the client start in free spins.</summary>
+        Reply SlotsEnterTheme(Connection c, JsonObject args)
+        {
+            string themeName = Text(args, "theme_name");
+            SlotTheme t = SlotThemeOf(themeName);
+            if (t == null)
+            {
+                return Reply.Error(CodeBadRequest, "no theme " + themeName);
+            }
+            var freeSpins = new JsonArray();
+            foreach (FreeSpinBatch b in c.Player.FreeSpins.Where(b => b.Theme == t.Name))
+            {
+                freeSpins.Add(new JsonObject
+                {
+                    ["id"] = b.Id,
+                    ["free_spin_count"] = b.Count,
+                    ["free_spin_left"] = b.Left,
+                    ["choose_free_spin"] = b.Choose,
+                    ["total_bets"] = b.TotalBets,
+                });
+            }
+            return Reply.Ok(new JsonObject
+            {
+                ["theme_name"] = themeName,
+                ["bets_list"] = Clone(data["slots"]["bets_list"]),
+                // A hit line's rewards are in line bets: total_bets / multiplier.
+                ["multiplier"] = Math.Max(1, t.Lines.Length),
+                ["jackpot_info"] = new JsonObject(),
+                ["free_spin_info"] = freeSpins,
+            });
+        }
+
+        /// <summary>
+        /// A paid spin takes total_bets; a free spin (is_free_spin 1) uses one spin of the batch free_spin_id
+        /// at that batch's bet. The result is drawn and paid here, or is the request's test_data when that
+        /// holds a spin result (item_list ...), paid its total_wins. Free spins won open a new batch.
+        /// </summary>
+        Reply SlotsSpin(Connection c, JsonObject args)
+        {
+            Player p = c.Player;
+            string themeName = Text(args, "theme_name");
+            SlotTheme t = SlotThemeOf(themeName);
+            if (t == null)
+            {
+                return Reply.Error(CodeBadRequest, "no theme " + themeName);
+            }
+            bool free = Num(args, "is_free_spin") == 1;
+            long bet;
+            if (free)
+            {
+                int id = (int)Num(args, "free_spin_id");
+                FreeSpinBatch batch = p.FreeSpins.FirstOrDefault(b => b.Id == id && b.Theme == t.Name);
+                if (batch == null || batch.Left <= 0)
+                {
+                    return Reply.Error(CodeBadRequest, "no free spin left in batch " + id);
+                }
+                batch.Left--;
+                bet = batch.TotalBets;
+            }
+            else
+            {
+                bet = Num(args, "total_bets");
+                if (!BetsList().Contains(bet))
+                {
+                    return Reply.Error(CodeBadRequest, "no such bet " + bet);
+                }
+                if (p.Coins < bet)
+                {
+                    return Reply.Error(CodeBadRequest, "not enough coins");
+                }
+                p.Coins -= bet;
+                p.SpinTimes++;
+            }
+
+            JsonObject test = args["test_data"] as JsonObject;
+            JsonObject result;
+            long wins;
+            if (test != null && test["item_list"] != null)
+            {
+                result = (JsonObject)test.DeepClone();
+                wins = Num(result, "total_wins");
+                if (result["win_ratio"] == null)
+                {
+                    result["win_ratio"] = (double)wins / bet;
+                }
+            }
+            else
+            {
+                result = DrawSpin(t, PayTable(t), bet, out wins);
+            }
+
+            int won = (int)Num(result, "free_spin_count");
+            int choose = (int)Num(result, "choose_free_spin");
+            if (won > 0 || choose > 0)
+            {
+                var batch = new FreeSpinBatch { Id = p.NextFreeSpinId++, Theme = t.Name, Count = won, Left = won, Choose = choose, TotalBets = bet };
+                p.FreeSpins.Add(batch);
+                result["free_spin_id"] = batch.Id;
+            }
+            p.FreeSpins.RemoveAll(b => b.Left <= 0 && b.Choose <= 0);
+            p.Coins += wins;
+            result["exp_info"] = GainExp(c, free ? 0 : bet);
+            result["spintimes"] = p.SpinTimes;
+            result["coins"] = p.Coins;
+            return Reply.Ok(result);
+        }
+
+        /// <summary>select_free_spins: the batch free_spin_id is to play free_spin_count spins.</summary>
+        Reply SlotsFeatureGame(Connection c, JsonObject args)
+        {
+            string feature = Text(args, "feature_game");
+            if (feature != "select_free_spins")
+            {
+                return Reply.Error(CodeBadRequest, "unknown feature_game " + feature);
+            }
+            int id = (int)Num(args, "free_spin_id");
+            int count = (int)Num(args, "free_spin_count");
+            FreeSpinBatch batch = c.Player.FreeSpins.FirstOrDefault(b => b.Id == id);
+            if (batch == null || count <= 0)
+            {
+                return Reply.Error(CodeBadRequest, "no free spin batch " + id + " to play " + count);
+            }
+            batch.Choose = 0;
+            batch.Count = count;
+            batch.Left = count;
+            return Reply.Ok(new JsonObject { ["free_spin_id"] = id, ["free_spin_count"] = count });
+        }
+
+        /// <summary>
+        /// Draws each cell from its column's symbols (a single symbol once a column) and pays each line
+        /// left to right: the wild stands for any symbol but the scatter, and leading wilds pay as wilds
+        /// when that pays more. Scatters, counted by column, win free spins.
+        /// </summary>
+        JsonObject DrawSpin(SlotTheme t, JsonNode table, long bet, out long wins)
+        {
+            var grid = new int[t.Columns][];
+            for (int c = 0; c < t.Columns; c++)
+            {
+                int[] reel = t.ReelSymbols[c];
+                int[] plain = reel.Where(id => !t.Single.Contains(id)).ToArray();
+                var singles = new HashSet<int>();
+                grid[c] = new int[t.Rows];
+                for (int r = 0; r < t.Rows; r++)
+                {
+                    int id = reel[random.Next(reel.Length)];
+                    if (t.Single.Contains(id) && !singles.Add(id))
+                    {
+                        id = plain[random.Next(plain.Length)];
+                    }
+                    grid[c][r] = id;
+                }
+            }
+
+            int wild = (int)Num(table, "wild", -1);
+            int scatter = (int)Num(table, "scatter", -1);
+            int lines = Math.Max(1, t.Lines.Length);
+            var hits = new JsonArray();
+            wins = 0;
+            for (int i = 0; i < t.Lines.Length; i++)
+            {
+                int symbol = -1, length = 0, wilds = 0;
+                for (int c = 0; c < t.Columns; c++)
+                {
+                    int id = grid[c][t.Lines[i][c]];
+                    if (id == scatter || (id != wild && symbol >= 0 && id != symbol))
+                    {
+                        break;
+                    }
+                    if (id == wild && symbol < 0)
+                    {
+                        wilds++;
+                    }
+                    else if (id != wild)
+                    {
+                        symbol = id;
+                    }
+                    length++;
+                }
+                long pay = Pay(table, symbol, length);
+                int item = symbol;
+                long wildPay = Pay(table, wild, wilds);
+                if (symbol < 0 || wildPay > pay)
+                {
+                    pay = wildPay;
+                    item = wild;
+                    length = wilds;
+                }
+                if (pay > 0)
+                {
+                    hits.Add(new JsonArray(i + 1, item, length, pay));
+                    wins += pay * bet / lines;
+                }
+            }
+
+            int scatters = grid.Count(column => column.Contains(scatter));
+            var itemList = new JsonArray();
+            foreach (int[] column in grid)
+            {
+                itemList.Add(new JsonArray(column.Select(id => (JsonNode)id).ToArray()));
+            }
+            var result = new JsonObject
+            {
+                ["item_list"] = itemList,
+                ["hit_lines"] = hits,
+                ["total_wins"] = wins,
+                ["win_ratio"] = (double)wins / bet,
+            };
+            int freeSpins = (int)Num(table == null ? null : table["free_spins"], scatters.ToString());
+            if (freeSpins > 0)
+            {
+                result["free_spin_count"] = freeSpins;
+            }
+            return result;
+        }
+
+        /// <summary>The line's pay in line bets; 0 for no pay.</summary>
+        static long Pay(JsonNode table, int symbol, int length)
+        {
+            JsonNode pays = table == null ? null : table["pays"];
+            return symbol < 0 || pays == null ? 0 : Num(pays[symbol.ToString()], length.ToString());
+        }
+
+        /// <summary>
+        /// A paid spin earns one exp per bet_per_exp coins bet; each level up pays the new level times
+        /// reward_per_level and is also pushed as a user_levelup broadcast after the reply.
+        /// </summary>
+        JsonObject GainExp(Connection c, long bet)
+        {
+            Player p = c.Player;
+            JsonNode conf = data["slots"];
+            long rewards = 0;
+            p.Exp += bet / Math.Max(1, Num(conf, "bet_per_exp", 100));
+            while (p.Exp >= p.ExpFull)
+            {
+                p.Exp -= p.ExpFull;
+                p.Level++;
+                p.ExpFull += Num(conf, "exp_full_step", 1000);
+                rewards += p.Level * Num(conf, "reward_per_level");
+            }
+            p.Coins += rewards;
+            var info = new JsonObject { ["lev"] = p.Level, ["exp"] = p.Exp, ["fullexp"] = p.ExpFull, ["rewards"] = rewards };
+            if (rewards > 0)
+            {
+                c.Pushes.Add(new JsonObject
+                {
+                    ["cmd"] = "user_levelup",
+                    ["code"] = 0,
+                    ["msg"] = "",
+                    ["identifier"] = "broadcast",
+                    ["data"] = info.DeepClone(),
+                });
+            }
+            return info;
+        }
+
+        static int[] Ints(JsonNode node)
+        {
+            return node == null ? new int[0] : node.AsArray().Select(v => v.GetValue<int>()).ToArray();
+        }
+
+        static int[][] IntArrays(JsonNode node)
+        {
+            return node == null ? new int[0][] : node.AsArray().Select(Ints).ToArray();
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using System.Linq;
+using EvleRio;
+using TalviVan;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class LobbyTests
+    {
+        static GameObject Find(string name) { return GameObject.Find(name); }
+        static string TextOf(string name) { return Find(name).GetComponent<Text>().text; }
+        static string Chips() { return TextOf("chips_text"); }
+
+        /// <summary>Starts the game and plays as a guest up to the lobby.</summary>
+        static void EnterLobby(GameSession session)
+        {
+            session.Start();
+            Assert.True(session.RunUntil(() => Find("playGameBtn") != null));
+            session.Click("playGameBtn");
+            Assert.True(session.RunUntil(() => Host.ActiveSceneName == "lobby" && Find("chips_text") != null && Chips() != "0"));
+        }
+
+        [Fact]
+        public void TheLobbyShowsTheServersThemesAsIconsInPagedGroups()
+        {
+            using (var session = new GameSession())
+            {
+                EnterLobby(session);
+                var icons = Object.FindObjectsOfType<ThemeListBtnManager>();
+                Assert.Equal(ThemeManager.GetInstance().GetNormalList().Count, icons.Length);
+                Assert.NotNull(Find("Wolves"));
+                Assert.Equal(ThemeManager.GetInstance().GetNormalThemeGroups().Count, Object.FindObjectsOfType<LobbyThemeGroup>().Length);
+                Assert.NotNull(Find("point"));
+            }
+        }
+
+        [Fact]
+        public void JackpotTickersCountUp()
+        {
+            using (var session = new GameSession())
+            {
+                EnterLobby(session);
+                var ticker = Object.FindObjectsOfType<LobbyJackpot>().First(j => j.name == "jackpot_4");
+                session.RunUntil(() => false, 0.5);
+                long before = long.Parse(ticker.GetComponent<Text>().text.Replace(",", ""));
+                session.RunUntil(() => false, 0.5);
+                Assert.True(long.Parse(ticker.GetComponent<Text>().text.Replace(",", "")) > before);
+            }
+        }
+
+        [Fact]
+        public void TheHighRollerRoomShowsItsOwnThemesAndJackpotsAndReturns()
+        {
+            using (var session = new GameSession())
+            {
+                EnterLobby(session);
+                session.Click("high_roller_btn");
+                Assert.True(session.RunUntil(() => Find("high_roller_btn") == null && Find("grand_text") != null && TextOf("grand_text") != ""));
+                Assert.Equal("vip", LobbySceneManager.lobby_scene_type);
+                Assert.Equal(ThemeManager.GetInstance().GetVipList().Count, Object.FindObjectsOfType<ThemeListBtnManager>().Length);
+
+                session.Click("home_btn");
+                Assert.True(session.RunUntil(() => Find("high_roller_btn") != null && Find("grand_text") == null));
+                Assert.Equal("normal", LobbySceneManager.lobby_scene_type);
+            }
+        }
+
+        [Fact]
+        public void TheTimingBonusIsCollectedOnceThenCountsDown()
+        {
+            using (var session = new GameSession())
+            {
+                EnterLobby(session);
+                long coins = session.Server.GetCoins(session.DeviceId);
+                session.Click("timing_btn");
+                Assert.True(session.RunUntil(() => Find("timing_count_down") != null && TextOf("timing_count_down").StartsWith("02:59")));
+                long reward = session.Server.GetCoins(session.DeviceId) - coins;
+                Assert.True(reward > 0);
+                Assert.True(session.RunUntil(() => Chips() == string.Format("{0:0,0}", coins + reward), 10));
+                session.RunUntil(() => false, 1);
+                Assert.Equal(string.Format("{0:0,0}", coins + reward), Chips());
+                Assert.Null(Find("timing_btn"));
+            }
+        }
+
+        [Fact]
+        public void TheDailyWheelSpinsPaysAndCloses()
+        {
+            using (var session = new GameSession())
+            {
+                EnterLobby(session);
+                Assert.True(session.RunUntil(() => Find("wheel") != null));
+                long coins = session.Server.GetCoins(session.DeviceId);
+                session.Click("wheel/spin");
+                Assert.True(session.RunUntil(() => Find("you_win_text") != null && UserData.wheelData.GetWheelWins() > 0
+                    && TextOf("you_win_text") == string.Format("{0:0,0}", UserData.wheelData.GetWheelWins()), 15));
+                long win = session.Server.GetCoins(session.DeviceId) - coins;
+                Assert.Equal(UserData.wheelData.GetWheelWins(), win);
+                session.Click("collect_btn");
+                Assert.True(session.RunUntil(() => Find("wheel") == null && Chips() == string.Format("{0:0,0}", coins + win), 15));
+            }
+        }
+
+        [Fact]
+        public void AWheelSpinTheServerRefusesPaysNothing()
+        {
+            using (var session = new GameSession())
+            {
+                EnterLobby(session);
+                Assert.True(session.RunUntil(() => Find("wheel") != null));
+                session.Server.FailNext("daily_wheel_spin", 200100);
+                long coins = session.Server.GetCoins(session.DeviceId);
+                session.Click("wheel/spin");
+                Assert.True(session.RunUntil(() => Find("result") != null, 15));
+                Assert.Equal(0L, UserData.wheelData.GetWheelWins());
+                Assert.Equal(coins, session.Server.GetCoins(session.DeviceId));
+            }
+        }
+
+        [Fact]
+        public void TheLevelShowsAndNoAdIsPlayedOnThisPlatform()
+        {
+            using (var session = new GameSession())
+            {
+                EnterLobby(session);
+                Assert.True(session.RunUntil(() => Find("lev_text") != null));
+                Assert.Equal(UserData.user.GetUserLevel().ToString(), TextOf("lev_text"));
+                session.Click("ad_btn");
+                session.RunUntil(() => false, 1);
+                Assert.Equal(0, session.Server.Received("click_advertisement"));
+            }
+        }
+
+        [Fact]
+        public void AForcedUpdateOpensItsPopupAndClosingItQuits()
+        {
+            using (var session = new GameSession(data => data["update_info"]["oldest_verison"] = "9.0.0"))
+            {
+                session.Start();
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<ForceUpdatePop>() != null));
+                Assert.Equal("Please update app to continue.", TextOf("title_text"));
+                session.Click("close_btn");
+                Assert.True(Host.QuitRequested);
+            }
+        }
+    }
+}
