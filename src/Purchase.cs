@@ -114,6 +114,15 @@ public class Purchase : IStoreListener
         long coins = JsonUtil.GetLong(message.Data, "coins");
         UserData.user.SetCoins(coins);
         UserData.user.AddPaymentCount();
+        if (purchaseType == "promotion" && PromotionCtrl.Instance != null)
+        {
+            ProductPromotion.GetInstance().currentPromotion.Increase();
+            PromotionCtrl.Instance.OnCloseButtonClick();
+        }
+        if (purchaseType == "pig" && Pig_Bank.Instance != null)
+        {
+            Pig_Bank.Instance.PigBankCoin();
+        }
         if (AddUserCoins.Instance != null)
         {
             AddUserCoins.Instance.SetLabelCoins(coins);

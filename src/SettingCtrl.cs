@@ -263,7 +263,7 @@ public class SettingCtrl : MonoBehaviour
         support.onClick.AddListener(() =>
         {
             BaseSoundPlayer.Instance.PlayButtonClick();
-            PlatformHelper.GetPlatformHelper().SendEmails(email, subject, null);
+            PlatformHelper.GetPlatformHelper().SendEmails(null, email, subject);
         });
 
         Button termsofservice = TranformHelper.FindTransformWithName(transform, "termsofservice").GetComponent<Button>();

@@ -5,13 +5,19 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The shop page, with the goods of shop_item_list; it opens from the shop buttons or when the coins
-/// do not cover a bet, and a good is bought through Purchase.
+/// The shop: on the buy-coins button of the lobby's and the theme's top bar. It opens the page with
+/// the goods of shop_item_list from its button or when the coins do not cover a bet, and a good is
+/// bought through Purchase.
 /// </summary>
 public class ShopPanel : MonoBehaviour
 {
     private GameObject page;
     private GameObject noEnoughCoins;
+
+    private void Start()
+    {
+        GetComponent<Button>().onClick.AddListener(() => StartCoroutine(LoadOrOpen()));
+    }
 
     /// <summary>
     /// Loads the store bundle the first time, then opens the page.
@@ -46,7 +52,7 @@ public class ShopPanel : MonoBehaviour
         if (page == null)
         {
             ResourcesLoader store = ResourcesLoader.GetAssetBundleLoader(BundleType.lobby_shop);
-            page = Instantiate(store.GetGameObject("store__prefabs__fab_store"), transform, false);
+            page = Instantiate(store.GetGameObject("store__prefabs__fab_store"), GameObject.Find("TopView").transform, false);
             noEnoughCoins = TranformHelper.FindTransformWithName(page.transform, "no_enough_coins").gameObject;
             Transform list = TranformHelper.FindTransformWithName(page.transform, "item_list");
             foreach (Goods goods in LoadingGame.shop_list)
