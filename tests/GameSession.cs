@@ -53,6 +53,22 @@ namespace Tests
             Host.Frame(Host.FrameStep);
         }
 
+        /// <summary>Starts the game and plays as a guest (or as the bound Facebook user) up to the lobby.</summary>
+        public void EnterLobby()
+        {
+            Start();
+            WaitForLobby();
+        }
+
+        /// <summary>Plays as a guest past the first-load Facebook panel, if it shows, up to the lobby.</summary>
+        public void WaitForLobby()
+        {
+            Xunit.Assert.True(RunUntil(() => GameObject.Find("playGameBtn") != null || Host.ActiveSceneName == "lobby"));
+            if (Host.ActiveSceneName != "lobby") Click("playGameBtn");
+            Xunit.Assert.True(RunUntil(() => Host.ActiveSceneName == "lobby" && GameObject.Find("chips_text") != null
+                && GameObject.Find("chips_text").GetComponent<UnityEngine.UI.Text>().text != "0"));
+        }
+
         /// <summary>Clicks as a person would, a few frames after the button showed up (its Start has run).</summary>
         public void Click(string name)
         {
@@ -63,6 +79,13 @@ namespace Tests
         public bool RunUntil(Func<bool> condition, double seconds = 20)
         {
             return Host.RunUntil(condition, TimeSpan.FromSeconds(seconds));
+        }
+
+        /// <summary>Quits the game; Start or EnterLobby opens it again on the same data folder.</summary>
+        public void Quit()
+        {
+            NetworkingManager.Exit();
+            Host.Reset();
         }
 
         public void Dispose()

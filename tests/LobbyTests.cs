@@ -14,21 +14,12 @@ namespace Tests
         static string TextOf(string name) { return Find(name).GetComponent<Text>().text; }
         static string Chips() { return TextOf("chips_text"); }
 
-        /// <summary>Starts the game and plays as a guest up to the lobby.</summary>
-        static void EnterLobby(GameSession session)
-        {
-            session.Start();
-            Assert.True(session.RunUntil(() => Find("playGameBtn") != null));
-            session.Click("playGameBtn");
-            Assert.True(session.RunUntil(() => Host.ActiveSceneName == "lobby" && Find("chips_text") != null && Chips() != "0"));
-        }
-
         [Fact]
         public void TheLobbyShowsTheServersThemesAsIconsInPagedGroups()
         {
             using (var session = new GameSession())
             {
-                EnterLobby(session);
+                session.EnterLobby();
                 var icons = Object.FindObjectsOfType<ThemeListBtnManager>();
                 Assert.Equal(ThemeManager.GetInstance().GetNormalList().Count, icons.Length);
                 Assert.NotNull(Find("Wolves"));
@@ -42,7 +33,7 @@ namespace Tests
         {
             using (var session = new GameSession())
             {
-                EnterLobby(session);
+                session.EnterLobby();
                 var ticker = Object.FindObjectsOfType<LobbyJackpot>().First(j => j.name == "jackpot_4");
                 session.RunUntil(() => false, 0.5);
                 long before = long.Parse(ticker.GetComponent<Text>().text.Replace(",", ""));
@@ -56,7 +47,7 @@ namespace Tests
         {
             using (var session = new GameSession())
             {
-                EnterLobby(session);
+                session.EnterLobby();
                 session.Click("high_roller_btn");
                 Assert.True(session.RunUntil(() => Find("high_roller_btn") == null && Find("grand_text") != null && TextOf("grand_text") != ""));
                 Assert.Equal("vip", LobbySceneManager.lobby_scene_type);
@@ -73,7 +64,7 @@ namespace Tests
         {
             using (var session = new GameSession())
             {
-                EnterLobby(session);
+                session.EnterLobby();
                 long coins = session.Server.GetCoins(session.DeviceId);
                 session.Click("timing_btn");
                 Assert.True(session.RunUntil(() => Find("timing_count_down") != null && TextOf("timing_count_down").StartsWith("02:59")));
@@ -91,7 +82,7 @@ namespace Tests
         {
             using (var session = new GameSession())
             {
-                EnterLobby(session);
+                session.EnterLobby();
                 Assert.True(session.RunUntil(() => Find("wheel") != null));
                 long coins = session.Server.GetCoins(session.DeviceId);
                 session.Click("wheel/spin");
@@ -109,7 +100,7 @@ namespace Tests
         {
             using (var session = new GameSession())
             {
-                EnterLobby(session);
+                session.EnterLobby();
                 Assert.True(session.RunUntil(() => Find("wheel") != null));
                 session.Server.FailNext("daily_wheel_spin", 200100);
                 long coins = session.Server.GetCoins(session.DeviceId);
@@ -125,7 +116,7 @@ namespace Tests
         {
             using (var session = new GameSession())
             {
-                EnterLobby(session);
+                session.EnterLobby();
                 Assert.True(session.RunUntil(() => Find("lev_text") != null));
                 Assert.Equal(UserData.user.GetUserLevel().ToString(), TextOf("lev_text"));
                 session.Click("ad_btn");

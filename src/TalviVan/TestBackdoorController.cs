@@ -387,7 +387,7 @@ namespace TalviVan
             ResourcesLoader.ClearSeriesAssetBundleLoader(BundleType.none);
             Resources.UnloadUnusedAssets();
             UnityEngine.Object.DestroyImmediate(GameManager.Instance.gameObject);
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("start");
         }
 
 

@@ -148,9 +148,27 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The load happens when the request completes, in a later frame (or at once when assetBundle is read first).</summary>
     public class AssetBundleCreateRequest : AsyncOperation
     {
-        public AssetBundle assetBundle { get; internal set; }
+        readonly Func<AssetBundle> load;
+        readonly int frame = Time.frameCount;
+        AssetBundle bundle;
+        bool loaded;
+
+        internal AssetBundleCreateRequest(Func<AssetBundle> load)
+        {
+            this.load = load;
+            doneWhen = () => Time.frameCount > frame && Complete();
+        }
+
+        bool Complete()
+        {
+            if (!loaded) { loaded = true; bundle = load(); }
+            return true;
+        }
+
+        public AssetBundle assetBundle { get { Complete(); return bundle; } }
     }
 
     public class AssetBundleRequest : AsyncOperation
@@ -186,14 +204,14 @@ namespace UnityEngine
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
         {
-            return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
+            return new AssetBundleCreateRequest(() => LoadFromFile(path));
         }
 
         public static AssetBundle LoadFromMemory(byte[] binary) { return FromZip(binary); }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
         {
-            return new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
+            return new AssetBundleCreateRequest(() => LoadFromMemory(binary));
         }
 
         static AssetBundle FromZip(byte[] bytes)
