@@ -137,5 +137,22 @@ namespace Tests
                 Assert.True(Host.QuitRequested);
             }
         }
+
+        [Fact]
+        public void TheLostNetworkPopupShowsWhenTheServerStopsAndClosesWhenItIsBack()
+        {
+            using (var session = new GameSession())
+            {
+                session.EnterLobby();
+                int tcp = session.Server.TcpPort, http = session.Server.HttpPort;
+                session.Server.Stop();
+                // The client finds the connection gone when it next sends, as its heartbeat does.
+                EvviRex.MessageSender.getInstance().Echo();
+                EvviRex.MessageSender.getInstance().Echo();
+                Assert.True(session.RunUntil(() => GameManager.Instance.NetErrorPop != null && GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+                session.Server.Start(tcp, http);
+                Assert.True(session.RunUntil(() => !GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+            }
+        }
     }
 }
