@@ -40,7 +40,7 @@ namespace Player
             });
             Host.RegisterScene("Loading_game", () => Host.CreatePlaceholder("LoadingGame").AddComponent<LoadingGame>());
             Host.RegisterScene("lobby", () => UnderCanvas("Lobby").AddComponent<LobbySceneManager>());
-            Host.RegisterScene("Loading_theme", () => Host.CreatePlaceholder("EnterThemeLoading").AddComponent<EnterThemeLoading>());
+            Host.RegisterScene("Loading_theme", () => UnderCanvas("EnterThemeLoading").AddComponent<EnterThemeLoading>());
             Host.RegisterScene("Theme", () => UnderCanvas("Theme").AddComponent<ThemeSceneManager>());
             Host.RegisterScene("Loading_lobby", () => Host.CreatePlaceholder("ExitThemeLoading").AddComponent<ExitThemeLoading>());
         }

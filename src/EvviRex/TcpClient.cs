@@ -294,7 +294,7 @@ namespace EvviRex
                             }
 
                             // the passive receive message, should be triggered on the main thread.
-                            if (receiveMessage.Cmd == "user_levelup")
+                            else if (receiveMessage.Cmd == "user_levelup")
                             {
                                 MessageQueue.push(receiveMessage);
                             }

@@ -35,11 +35,14 @@ namespace TalviVan
             home_btn.onClick.AddListener(() => HomeOnClick());
 
             var chips_text = TranformHelper.FindTransformWithName(transform, "chips_text");
-            // The coin display is added only when chips_text lacks one, and add_user_coins is
-            // assigned only then.
+            // The coin display is added only when chips_text lacks one.
             if (chips_text.GetComponent<AddUserCoins>() == null)
             {
                 add_user_coins = chips_text.gameObject.AddComponent<AddUserCoins>();
+            }
+            else
+            {
+                add_user_coins = chips_text.GetComponent<AddUserCoins>();
             }
        }
 

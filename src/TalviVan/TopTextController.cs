@@ -51,7 +51,7 @@ namespace TalviVan
             // Always present, so a theme with no description file still shows a message.
             descriptions.Add("Good Luck !");
             var name = ThemeManager.GetInstance().GetThemeNameNotVIP();
-            var route = "slots__" + name + "__description";
+            var route = "slots__" + name.ToLower() + "__description";
             var json = ThemeResourcesLoader.GetJsonData(route);
 
             if (json != null)

@@ -113,8 +113,12 @@ namespace TalviVan
             }
         }
 
+        /// <summary>
+        /// A new spin ends the last result's animations.
+        /// </summary>
         public virtual void OnRotationStart()
         {
+            AnimationChain.GetInstance().Stop();
             BottomBarUIController.Instance.OnRotationStart();
             PlayBarUIController.Instance.OnRotationStart();
         }
@@ -129,8 +133,8 @@ namespace TalviVan
         }
 
         /// <summary>
-        /// Shows the result's animations, then hands it to OnResultAnimationFinished. A failed spin
-        /// (no result) only gives the spin button back.
+        /// Shows the result's level and animations, then hands it to OnResultAnimationFinished. A
+        /// failed spin (no result) only gives the spin button back.
         /// </summary>
         public virtual void OnRotationStoped(SpinResult spinResult)
         {
@@ -140,6 +144,10 @@ namespace TalviVan
             {
                 BottomBarUIController.Instance.RefreshSpinBtn(SpinBtnState.SPIN_ENABLE);
                 return;
+            }
+            if (UserLevChange.Instance != null)
+            {
+                UserLevChange.OnRefreshLevel(spinResult);
             }
             StartCoroutine(PlayResultAnimation(spinResult));
         }

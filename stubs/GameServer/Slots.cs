@@ -1,5 +1,5 @@
 // Stands in for the game's server: the slot theme commands (entering a theme, spins, feature games).
-// A theme's size, lines and symbols come from its own bundle (Bundles/slots/<theme>/), its pays from data.json.
+// A theme's size, lines and symbols come from its own bundle (Bundles/slots/<theme>/), its pays from paytables/<theme>.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,11 +71,14 @@ namespace GameServer
             return t;
         }
 
-        /// <summary>data.json's pay table of the theme: wild, scatter, free_spins by scatter count, pays by symbol and line length.</summary>
+        /// <summary>
+        /// The theme's pay table, paytables/&lt;theme&gt;.json beside the program: wild, scatter,
+        /// free_spins by scatter count, pays by symbol and line length.
+        /// </summary>
         JsonNode PayTable(SlotTheme t)
         {
-            JsonNode tables = data["pay_tables"];
-            return tables == null ? null : tables[t.Name];
+            string file = Path.Combine(AppContext.BaseDirectory, "paytables", t.Name + ".json");
+            return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)) : null;
         }
 
         long[] BetsList()
@@ -130,16 +133,16 @@ namespace GameServer
                 return Reply.Error(CodeBadRequest, "no theme " + themeName);
             }
             bool free = Num(args, "is_free_spin") == 1;
+            FreeSpinBatch batch = null;
             long bet;
             if (free)
             {
                 int id = (int)Num(args, "free_spin_id");
-                FreeSpinBatch batch = p.FreeSpins.FirstOrDefault(b => b.Id == id && b.Theme == t.Name);
+                batch = p.FreeSpins.FirstOrDefault(b => b.Id == id && b.Theme == t.Name);
                 if (batch == null || batch.Left <= 0)
                 {
                     return Reply.Error(CodeBadRequest, "no free spin left in batch " + id);
                 }
-                batch.Left--;
                 bet = batch.TotalBets;
             }
             else
@@ -153,8 +156,6 @@ namespace GameServer
                 {
                     return Reply.Error(CodeBadRequest, "not enough coins");
                 }
-                p.Coins -= bet;
-                p.SpinTimes++;
             }
 
             JsonObject test = args["test_data"] as JsonObject;
@@ -173,14 +174,24 @@ namespace GameServer
             {
                 result = DrawSpin(t, PayTable(t), bet, out wins);
             }
-
             int won = (int)Num(result, "free_spin_count");
             int choose = (int)Num(result, "choose_free_spin");
+
+            // The result stands: only now is the player's state changed.
+            if (free)
+            {
+                batch.Left--;
+            }
+            else
+            {
+                p.Coins -= bet;
+                p.SpinTimes++;
+            }
             if (won > 0 || choose > 0)
             {
-                var batch = new FreeSpinBatch { Id = p.NextFreeSpinId++, Theme = t.Name, Count = won, Left = won, Choose = choose, TotalBets = bet };
-                p.FreeSpins.Add(batch);
-                result["free_spin_id"] = batch.Id;
+                var prize = new FreeSpinBatch { Id = p.NextFreeSpinId++, Theme = t.Name, Count = won, Left = won, Choose = choose, TotalBets = bet };
+                p.FreeSpins.Add(prize);
+                result["free_spin_id"] = prize.Id;
             }
             p.FreeSpins.RemoveAll(b => b.Left <= 0 && b.Choose <= 0);
             p.Coins += wins;
@@ -290,7 +301,7 @@ namespace GameServer
                 ["total_wins"] = wins,
                 ["win_ratio"] = (double)wins / bet,
             };
-            int freeSpins = (int)Num(table == null ? null : table["free_spins"], scatters.ToString());
+            long freeSpins = Num(table == null ? null : table["free_spins"], scatters.ToString());
             if (freeSpins > 0)
             {
                 result["free_spin_count"] = freeSpins;

@@ -286,6 +286,9 @@ namespace UnityEngine.StandIn
 
         static object BlankOf(Component c, string name, Type t)
         {
+            // A prefab cannot refer to the scene's objects: a field named after one is left for the code to find.
+            if (typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject))
+                if (Host.SceneObjects().Any(o => o.name == name && !o.isAsset && o.activeInHierarchy)) return null;
             if (t == typeof(GameObject)) return MakeChild(c.transform, name).gameObject;
             if (typeof(Transform).IsAssignableFrom(t)) return MakeChild(c.transform, name);
             if (typeof(Component).IsAssignableFrom(t))
