@@ -4,6 +4,7 @@
 // and runs frames in real time. Commands on standard input let a person play:
 //   click NAME   invokes the button (or toggle) on the active object of that name or path
 //   wait SECONDS lets the game run
+//   type NAME TEXT  types TEXT into the input field of that name (the test backdoor's test data)
 //   tree         prints the active hierarchy with its texts
 //   quit
 using System;
@@ -68,6 +69,10 @@ namespace Player
                 case "click":
                     Console.WriteLine(Click(parts.Length > 1 ? parts[1] : ""));
                     return 0;
+                case "type":
+                    string[] input = parts.Length > 1 ? parts[1].Split(new[] { ' ' }, 2) : new string[0];
+                    Console.WriteLine(Type(input.Length > 0 ? input[0] : "", input.Length > 1 ? input[1] : ""));
+                    return 0;
                 case "tree":
                     Console.Write(Tree());
                     return 0;
@@ -75,7 +80,7 @@ namespace Player
                     Application.Quit();
                     return 0;
                 default:
-                    Console.WriteLine("commands: click NAME, wait SECONDS, tree, quit");
+                    Console.WriteLine("commands: click NAME, type NAME TEXT, wait SECONDS, tree, quit");
                     return 0;
             }
         }
@@ -97,6 +102,17 @@ namespace Player
                 UnityEngine.Debug.LogException(e);
             }
             return "clicked " + PathOf(target);
+        }
+
+        /// <summary>Types text into the input field on the active object of that name or path, as a person ends an edit.</summary>
+        public static string Type(string name, string text)
+        {
+            var target = Host.Roots().SelectMany(Active).FirstOrDefault(t => t.name == name || PathOf(t).EndsWith("/" + name));
+            var field = target == null ? null : target.GetComponents<InputField>().FirstOrDefault();
+            if (field == null) return "no active input field " + name;
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+            return "typed into " + PathOf(target);
         }
 
         static System.Collections.Generic.IEnumerable<Transform> Active(GameObject root)

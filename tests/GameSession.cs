@@ -69,6 +69,31 @@ namespace Tests
                 && GameObject.Find("chips_text").GetComponent<UnityEngine.UI.Text>().text != "0"));
         }
 
+        /// <summary>From the lobby: clicks the theme's icon, which downloads the theme the first time,
+        /// again to enter it, and waits for the theme's reels.</summary>
+        public void EnterTheme(string theme)
+        {
+            bool downloaded = ThemeByName(theme).IsResourceReady();
+            Click(theme);
+            if (!downloaded)
+            {
+                Xunit.Assert.True(RunUntil(() => ThemeByName(theme).IsResourceReady() && GameObject.Find(theme).GetComponent<UnityEngine.UI.Button>().enabled));
+                Click(theme);
+            }
+            Xunit.Assert.True(RunUntil(() => Host.ActiveSceneName == "Theme" && TalviVan.UILogicController.Instance != null
+                && TalviVan.BottomBarUIController.Instance != null && TalviVan.RotationController.Instance != null
+                && TalviVan.RotationController.Instance.Status == TalviVan.SpinState.STATUS_IDLE, 30));
+            Host.RunFrames(3);
+        }
+
+        static EvleRio.Theme ThemeByName(string theme) { return EvleRio.ThemeManager.GetInstance().GetThemeByName(theme); }
+
+        /// <summary>The next spins carry this result as their test_data, as the test backdoor sends it.</summary>
+        public static void SetTestData(string json)
+        {
+            EvleRio.GameConfig.SetTestData(json == null ? null : LitJson.JsonMapper.ToObject(json));
+        }
+
         /// <summary>Clicks as a person would, a few frames after the button showed up (its Start has run).</summary>
         public void Click(string name)
         {
@@ -96,11 +121,10 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        static string FindRoot()
+        /// <summary>The project's root: the folder above tests/, wherever the build output lies.</summary>
+        static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string source = "")
         {
-            var d = new DirectoryInfo(AppContext.BaseDirectory);
-            while (d != null && !Directory.Exists(Path.Combine(d.FullName, "Bundles"))) d = d.Parent;
-            return d.FullName;
+            return Path.GetDirectoryName(Path.GetDirectoryName(source));
         }
     }
 }
