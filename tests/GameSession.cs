@@ -101,6 +101,14 @@ namespace Tests
             Xunit.Assert.StartsWith("clicked", Player.Program.Click(name));
         }
 
+        /// <summary>Waits for a pop-up's button and for its intro, which holds the button until its last step.</summary>
+        public void WaitForButton(string name, double seconds = 20)
+        {
+            Xunit.Assert.True(RunUntil(() => GameObject.Find(name) != null, seconds));
+            Host.RunFrames(2);
+            Xunit.Assert.True(RunUntil(() => GameObject.Find(name).GetComponent<UnityEngine.UI.Button>().interactable));
+        }
+
         public bool RunUntil(Func<bool> condition, double seconds = 20)
         {
             return Host.RunUntil(condition, TimeSpan.FromSeconds(seconds));

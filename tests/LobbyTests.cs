@@ -126,6 +126,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AWatchedAdsRewardPopsUpAndIsCollected()
+        {
+            using (var session = new GameSession())
+            {
+                session.EnterLobby();
+                long coins = session.Server.GetCoins(session.DeviceId);
+                // The ad SDK reports a watched ad as a message to the button's object.
+                Find("ad_btn").SendMessage("Callback", "true");
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<RewardPanel>() != null && Find("collect_btn") != null));
+                Assert.Equal(string.Format("{0:0,0}", UserData.gameConf.ad_reward), TextOf("coins"));
+                session.Click("collect_btn");
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<RewardPanel>() == null));
+                Assert.Equal(coins + UserData.gameConf.ad_reward, session.Server.GetCoins(session.DeviceId));
+                Assert.Equal(coins + UserData.gameConf.ad_reward, UserData.user.GetCoins());
+            }
+        }
+
+        [Fact]
         public void AForcedUpdateOpensItsPopupAndClosingItQuits()
         {
             using (var session = new GameSession(data => data["update_info"]["oldest_verison"] = "9.0.0"))

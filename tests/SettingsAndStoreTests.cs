@@ -36,6 +36,42 @@ namespace Tests
         }
 
         [Fact]
+        public void RateUsSupportAndTermsAreHandedToThePlatform()
+        {
+            using (var session = new GameSession())
+            {
+                session.EnterLobby();
+                var logged = new System.Collections.Generic.List<string>();
+                Application.logMessageReceived += (text, trace, type) => logged.Add(text);
+                session.Click("rate_us_btn");
+                session.Click("support");
+                session.Click("termsofservice");
+                var links = new[] { "CommentApp", "SendEmails", "ToTerms0fService" };
+                Assert.Equal(links, logged.FindAll(l => System.Array.IndexOf(links, l) >= 0));
+            }
+        }
+
+        [Fact]
+        public void TheRateUsPromptOpensAfterEnoughSpinsAndRatingIsKept()
+        {
+            using (var session = new GameSession(data =>
+            {
+                data["update_info"]["spin_range"] = new System.Text.Json.Nodes.JsonArray(0, 100);
+                data["update_info"]["spin_intervals"] = new System.Text.Json.Nodes.JsonArray(1, 1);
+                data["update_info"]["win_ratio"] = 0;
+            }))
+            {
+                session.EnterLobby();
+                session.EnterTheme("Wolves");
+                session.Click("Button_Spin");
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<RateUsPop>() != null && Find("rate_btn") != null));
+                session.Click("rate_btn");
+                Assert.Equal(1, PlayerPrefs.GetInt("RateUs"));
+                Assert.Equal(UserData.user.GetSpinTimes().ToString(), PlayerPrefs.GetString("LastRateUsOpenTime"));
+            }
+        }
+
+        [Fact]
         public void FacebookFromSettingsBindsTheTestUserAndKeepsTheReward()
         {
             using (var session = new GameSession())
@@ -50,7 +86,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheShopListsTheGoodsAndAnUnpaidPurchaseAddsNothing()
+        public void TheShopListsTheGoodsAnUnpaidPurchaseAddsNothingAndAPaidOneIsCredited()
         {
             using (var session = new GameSession())
             {
@@ -63,6 +99,26 @@ namespace Tests
                 Assert.Equal(0, session.Server.Received("payment_comeback"));
                 Assert.Equal(coins, session.Server.GetCoins(session.DeviceId));
                 Assert.Equal(string.Format("{0:0,0}", coins), TextOf("chips_text"));
+
+                UnityEngine.Purchasing.StandInStore.PayNextPurchase();
+                session.Click("buy_btn");
+                Assert.True(session.RunUntil(() => session.Server.Received("payment_comeback") == 1));
+                long paid = coins + TalviVan.LoadingGame.shop_list[0].Coins;
+                Assert.True(session.RunUntil(() => TextOf("chips_text") == string.Format("{0:0,0}", paid)));
+                Assert.Equal(paid, session.Server.GetCoins(session.DeviceId));
+            }
+        }
+
+        [Fact]
+        public void ASpinWithTooFewCoinsOpensTheShopInTheTheme()
+        {
+            using (var session = new GameSession(data => data["new_player"]["coins"] = 1000))
+            {
+                session.EnterLobby();
+                session.EnterTheme("Wolves");
+                session.Click("Button_Spin");
+                Assert.True(session.RunUntil(() => Find("item_list") != null && Find("item_list").transform.childCount == LoadingGame_ShopCount()));
+                Assert.Equal(0, session.Server.Received("slots_spin"));
             }
         }
 

@@ -33,14 +33,6 @@ namespace Tests
             Assert.True(session.RunUntil(() => ThemeSession.Instance.SpinResult != null && Idle()));
         }
 
-        /// <summary>Waits for a pop-up's button and for its intro, which holds the button until its last step.</summary>
-        static void WaitForButton(GameSession session, string name, double seconds = 20)
-        {
-            Assert.True(session.RunUntil(() => Find(name) != null, seconds));
-            Host.RunFrames(2);
-            Assert.True(session.RunUntil(() => Find(name).GetComponent<Button>().interactable));
-        }
-
         [Fact]
         public void EnteringWolvesBuildsItsScene()
         {
@@ -133,11 +125,11 @@ namespace Tests
                 GameSession.SetTestData(FreeSpins);
                 session.Click("Button_Spin");
                 Assert.True(session.RunUntil(() => Object.FindObjectOfType<TriggerFreeSpin>() != null));
-                WaitForButton(session, "start");
+                session.WaitForButton("start");
                 GameSession.SetTestData(null);
                 session.Click("start");
                 Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));
-                WaitForButton(session, "collect", 60);
+                session.WaitForButton("collect", 60);
                 Assert.Equal(3, session.Server.Received("slots_spin") - 1);
                 long coins = session.Server.GetCoins(session.DeviceId);
                 session.Click("collect");

@@ -150,6 +150,8 @@ namespace TalviVan
 
                     description = JsonUtil.GetString(updateData, "description", "Update now and get update bonus!");
 
+                    RateData.GetInstance().BuildRateConfig(updateData);
+
                     Debug.Log("latest_version_string:" + latest_version_string + "   latest_version:" + latest_version
                               + "  oldest_verison_string:" + oldest_verison_string + "  oldest_verison:" + oldest_verison);
 

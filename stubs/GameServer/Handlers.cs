@@ -48,6 +48,8 @@ namespace GameServer
                 { "bind_fcm", Empty },
                 { "echo", Empty },
                 { "click_advertisement", Empty },
+                { "collect_bonus", CollectBonus },
+                { "payment_comeback", PaymentComeback },
             };
         }
 
@@ -262,6 +264,38 @@ namespace GameServer
             p.Coins += reward;
             p.TimingBonusDue = now + interval;
             return Reply.Ok(new JsonObject { ["reward"] = reward, ["timing"] = interval });
+        }
+
+        /// <summary>A watched ad's reward (bonus_type "ad"), the game config's ad_reward.</summary>
+        Reply CollectBonus(Connection c, JsonObject args)
+        {
+            if (Text(args, "bonus_type") != "ad")
+            {
+                return Reply.Error(CodeBadRequest, "unknown bonus_type " + Text(args, "bonus_type"));
+            }
+            c.Player.Coins += Num(data["game_config"], "ad_reward");
+            return Reply.Ok(new JsonObject { ["coins"] = c.Player.Coins });
+        }
+
+        /// <summary>
+        /// A store purchase: the goods of item_id (shop item, promotion sale item or piggy bank) are
+        /// paid when the request carries the store's receipt.
+        /// </summary>
+        Reply PaymentComeback(Connection c, JsonObject args)
+        {
+            long itemId = Num(args, "item_id");
+            JsonNode goods = data["shop_items"].AsArray()
+                .Concat(data["promotions"].AsArray().SelectMany(p => p["sale_items"].AsArray()))
+                .Append(data["money_box"])
+                .FirstOrDefault(g => Num(g, "item_id") == itemId);
+            if (goods == null || Text(args, "purchase") == "")
+            {
+                return Reply.Error(CodeBadRequest, "no receipt for item " + itemId);
+            }
+            Player p = c.Player;
+            p.Coins += Num(goods, "coins") + Num(goods, "sale_coins");
+            p.PaymentCount++;
+            return Reply.Ok(new JsonObject { ["coins"] = p.Coins, ["purchase_type"] = Text(args, "purchase_type") });
         }
 
         /// <summary>
