@@ -126,6 +126,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ASpinPastTheLevelsExperienceIsPushedAsALevelUpAndShown()
+        {
+            using (var session = new GameSession(data => data["new_player"]["exp"] = 1999))
+            {
+                session.EnterLobby();
+                session.EnterTheme("Wolves");
+                session.Click("Button_Spin");
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<TalviVan.LevelUpPlayer>() != null));
+                Assert.Equal(2, UserData.user.GetUserLevel());
+                Assert.True(session.RunUntil(() => TextOf("Label_Lev") == "2"));
+            }
+        }
+
+        [Fact]
         public void AWatchedAdsRewardPopsUpAndIsCollected()
         {
             using (var session = new GameSession())
