@@ -44,7 +44,7 @@ public class ParticleManager : Common.MonoSingleton<ParticleManager> {
 		switch (currentScene) {
 			case "Loading_game":
 				break;
-			case "Lobby":
+			case "lobby":
 				InitLobbySceneParticle (null);
 				break;
 			case "Loading_theme":

@@ -40,6 +40,9 @@ namespace Tests
                 .Replace("7001", Server.TcpPort.ToString()).Replace("7002", Server.HttpPort.ToString());
             File.WriteAllText(Path.Combine(resources, "game.json"), config);
             Host.Reset();
+            // A new process: no test data, no bundle loaders of an earlier session.
+            SetTestData(null);
+            TalviVan.ResourcesLoader.ClearAllAssetBundleLoader();
             Player.Scenes.Setup(Root, Path.Combine(dir, "data"));
             Host.ResourcesPath = resources;
         }

@@ -74,9 +74,9 @@ namespace TalviVan
             label_total_Bet = TranformHelper.FindTransformWithName(transform, "Label_TotalBet").GetComponent<Text>();
             label_total_win = TranformHelper.FindTransformWithName(transform, "Label_Win").GetComponent<Text>();
 
-            // AddTotalWinCoins is added only when missing. If the label already carries one,
-            // total_win_coins keeps whatever value it had before.
-            if (label_total_win.gameObject.GetComponent<AddTotalWinCoins>() == null)
+            // AddTotalWinCoins is added only when missing; the label's own one is used otherwise.
+            total_win_coins = label_total_win.gameObject.GetComponent<AddTotalWinCoins>();
+            if (total_win_coins == null)
             {
                 total_win_coins = label_total_win.gameObject.AddComponent<AddTotalWinCoins>();
             }

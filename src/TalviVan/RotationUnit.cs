@@ -78,7 +78,6 @@ namespace TalviVan
         {
             MultiplierItemImageList = new List<ItemImage>();
             ReservedSize = 10;
-            ReadRotationConfig();
             rotationRules = new RotationRules(GetRotationMode());
         }
 
@@ -89,6 +88,8 @@ namespace TalviVan
 
         public virtual void Init()
         {
+            // The strips are read by column, which the controller sets after Awake and before Init.
+            ReadRotationConfig();
             RotationCells = new GameObject[ROTATION_CELL_COUNT];
             ItemImageListArray = new List<ItemImage>[ROTATION_CELL_COUNT];
             CalculateX2SpeedFrameScale();

@@ -185,6 +185,8 @@ namespace TalviVan
         protected void EndRespin()
         {
             ThemeSession.Instance.EndReSpin();
+            // The held reels are let go, so the next spin turns them all.
+            ThemeSession.Instance.ClearReSpinData();
             SwitchRotation(ThemeSession.Instance.SpinResult);
         }
 
@@ -200,11 +202,13 @@ namespace TalviVan
             if (ThemeSession.Instance.HasReSpinLeft())
             {
                 PlayBarUIController.Instance.SwitchToGridRotation(result);
+                ThemeController.Instance.SetRotationController(PlayBarUIController.Instance.GetGridRotationController());
                 ThemeController.Instance.ResetGridResult(result);
             }
             else
             {
                 PlayBarUIController.Instance.SwitchToClassicRotation(result);
+                ThemeController.Instance.SetRotationController(PlayBarUIController.Instance.GetClassicRotationController());
                 ThemeController.Instance.ResetClassicResult(result);
             }
         }

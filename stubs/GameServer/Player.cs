@@ -40,5 +40,7 @@ namespace GameServer
         /// <summary>Non-zero while the player has still to choose how many spins to play.</summary>
         public int Choose;
         public long TotalBets;
+        /// <summary>Won as super free spins (a result's supper_free_spin): the choice adds the pay table's super_free_spins.</summary>
+        public bool Super;
     }
 }

@@ -61,6 +61,10 @@ namespace GameServer
                 Lines = IntArrays(config["spinLines"]),
                 Single = new HashSet<int>(Ints(rotation["single_symbols"])),
             };
+            if (t.Lines.Length == 0)
+            {
+                t.Lines = AllLines(t.Rows, t.Columns);
+            }
             int[][] left = IntArrays(rotation["symbols"]);
             t.ReelSymbols = new int[t.Columns][];
             for (int c = 0; c < t.Columns; c++)
@@ -73,7 +77,11 @@ namespace GameServer
 
         /// <summary>
         /// The theme's pay table, paytables/&lt;theme&gt;.json beside the program: wild, scatter,
-        /// free_spins by scatter count, pays by symbol and line length.
+        /// free_spins by scatter count, pays by symbol and line length,
+        /// reply: keys every drawn result carries, line_wins: the key of its line wins,
+        /// spin_list: replies are lists of spins; choose_free_spins (by scatter count), choices, dice and
+        /// super_free_spins: the free spins the player chooses (SlotsFeatureGame); bonus_games: the coins a
+        /// chosen game_type pays.
         /// </summary>
         JsonNode PayTable(SlotTheme t)
         {
@@ -113,7 +121,8 @@ namespace GameServer
                 ["bets_list"] = Clone(data["slots"]["bets_list"]),
                 // A hit line's rewards are in line bets: total_bets / multiplier.
                 ["multiplier"] = Math.Max(1, t.Lines.Length),
-                ["jackpot_info"] = new JsonObject(),
+                // The jackpot info that the theme's drawn results carry (its pay table's reply), else none.
+                ["jackpot_info"] = Clone(PayTable(t)?["reply"]?["jackpot_info"]) ?? new JsonObject(),
                 ["free_spin_info"] = freeSpins,
             });
         }
@@ -161,7 +170,7 @@ namespace GameServer
             JsonObject test = args["test_data"] as JsonObject;
             JsonObject result;
             long wins;
-            if (test != null && test["item_list"] != null)
+            if (test != null && (test["item_list"] != null || test["spin_list"] != null))
             {
                 result = (JsonObject)test.DeepClone();
                 wins = Num(result, "total_wins");
@@ -169,13 +178,26 @@ namespace GameServer
                 {
                     result["win_ratio"] = (double)wins / bet;
                 }
+                // A single spin's jackpots (jackpot_list) are paid beside its total_wins, as the client adds them.
+                if (result["jackpot_list"] is JsonArray jackpots && result["spin_list"] == null)
+                {
+                    wins += jackpots.Sum(j => Num(j, "jackpot_coins"));
+                }
             }
             else
             {
-                result = DrawSpin(t, PayTable(t), bet, out wins);
+                JsonNode table = PayTable(t);
+                result = DrawSpin(t, table, bet, out wins);
+                // spin_list: the theme reads every reply as a list of spins (a spin and its re-spins).
+                if (table != null && table["spin_list"] != null)
+                {
+                    result = new JsonObject { ["spin_list"] = new JsonArray(result), ["total_wins"] = wins };
+                }
             }
-            int won = (int)Num(result, "free_spin_count");
-            int choose = (int)Num(result, "choose_free_spin");
+            // In a list of spins, the spin that wins free spins carries them.
+            JsonObject spin = Spins(result).FirstOrDefault(s => Num(s, "free_spin_count") > 0 || Num(s, "choose_free_spin") > 0) ?? result;
+            int won = (int)Num(spin, "free_spin_count");
+            int choose = (int)Num(spin, "choose_free_spin");
 
             // The result stands: only now is the player's state changed.
             if (free)
@@ -189,19 +211,36 @@ namespace GameServer
             }
             if (won > 0 || choose > 0)
             {
-                var prize = new FreeSpinBatch { Id = p.NextFreeSpinId++, Theme = t.Name, Count = won, Left = won, Choose = choose, TotalBets = bet };
+                var prize = new FreeSpinBatch { Id = p.NextFreeSpinId++, Theme = t.Name, Count = won, Left = won, Choose = choose, TotalBets = bet,
+                    Super = Text(spin, "supper_free_spin", "False") != "False" };
                 p.FreeSpins.Add(prize);
-                result["free_spin_id"] = prize.Id;
+                spin["free_spin_id"] = prize.Id;
             }
             p.FreeSpins.RemoveAll(b => b.Left <= 0 && b.Choose <= 0);
             p.Coins += wins;
             result["exp_info"] = GainExp(c, free ? 0 : bet);
             result["spintimes"] = p.SpinTimes;
+            foreach (JsonObject s in Spins(result))
+            {
+                s["coins"] = p.Coins;
+            }
             result["coins"] = p.Coins;
+            // A fast-cash reel's hit (fast_cash) is paid after the reply's balance: the client adds it itself.
+            p.Coins += Num(result["fast_cash"], "jackpot_coins");
             return Reply.Ok(result);
         }
 
-        /// <summary>select_free_spins: the batch free_spin_id is to play free_spin_count spins.</summary>
+        /// <summary>The spins of a reply: those of its spin_list, else the reply itself.</summary>
+        static IEnumerable<JsonObject> Spins(JsonObject result)
+        {
+            return result["spin_list"] is JsonArray list ? list.OfType<JsonObject>() : new[] { result };
+        }
+
+        /// <summary>
+        /// select_free_spins: the batch free_spin_id is to play free_spin_count spins, or, by its game_type,
+        /// is cashed in ("settlement") or played as that many super free spins ("super_free_spin"). The pay
+        /// table's choices, dice and super_free_spins answer the themes' own choices.
+        /// </summary>
         Reply SlotsFeatureGame(Connection c, JsonObject args)
         {
             string feature = Text(args, "feature_game");
@@ -211,21 +250,98 @@ namespace GameServer
             }
             int id = (int)Num(args, "free_spin_id");
             int count = (int)Num(args, "free_spin_count");
-            FreeSpinBatch batch = c.Player.FreeSpins.FirstOrDefault(b => b.Id == id);
-            if (batch == null || count <= 0)
+            SlotTheme t = SlotThemeOf(Text(args, "theme_name"));
+            // A request without free_spin_id is about the theme's batch in play.
+            FreeSpinBatch batch = t == null ? null : c.Player.FreeSpins.FirstOrDefault(b => b.Theme == t.Name
+                && (id != 0 ? b.Id == id : b.Left > 0 || b.Choose > 0));
+            if (batch == null)
+            {
+                return Reply.Error(CodeBadRequest, "no free spin batch " + id + " to play " + count);
+            }
+            JsonNode table = PayTable(t);
+            if (Text(args, "game_type") == "settlement")
+            {
+                // Cashed in: 5 to 250 times 1/40 of the bet for each spin left, as the client's panel offers.
+                long prize = batch.TotalBets / 40 * batch.Left * random.Next(5, 251);
+                c.Player.FreeSpins.Remove(batch);
+                c.Player.Coins += prize;
+                return Reply.Ok(new JsonObject { ["totalwins"] = prize });
+            }
+            // bonus_games: a game_type that pays a bonus of [min, max] times the bet; the batch stays to be chosen.
+            if (table != null && table["bonus_games"]?[Text(args, "game_type")] is JsonArray bonus)
+            {
+                long prize = batch.TotalBets * random.Next(Ints(bonus)[0], Ints(bonus)[1] + 1);
+                c.Player.Coins += prize;
+                return Reply.Ok(new JsonObject { ["totalwins"] = prize });
+            }
+            if (count == 0 && table != null && table["dice"] != null)
+            {
+                return DiceBonus(c, batch, Ints(table["dice"]));
+            }
+            var reply = new JsonObject();
+            // choices: the counts offered with their wild multipliers; 0 (the random pick) draws one.
+            if (table != null && table["choices"] is JsonObject choices)
+            {
+                if (count == 0)
+                {
+                    count = int.Parse(choices.ElementAt(random.Next(choices.Count)).Key);
+                }
+                List<int> multipliers = Ints(choices[count.ToString()]).ToList();
+                if (batch.Super)
+                {
+                    // Super free spins: more spins, without the lowest multiplier.
+                    count += (int)Num(table, "super_free_spins");
+                    multipliers.RemoveAt(0);
+                }
+                reply["wild_multipliers"] = new JsonArray(multipliers.Select(m => (JsonNode)m).ToArray());
+            }
+            if (count <= 0)
             {
                 return Reply.Error(CodeBadRequest, "no free spin batch " + id + " to play " + count);
             }
             batch.Choose = 0;
             batch.Count = count;
             batch.Left = count;
-            return Reply.Ok(new JsonObject { ["free_spin_id"] = id, ["free_spin_count"] = count });
+            reply["free_spin_id"] = batch.Id;
+            reply["free_spin_count"] = count;
+            return Reply.Ok(reply);
+        }
+
+        /// <summary>
+        /// The dice bonus chosen instead of free spins (Fortune88): a round of three stages of one roll, then
+        /// the centre die's roll; a roll is 3 x 3 dice (1 wins) around the centre one. A stage pays the prize
+        /// of its winning dice: dice[n - 1] in 1/30 of the bet for n dice.
+        /// </summary>
+        Reply DiceBonus(Connection c, FreeSpinBatch batch, int[] prizes)
+        {
+            var round = new JsonArray();
+            long wins = 0;
+            for (int stage = 0; stage <= 3; stage++)
+            {
+                var roll = new JsonArray();
+                int won = 0;
+                for (int i = 0; i < 9; i++)
+                {
+                    int die = random.Next(4) == 0 ? 1 : 0;
+                    won += i == 4 ? 0 : die;
+                    if (i % 3 == 0)
+                    {
+                        roll.Add(new JsonArray());
+                    }
+                    roll[i / 3].AsArray().Add(die);
+                }
+                wins += stage < 3 && won > 0 ? (long)(batch.TotalBets / 30d * prizes[won - 1]) : 0;
+                round.Add(stage < 3 ? new JsonArray(roll) : roll);
+            }
+            c.Player.FreeSpins.Remove(batch);
+            c.Player.Coins += wins;
+            return Reply.Ok(new JsonObject { ["dice_count"] = 1, ["item_list"] = new JsonArray(round), ["total_wins"] = wins });
         }
 
         /// <summary>
         /// Draws each cell from its column's symbols (a single symbol once a column) and pays each line
         /// left to right: the wild stands for any symbol but the scatter, and leading wilds pay as wilds
-        /// when that pays more. Scatters, counted by column, win free spins.
+        /// when that pays more. Scatters, counted by column (by cell where scatter_count is "cells"), win free spins.
         /// </summary>
         JsonObject DrawSpin(SlotTheme t, JsonNode table, long bet, out long wins)
         {
@@ -288,7 +404,10 @@ namespace GameServer
                 }
             }
 
-            int scatters = grid.Count(column => column.Contains(scatter));
+            // scatter_count "cells": the theme counts every scatter shown, not the columns that show one.
+            int scatters = Text(table, "scatter_count") == "cells"
+                ? grid.Sum(column => column.Count(id => id == scatter))
+                : grid.Count(column => column.Contains(scatter));
             var itemList = new JsonArray();
             foreach (int[] column in grid)
             {
@@ -301,10 +420,29 @@ namespace GameServer
                 ["total_wins"] = wins,
                 ["win_ratio"] = (double)wins / bet,
             };
+            // reply: the theme's own keys that every drawn result carries (e.g. an empty feature list).
+            if (table != null && table["reply"] is JsonObject extra)
+            {
+                foreach (var field in extra)
+                {
+                    result[field.Key] = field.Value == null ? null : field.Value.DeepClone();
+                }
+            }
+            // line_wins: the key the theme reads the line wins under, apart from its feature wins.
+            if (table != null && table["line_wins"] != null)
+            {
+                result[Text(table, "line_wins")] = wins;
+            }
             long freeSpins = Num(table == null ? null : table["free_spins"], scatters.ToString());
             if (freeSpins > 0)
             {
                 result["free_spin_count"] = freeSpins;
+            }
+            // choose_free_spins: the theme lets the player choose the free spins these scatters win.
+            long choose = Num(table == null ? null : table["choose_free_spins"], scatters.ToString());
+            if (choose > 0)
+            {
+                result["choose_free_spin"] = choose;
             }
             return result;
         }
@@ -357,6 +495,18 @@ namespace GameServer
         static int[][] IntArrays(JsonNode node)
         {
             return node == null ? new int[0][] : node.AsArray().Select(Ints).ToArray();
+        }
+
+        /// <summary>
+        /// An empty spinLines (an all-line theme) makes every combination of rows a line, numbered as the
+        /// client's SlotsLines does: line n + 1 takes the digits of n in base rows, the last column lowest.
+        /// </summary>
+        static int[][] AllLines(int rows, int columns)
+        {
+            int count = (int)Math.Pow(rows, columns);
+            return Enumerable.Range(0, count)
+                .Select(n => Enumerable.Range(0, columns).Select(c => n / (int)Math.Pow(rows, columns - 1 - c) % rows).ToArray())
+                .ToArray();
         }
     }
 }

@@ -192,7 +192,7 @@ namespace UnityEngine
         {
             foreach (var c in components)
                 if (type.IsInstanceOfType(c)) return c;
-            if (placeholder && Placeholders.CanAdd(type)) return AddComponent(type);
+            if (placeholder && Placeholders.CanAdd(type) && !Placeholders.HoldsKin(this, type)) return AddComponent(type);
             return null;
         }
 

@@ -27,5 +27,10 @@ namespace TalviVan.coyotewild
         {
             return typeof(CoyoteWildNormalUILogicController);
         }
+
+        public override Type GetFreeSpinHitPlayer()
+        {
+            return typeof(CoyoteWildFreeSpinHitPlayer);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,22 @@ namespace TalviVan.dragonsfortune
 		{
 			ThemeSession.Instance.HitFreeSpinResult = null;
 			base.SwitchNormalScene ();
+		}
+
+		/// <summary>
+		/// The extra-spins popup needs the result for its count; the round goes on once it is gone.
+		/// </summary>
+		protected override void ShowRetriggerPanel (SpinResult result)
+		{
+			base.ShowRetriggerPanel (result);
+			GameObject panel = PlayBarUIController.Instance.freeRetriggerPanel;
+			panel.GetComponent<DragonsFortuneExtraTriggerFreeSpin> ().SetSpinResult (result);
+			StartCoroutine (SpinAfter (panel));
+		}
+
+		private IEnumerator SpinAfter (GameObject panel){
+			yield return new WaitWhile (() => panel != null);
+			StartSpin ();
 		}
 		
 		private bool IsFullItemInHitColumn (int column, int itemId ,List<List<Item>> listItem){

@@ -45,6 +45,11 @@ namespace TalviVan.dragonsfortune
 			return typeof(DragonsFortuneFreeUILogicController);
 		}
 
+		public override Type GetRetriggerFreeSpin ()
+		{
+			return typeof(DragonsFortuneExtraTriggerFreeSpin);
+		}
+
 
 
 

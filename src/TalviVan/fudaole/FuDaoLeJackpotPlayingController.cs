@@ -1,3 +1,4 @@
+using EvleRio;
 using TalviVan.fudaole;
 using System.Collections;
 using System.Collections.Generic;

@@ -7,16 +7,15 @@ namespace TalviVan.fudaole
     public class FuDaoLeSpinResult : SpinResult
     {
         /// <summary>
-        /// Each server entry is [column, row, symbol]. Position takes the row first, so [2,1,9]
-        /// gives Position(1,2) mapped to 9. An empty entry is skipped, and the same position twice
-        /// throws on Add.
+        /// Each server entry is [column, row, symbol], so [2,1,9] gives Position(2,1) mapped to 9.
+        /// An empty entry is skipped, and the same position twice throws on Add.
         /// </summary>
         public FuDaoLeSpinResult(JsonData data) : base(data)
         {
             envelope_features = new Dictionary<Position, int>();
             mystery_reveals = new Dictionary<Position, int>();
             jackpot_features = new List<int>();
-            if (data.Contains("envelope_feature"))
+            if (data.ContainsKey("envelope_feature"))
             {
                 JsonData jsonData = data["envelope_feature"];
                 for (int i = 0; i < jsonData.Count; i++)
@@ -24,7 +23,7 @@ namespace TalviVan.fudaole
                     var jsonArray = JsonUtil.TransformJArrayToIntArray(jsonData[i]);
                     if (jsonArray.Length > 0)
                     {
-                        envelope_features.Add(new Position(jsonArray[1], jsonArray[0]), jsonArray[2]);
+                        envelope_features.Add(new Position(jsonArray[0], jsonArray[1]), jsonArray[2]);
 
                         UnityEngine.Debug.Log("元宝item消息：column：" + jsonArray[0] + " row" + jsonArray[1] + "item" +
                                               jsonArray[2]);
@@ -32,7 +31,7 @@ namespace TalviVan.fudaole
                 }
             }
 
-            if (data.Contains("mystery_reveal"))
+            if (data.ContainsKey("mystery_reveal"))
             {
                 JsonData jsonData = data["mystery_reveal"];
                 for (int i = 0; i < jsonData.Count; i++)
@@ -41,12 +40,12 @@ namespace TalviVan.fudaole
                     UnityEngine.Debug.Log("jsonArray的长度：" + jsonArray.Length);
                     if (jsonArray.Length > 0)
                     {
-                        mystery_reveals.Add(new Position(jsonArray[1], jsonArray[0]), jsonArray[2]);
+                        mystery_reveals.Add(new Position(jsonArray[0], jsonArray[1]), jsonArray[2]);
                     }
                 }
             }
 
-            if (data.Contains("jackpot_feature"))
+            if (data.ContainsKey("jackpot_feature"))
             {
                 JsonData jsonData = data["jackpot_feature"];
                 for (int i = 0; i < jsonData.Count; i++)

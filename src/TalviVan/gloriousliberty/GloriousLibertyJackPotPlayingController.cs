@@ -28,7 +28,7 @@ namespace TalviVan.gloriousliberty
             SetJackpotFrame(jackpotTypeImage,winLabel);
 			button_Collect = TranformHelper.FindTransformWithName(this.jackPot.transform,"Collect").gameObject.GetComponent<Button>();
 			PritaTra.PopupEffect popupEffect =jackPot.AddComponent<PritaTra.PopupEffect>();
-			popupEffect.SetCoins(jackpotCoins,"win_coins");
+			popupEffect.SetCoins(jackpotCoins,"win_coins",false);
 			popupEffect.Popup();
 			this.button_Collect.onClick.AddListener(() =>
 			{

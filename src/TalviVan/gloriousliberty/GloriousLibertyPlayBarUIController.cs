@@ -394,7 +394,7 @@ namespace TalviVan.gloriousliberty
 		IEnumerator MoveBonus(GameObject go,Vector3[] pathFly,System.Action action, bool IsLast)
 		{
 			// The Bezier path length sets how many 0.01 second real time steps the flight takes.
-			var path = PritaTra.Bezier.CreatPath (pathFly, 10);
+			var path = Bezier.CreatPath (pathFly, 10);
 			var original_scale = go.transform.localScale;
 			var i = 0;
 			float scale = 0.5f;

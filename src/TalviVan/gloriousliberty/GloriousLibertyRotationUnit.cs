@@ -215,7 +215,7 @@ namespace TalviVan.gloriousliberty
         private string GetBet(string featureStr)
         {
             long bet = long.Parse(featureStr);
-            return PritaTra.Painter.FormatDigit(bet);
+            return Painter.FormatDigit(bet);
         }
         /// <summary>
         /// During a respin, the bonus land sound plays only when a bonus lands on a cell that was

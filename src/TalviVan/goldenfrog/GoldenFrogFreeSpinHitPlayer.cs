@@ -16,14 +16,14 @@ namespace TalviVan.goldenfrog{
 			{
 				// Stops at the first column holding neither symbol, so only an unbroken run from
 				// column 0 counts.
-				if ((!spinResult.IsHaveItemInColumn(i, GoldenFrogFreeSpinHitPlayer.SCATTER_ID, new int[0]) && !spinResult.IsHaveItemInColumn(i, 2, new int[0])))
+				if ((!spinResult.IsHaveItemInColumn(i, SCATTER_ID, new int[0]) && !spinResult.IsHaveItemInColumn(i, 2, new int[0])))
 				{
 					break;
 				}
 				for (int j = 0; j < spinResult.GetItemList(i).Count; j++)
 				{
 					ItemImage scaleImage = RotationController.Instance.GetItemImage(i, j);
-					if ((scaleImage.Item.symbol.ItemID == GoldenFrogFreeSpinHitPlayer.SCATTER_ID) || (scaleImage.Item.symbol.ItemID == 2)) {
+					if ((scaleImage.Item.symbol.ItemID == SCATTER_ID) || (scaleImage.Item.symbol.ItemID == 2)) {
 						list.Add(RotationController.Instance.GetItemImage(i, j));
 					}
 				}

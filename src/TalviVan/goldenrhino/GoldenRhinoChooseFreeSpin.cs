@@ -220,7 +220,7 @@ namespace TalviVan.goldenrhino
 			msgData ["free_spin_count"] = (JsonData)free_spin_count;
 			msgData ["game_type"] = (JsonData)gameType;
 
-			TcpClient.Instance.SocketSend ("slots_feature_game",msgData);
+			TcpClient.Instance.SocketSend ("slots_feature_game",msgData, null);
 		}
 
 		public bool IsSuperFreeSpin()
@@ -360,7 +360,7 @@ namespace TalviVan.goldenrhino
 				// Replaces the current free spin with a fresh one whose total and remaining counts
 				// are both the server's count, at the current total bet.
 				ThemeSession.Instance._FreeSpinInfo.ReplaceFreeSpin(
-					new FreeSpin(freespinId, freespinCount, freespinCount, 0, ThemeSession.Instance.TotalBets)
+					new FreeSpin(freespinId, freespinCount, freespinCount, 0, ThemeSession.Instance.TotalBets, null)
 				);
 
 				UILogicController.Instance.SwitchFreeScene();

@@ -26,6 +26,8 @@ namespace TalviVan.goldenrhino
 		public override void ShowRetriggerPanel(SpinResult result)
 		{
 			base.ShowRetriggerPanel(result);
+			// GoldenRhinoExtraFreeSpin needs the result before its Start; other themes' panels take none.
+			freeRetriggerPanel.SendMessage("SetSpinResult", result, SendMessageOptions.DontRequireReceiver);
 
 			// Retrigger banner text shows the spins added by this result.
 			Text freeCount = TranformHelper.FindTransformWithName(freeRetriggerPanel.transform,"count").GetComponent<Text>();

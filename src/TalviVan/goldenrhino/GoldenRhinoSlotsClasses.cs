@@ -43,5 +43,10 @@ namespace TalviVan.goldenrhino
 		{
 			return typeof(GoldenRhinoPlayBarUIController);
 		}
+
+		public override Type GetRetriggerFreeSpin()
+		{
+			return typeof(GoldenRhinoExtraFreeSpin);
+		}
 	}
 }

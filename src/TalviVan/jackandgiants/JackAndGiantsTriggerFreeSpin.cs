@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = SelnoDorLogs.Debug;
+using Debug = UnityEngine.Debug;
 
 namespace TalviVan.jackandgiants
 {

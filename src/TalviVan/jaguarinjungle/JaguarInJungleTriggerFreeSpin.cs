@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = SelnoDorLogs.Debug;
+using Debug = UnityEngine.Debug;
 
 namespace TalviVan.jaguarinjungle
 {

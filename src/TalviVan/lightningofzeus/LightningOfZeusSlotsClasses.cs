@@ -33,6 +33,11 @@ namespace TalviVan.lightningofzeus
 
 		}
 
+		public override Type GetSpinResultList()
+		{
+			return typeof(LightningOfZeusSpinResultList);
+		}
+
 		public override Type GetTriggerFreeSpin()
 		{
 			return typeof(LightningOfZeusTriggerFreeSpin);

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Policy;
 using EvleRio;
 using TalviVan.beyondoasis;
 using UnityEngine;
 using UnityEngine.UI;
-using GridRotationUnit = TalviVan.lanternFestival.GridRotationUnit;
+using GridRotationUnit = TalviVan.GridRotationUnit;
 /// <summary>
 /// 格子转轮运动的转轮部分.
 /// </summary>

@@ -35,7 +35,7 @@ namespace TalviVan.lions100
                 try
                 {
                     extraFreeSpinPanel = Object.Instantiate(SlotsResourcesLoader.GetGameObject(ThemeManager.GetInstance().GetThemeResourcesName() + "/prefabs/extra_trigger_free"), PlayBarUIController.Instance.basePanel.transform.parent);
-                    Popup.Popups(extraFreeSpinPanel);
+                    Popup.Popups(extraFreeSpinPanel, 0.5f, 0);
                     BottomBarUIController.Instance.RefreshSpinBtn(SpinBtnState.SPIN_DISABLE);
                 }
                 catch (System.Exception e)

@@ -22,7 +22,8 @@ namespace TalviVan.pelicanstreasure
 		protected override HashSet<int> GetFixedRotationGroups(SpinResult result)
 		{
 			HashSet<int> rotationGroups = new HashSet<int>();
-			if (ThemeSession.Instance.IsFreeSpin())
+			// Only while free spins follow: after the last one every reel spins again.
+			if (ThemeSession.Instance.IsFreeSpin() && ThemeSession.Instance.FreeSpinLeft() > 0)
 			{
 				// Checks five columns; a column made entirely of item 1 stays fixed.
 				for (int i = 0; i < 5; i++)

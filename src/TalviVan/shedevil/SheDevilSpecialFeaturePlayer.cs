@@ -15,6 +15,11 @@ namespace TalviVan.shedevil
         {
         }
 
+        protected override bool IsReady()
+        {
+            return GetAnimationImages().Count > 0;
+        }
+
         /// 获取所有用来做Feature的动画
         protected override List<ItemImage> GetAnimationImages()
         {

@@ -44,7 +44,7 @@ namespace TalviVan.zhaocaijinbao
         public IEnumerator SetCaiShengAn()
         {
             yield return new WaitForSecondsRealtime(AN_TIME1);
-            zhaocai.PlayCaiShengAn("normal_1", true);
+            zhaocai.PlayCaiShengAn("normal_1", true, null, false, 0);
         }
 
         public override void ShowJackPotScene()

@@ -170,6 +170,24 @@ namespace UnityEngine.StandIn
             return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !typeof(Transform).IsAssignableFrom(t);
         }
 
+        /// <summary>
+        /// The object holds a script of the same kind (the same first script class under the engine's):
+        /// the code puts one of a kind there and swaps it for another (a round's controller), so the
+        /// prefab held none of the others.
+        /// </summary>
+        public static bool HoldsKin(GameObject go, Type t)
+        {
+            Type kind = Kind(t);
+            return kind != null && go.components.Any(c => Kind(c.GetType()) == kind);
+        }
+
+        static Type Kind(Type t)
+        {
+            if (t.Assembly == engine) return null;
+            while (t.BaseType != null && t.BaseType.Assembly != engine) t = t.BaseType;
+            return t;
+        }
+
         /// <summary>A blank prefab standing for missing art: it holds what is asked of it.</summary>
         public static GameObject Make(string name, bool asset)
         {
@@ -182,7 +200,7 @@ namespace UnityEngine.StandIn
         /// <summary>
         /// A prefab from its description in a bundle's or Resources' .prefab file, in the plainest form of
         /// the prefab's data: {"components": [script type names], "active": bool, "children": {name: description},
-        /// "fields": {field name: path of the child it refers to}}.
+        /// "fields": {field name: path of the child it refers to}, "text": the text of its Text}.
         /// The parts it leaves out are placeholders, as for any missing art.
         /// </summary>
         public static GameObject FromDescription(string name, string json, bool asset)
@@ -206,6 +224,7 @@ namespace UnityEngine.StandIn
                 }
             if (d.TryGetProperty("fields", out e))
                 foreach (var field in e.EnumerateObject()) Refer(go, field.Name, go.transform.FindExisting(field.Value.GetString()));
+            if (d.TryGetProperty("text", out e)) go.GetComponent<UI.Text>().text = e.GetString();
             if (d.TryGetProperty("active", out e)) go.activeSelfFlag = e.GetBoolean();
             return go;
         }
