@@ -4,6 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ThemeSteps;
+
 namespace Tests
 {
     /// <summary>
@@ -19,18 +21,9 @@ namespace Tests
         /// <summary>Plain with a wild on the first reel's top.</summary>
         const string WildFirst = "{\"item_list\":[[1,7,9],[7,8,10],[8,9,6],[9,10,7],[10,6,8]],\"hit_lines\":[],\"total_wins\":0}";
 
-        static GameObject Find(string name) { return GameObject.Find(name); }
         static string SpriteOf(string name) { return Find(name)?.GetComponent<Image>().overrideSprite?.name ?? ""; }
-        static bool Idle() { return RotationController.Instance.Status == SpinState.STATUS_IDLE && BottomBarUIController.Instance.mButton_Spin.interactable && UILogicController.Instance != null; }
 
-        /// <summary>A player far enough up the levels to open every theme, in the theme.</summary>
-        static GameSession Enter(string theme)
-        {
-            var session = new GameSession(data => data["new_player"]["level"] = 40);
-            session.EnterLobby();
-            session.EnterTheme(theme);
-            return session;
-        }
+        static GameSession Enter(string theme) { return EnterAtLevel(theme, 40); }
 
         /// <summary>Spins the result and waits for the button of the panel it opens.</summary>
         static void Trigger(GameSession session, string result, string button)

@@ -8,6 +8,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ThemeSteps;
+
 namespace Tests
 {
     /// <summary>
@@ -21,18 +23,9 @@ namespace Tests
 
         const string NoScatter = "{\"item_list\":[[3,4,6],[4,5,7],[5,6,8],[6,7,9],[7,8,10]],\"hit_lines\":[],\"total_wins\":0,\"win_ratio\":0}";
 
-        static GameObject Find(string name) { return GameObject.Find(name); }
-        static bool Idle() { return RotationController.Instance.Status == SpinState.STATUS_IDLE && BottomBarUIController.Instance.mButton_Spin.interactable && UILogicController.Instance != null; }
         static int SpinsSent(GameSession session) { return session.Server.Received("slots_spin"); }
 
-        /// <summary>A player of a level that has every theme unlocked, in the theme.</summary>
-        static GameSession Enter(string theme)
-        {
-            var session = new GameSession(data => data["new_player"]["level"] = 30);
-            session.EnterLobby();
-            session.EnterTheme(theme);
-            return session;
-        }
+        static GameSession Enter(string theme) { return EnterAtLevel(theme, 30); }
 
         /// <summary>Spins the trigger and waits for the start button of its panel.</summary>
         static void Trigger(GameSession session, string trigger)

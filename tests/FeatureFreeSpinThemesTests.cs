@@ -10,6 +10,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ThemeSteps;
+
 namespace Tests
 {
     /// <summary>
@@ -28,17 +30,7 @@ namespace Tests
         static string Trigger(int count) { return "{" + Scatters + ",\"free_spin_count\":" + count + "}"; }
         static string NoWin(string itemList) { return "{\"item_list\":" + itemList + ",\"hit_lines\":[],\"total_wins\":0,\"win_ratio\":0}"; }
 
-        static GameObject Find(string name) { return GameObject.Find(name); }
-        static string Chips() { return Find("chips_text").GetComponent<Text>().text; }
-        static bool Idle() { return RotationController.Instance.Status == SpinState.STATUS_IDLE && BottomBarUIController.Instance.mButton_Spin.interactable && UILogicController.Instance != null; }
-
-        static GameSession Enter(string theme)
-        {
-            var session = new GameSession(json => json["new_player"]["level"] = 30);
-            session.EnterLobby();
-            session.EnterTheme(theme);
-            return session;
-        }
+        static GameSession Enter(string theme) { return EnterAtLevel(theme, 30); }
 
         /// <summary>A spin with this winning result shows its lines, counts the win up and is paid.</summary>
         static void WinPaysItsLines(GameSession session, string win)

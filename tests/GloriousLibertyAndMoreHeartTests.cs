@@ -10,6 +10,8 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ThemeSteps;
+
 namespace Tests
 {
     /// <summary>
@@ -22,13 +24,7 @@ namespace Tests
         const string LineWin = "{\"item_list\":[[4,3,5],[5,3,6],[6,3,7],[7,3,8],[8,3,9]],\"hit_lines\":[[1,3,5,40000]],\"total_wins\":40000,\"hitline_win\":40000,\"win_ratio\":4,\"bonus_count\":0,\"bonus_features\":[]}";
         const string NoWin = "{\"item_list\":[[4,5,6],[5,6,7],[6,7,8],[7,8,9],[8,9,10]],\"hit_lines\":[],\"total_wins\":0,\"bonus_count\":0,\"bonus_features\":[]}";
 
-        static GameSession Enter(string theme)
-        {
-            var session = new GameSession(data => data["new_player"]["level"] = 20);
-            session.EnterLobby();
-            session.EnterTheme(theme);
-            return session;
-        }
+        static GameSession Enter(string theme) { return EnterAtLevel(theme, 20); }
 
         static bool Idle()
         {

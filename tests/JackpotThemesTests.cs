@@ -9,6 +9,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ThemeSteps;
+
 namespace Tests
 {
     /// <summary>
@@ -45,8 +47,6 @@ namespace Tests
         const string JackFree = "{\"item_list\":[[6,7,8],[0,8,9],[8,0,10],[9,10,0],[10,6,7]],\"hit_lines\":[],\"total_wins\":0,\"free_spin_count\":3}";
         const string JackHarpAndKeys = "{\"item_list\":[[6,7,8],[7,14,9],[8,9,15],[9,10,6],[10,6,7]],\"hit_lines\":[],\"total_wins\":0,\"key\":3}";
 
-        static bool Idle() { return RotationController.Instance.Status == SpinState.STATUS_IDLE && BottomBarUIController.Instance.mButton_Spin.interactable && UILogicController.Instance != null; }
-
         /// <summary>A base-game spin is over: its animations have run and its pay is counted onto the coins.</summary>
         static bool Settled(GameSession session)
         {
@@ -54,13 +54,7 @@ namespace Tests
                 && GameObject.Find("chips_text").GetComponent<Text>().text == string.Format("{0:0,0}", session.Server.GetCoins(session.DeviceId));
         }
 
-        static GameSession Enter(string theme)
-        {
-            var session = new GameSession(data => data["new_player"]["level"] = 20);
-            session.EnterLobby();
-            session.EnterTheme(theme);
-            return session;
-        }
+        static GameSession Enter(string theme) { return EnterAtLevel(theme, 20); }
 
         static void Spin(GameSession session, string testData)
         {

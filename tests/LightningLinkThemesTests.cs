@@ -6,6 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ThemeSteps;
+
 namespace Tests
 {
     /// <summary>
@@ -24,9 +26,7 @@ namespace Tests
         /// <summary>A spin that wins nothing, so the free spins play down as many as were won.</summary>
         const string NoWin = "{\"spin_list\":[{\"item_list\":[[3,4,5],[6,7,8],[9,3,4],[5,6,7],[8,9,3]],\"hit_lines\":[],\"bonus_features\":[]}],\"total_wins\":0}";
 
-        static GameObject Find(string name) { return GameObject.Find(name); }
         static string Text(string name) { return Find(name).GetComponent<Text>().text; }
-        static bool Idle() { return RotationController.Instance.Status == SpinState.STATUS_IDLE && BottomBarUIController.Instance.mButton_Spin.interactable && UILogicController.Instance != null; }
 
         static GameSession Enter(string theme)
         {

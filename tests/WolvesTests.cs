@@ -6,6 +6,8 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ThemeSteps;
+
 namespace Tests
 {
     /// <summary>Playing a slot theme, on Wolves (5 columns of 3 rows, 25 lines; 2 is a wolf, 0 the scatter).</summary>
@@ -16,10 +18,6 @@ namespace Tests
         const string FreeSpins = "{\"item_list\":[[3,4,6],[0,5,7],[5,0,8],[6,7,0],[7,8,10]],\"hit_lines\":[],\"total_wins\":0,\"win_ratio\":0,\"free_spin_count\":3}";
         // The free spins that follow: drawn ones may win more free spins by chance.
         const string NoScatter = "{\"item_list\":[[3,4,6],[4,5,7],[5,6,8],[6,7,9],[7,8,10]],\"hit_lines\":[],\"total_wins\":0,\"win_ratio\":0}";
-
-        static GameObject Find(string name) { return GameObject.Find(name); }
-        static string Chips() { return Find("chips_text").GetComponent<Text>().text; }
-        static bool Idle() { return RotationController.Instance.Status == SpinState.STATUS_IDLE && BottomBarUIController.Instance.mButton_Spin.interactable && UILogicController.Instance != null; }
 
         static GameSession Wolves()
         {

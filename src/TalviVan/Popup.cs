@@ -9,7 +9,7 @@ namespace TalviVan
 	{
 		//注意，该方法可能会出现bug，因为动态比例变换，可能会出现弹窗过大的方法
 		//可用jackpotpop为例
-		public static void Popups (GameObject gameObject,float time,float delay){
+		public static void Popups (GameObject gameObject,float time,float delay = 0f){
 			// Target scale is read before the object is zeroed.
 			Vector3 v3=DynamicAdaptation.GetScaleVector3(gameObject.transform);
 			gameObject.SetActive(true);

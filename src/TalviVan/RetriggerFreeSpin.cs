@@ -10,6 +10,15 @@ namespace TalviVan
     public class RetriggerFreeSpin : MonoBehaviour
     {
         private const float SHOW_TIME = 2.5f;
+        private SpinResult spinResult;
+
+        /// <summary>
+        /// The result whose added spins the popup shows; without one, the session's last result.
+        /// </summary>
+        public void SetSpinResult(SpinResult result)
+        {
+            spinResult = result;
+        }
 
         private void Start()
         {
@@ -32,9 +41,10 @@ namespace TalviVan
 
             BottomBarUIController.Instance.RefreshSpinBtn(SpinBtnState.SPIN_DISABLE);
             Text times = TranformHelper.FindChildByName<Text>(transform, "times");
-            if (times != null && ThemeSession.Instance.SpinResult != null)
+            SpinResult result = spinResult ?? ThemeSession.Instance.SpinResult;
+            if (times != null && result != null)
             {
-                times.text = ThemeSession.Instance.SpinResult.FreeSpinCount.ToString();
+                times.text = result.FreeSpinCount.ToString();
             }
             Invoke(new DelayedMethod(Close).Method.Name, SHOW_TIME);
         }
@@ -42,7 +52,7 @@ namespace TalviVan
         /// <summary>
         /// Goes on with the free spins and removes the popup.
         /// </summary>
-        private void Close()
+        protected virtual void Close()
         {
             UILogicController.Instance.SwitchFreeScene();
             Destroy(gameObject);

@@ -3,8 +3,8 @@ using TalviVan;
 namespace TalviVan.buffalocharge{
 
     /// <summary>
-    /// Overrides only the trigger, the rotation helper, the special hit-line player and the
-    /// animation chain; every other part uses the base defaults.
+    /// Overrides only the trigger, the rotation helper, the special hit-line player, the
+    /// animation chain and its free-spin panel; every other part uses the base defaults.
     /// </summary>
     public class BuffaloChargeSlotsClasses : SlotsClasses
     {
@@ -26,6 +26,11 @@ namespace TalviVan.buffalocharge{
         public override Type GetAnimationChain()
         {
             return typeof(BuffaloChargeAnimationChain);
+        }
+
+        public override Type GetFreeSpinPanelPlayer()
+        {
+            return typeof(BuffaloChargeFreeSpinPanelPlayer);
         }
     }
 }

@@ -9,9 +9,9 @@ namespace TalviVan.kingofsunset
     {
         protected override List<IHitLine> AddAnyPositionHitLine(List<IHitLine> hitLines)
         {
-            // Adds to the list it was given rather than to a copy; the sort then puts all lines in
-            // CompareTo order.
-            var addedHitLines = hitLines;
+            // Adds to a copy, as the result's own hit lines are passed in on every round; the sort
+            // then puts all lines in CompareTo order.
+            var addedHitLines = new List<IHitLine>(hitLines);
             List<int> ItemIdList = new List<int>();
             ItemIdList.Add(0);
             ItemIdList.Add(1);

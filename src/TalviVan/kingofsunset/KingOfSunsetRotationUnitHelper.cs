@@ -29,8 +29,8 @@ namespace TalviVan.kingofsunset
             }
 
             // Counts each remaining column as a possible extra scatter. With 5 columns, column 2
-            // and 2 scatters so far, this is 2 + (5 - 2) = 5.
-            int reachedCount = totalScatter + (ThemeConfigPool.GetCurrentConfig().Columns - column);
+            // and 2 scatters so far, this is 2 + (5 - 2 - 1) = 4.
+            int reachedCount = totalScatter + (ThemeConfigPool.GetCurrentConfig().Columns - column - 1);
             if (reachedCount >= GetLeastCount())
             {
                 return "scatter_" + totalScatter;

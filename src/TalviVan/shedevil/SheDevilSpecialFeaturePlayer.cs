@@ -20,6 +20,11 @@ namespace TalviVan.shedevil
             return GetAnimationImages().Count > 0;
         }
 
+        protected override float GetAnimationTime()
+        {
+            return 2f;
+        }
+
         /// 获取所有用来做Feature的动画
         protected override List<ItemImage> GetAnimationImages()
         {

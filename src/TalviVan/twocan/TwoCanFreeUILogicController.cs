@@ -216,7 +216,7 @@ namespace TalviVan.twocan {
                 FrameAnimation frameAnimation = obj.AddComponent<FrameAnimation>();
                 frameAnimation.SetRecover(false);
                 frameAnimation.InitAnimationList("wild_fly");
-                frameAnimation.Play(1f, 0f);
+                frameAnimation.Play(1f, 0f, 1);
             }catch(Exception e)
             {
                 Debug.LogError(e);
@@ -258,7 +258,7 @@ namespace TalviVan.twocan {
                 }
                 // The duration equals WILD_ANIMATION_TIME, which callers wait on after starting
                 // it.
-                frameAnimation.Play(WILD_ANIMATION_TIME, 0f);
+                frameAnimation.Play(WILD_ANIMATION_TIME, 0f, 1);
             }catch(Exception e)
             {
                 Debug.LogError(e);
