@@ -26,23 +26,37 @@ namespace Player
             return root;
         }
 
+        /// <summary>
+        /// What every scene holds beside its root: the touch trail (MyTouch, internal to the game's
+        /// assembly, so found by name) and the particle manager, whose first one stays across scenes.
+        /// </summary>
+        static void Register(string scene, System.Func<GameObject> build)
+        {
+            Host.RegisterScene(scene, () =>
+            {
+                build().AddComponent(typeof(ParticleManager).Assembly.GetType("MyTouch"));
+                Host.CreatePlaceholder("ParticleManager").AddComponent<ParticleManager>();
+            });
+        }
+
         /// <summary>Points the engine stand-in at the project's folders and registers the scenes.</summary>
         public static void Setup(string projectRoot, string dataPath)
         {
             Host.ResourcesPath = Path.Combine(projectRoot, "Resources");
             Host.StreamingAssetsPath = Path.Combine(projectRoot, "Bundles");
             Host.DataPath = dataPath;
-            Host.RegisterScene("start", () =>
+            Register("start", () =>
             {
                 var root = Host.CreatePlaceholder("GameManager");
                 root.AddComponent<GameManager>();
                 root.AddComponent<MessageQueue>();
+                return root;
             });
-            Host.RegisterScene("Loading_game", () => Host.CreatePlaceholder("LoadingGame").AddComponent<LoadingGame>());
-            Host.RegisterScene("lobby", () => UnderCanvas("Lobby").AddComponent<LobbySceneManager>());
-            Host.RegisterScene("Loading_theme", () => UnderCanvas("EnterThemeLoading").AddComponent<EnterThemeLoading>());
-            Host.RegisterScene("Theme", () => UnderCanvas("Theme").AddComponent<ThemeSceneManager>());
-            Host.RegisterScene("Loading_lobby", () => Host.CreatePlaceholder("ExitThemeLoading").AddComponent<ExitThemeLoading>());
+            Register("Loading_game", () => Host.CreatePlaceholder("LoadingGame").AddComponent<LoadingGame>().gameObject);
+            Register("lobby", () => UnderCanvas("Lobby").AddComponent<LobbySceneManager>().gameObject);
+            Register("Loading_theme", () => UnderCanvas("EnterThemeLoading").AddComponent<EnterThemeLoading>().gameObject);
+            Register("Theme", () => UnderCanvas("Theme").AddComponent<ThemeSceneManager>().gameObject);
+            Register("Loading_lobby", () => Host.CreatePlaceholder("ExitThemeLoading").AddComponent<ExitThemeLoading>().gameObject);
         }
     }
 }

@@ -4,6 +4,7 @@ using TalviVan;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.ThemeSteps;
 
 namespace Tests
 {
@@ -11,25 +12,7 @@ namespace Tests
     /// SunAndMoon, TwoCan, WeathOfPanda, KingOfSunset. Each is entered by a player of level 40 (they unlock by level).</summary>
     public class OwnReelThemesTests
     {
-        static GameObject Find(string name) { return GameObject.Find(name); }
-        static bool Idle() { return RotationController.Instance.Status == SpinState.STATUS_IDLE && BottomBarUIController.Instance.mButton_Spin.interactable && UILogicController.Instance != null; }
-
-        static GameSession Enter(string theme)
-        {
-            var session = new GameSession(json => json["new_player"]["level"] = 40);
-            session.EnterLobby();
-            session.EnterTheme(theme);
-            return session;
-        }
-
-        /// <summary>Spins with this result as the reply and waits until the reels stopped on it.</summary>
-        static void Spin(GameSession session, string result)
-        {
-            GameSession.SetTestData(result);
-            int spins = session.Server.Received("slots_spin");
-            session.Click("Button_Spin");
-            Assert.True(session.RunUntil(() => session.Server.Received("slots_spin") > spins && RotationController.Instance.Status == SpinState.STATUS_IDLE));
-        }
+        internal static GameSession Enter(string theme) { return EnterAtLevel(theme, 40); }
 
         /// <summary>From a spin that won free spins: clicks the trigger's start with firstFree as the next spins' result
         /// and waits for the free round; answers the spins sent so far.</summary>

@@ -3,7 +3,7 @@ using TalviVan;
 
 namespace TalviVan.butterflykiss{
     /// <summary>
-    /// Overrides only the rotation helper, the spin result, the free UI and the trigger.
+    /// Overrides only the rotation helper, the spin result, the free UI, the trigger and the animation chain.
     /// </summary>
     public class ButterflyKissSlotsClasses : SlotsClasses
     {      
@@ -24,6 +24,11 @@ namespace TalviVan.butterflykiss{
         public override Type GetTriggerFreeSpin()
         {
             return typeof(ButterflyKissTriggerFreeSpin);
+        }
+
+        public override Type GetAnimationChain()
+        {
+            return typeof(ButterflyKissAnimationChain);
         }
     }
 }
