@@ -16,7 +16,6 @@ namespace Tests
         const string Win = "{\"item_list\":[[3,2,6],[4,2,7],[5,2,8],[6,2,9],[7,2,10]],\"hit_lines\":[[1,2,5,50000]],\"total_wins\":50000,\"win_ratio\":2}";
         const string BigWin = "{\"item_list\":[[3,2,6],[4,2,7],[5,2,8],[6,2,9],[7,2,10]],\"hit_lines\":[[1,2,5,250000]],\"total_wins\":250000,\"win_ratio\":100}";
         const string FreeSpins = "{\"item_list\":[[3,4,6],[0,5,7],[5,0,8],[6,7,0],[7,8,10]],\"hit_lines\":[],\"total_wins\":0,\"win_ratio\":0,\"free_spin_count\":3}";
-        // The free spins that follow: drawn ones may win more free spins by chance.
         const string NoScatter = "{\"item_list\":[[3,4,6],[4,5,7],[5,6,8],[6,7,9],[7,8,10]],\"hit_lines\":[],\"total_wins\":0,\"win_ratio\":0}";
 
         static GameSession Wolves()
@@ -27,8 +26,10 @@ namespace Tests
             return session;
         }
 
+        /// <summary>A spin without scatters: a drawn one may win free spins by chance.</summary>
         static void Spin(GameSession session)
         {
+            GameSession.SetTestData(NoScatter);
             session.Click("Button_Spin");
             Assert.True(session.RunUntil(() => ThemeSession.Instance.SpinResult != null && Idle()));
         }
@@ -94,6 +95,7 @@ namespace Tests
         {
             using (var session = Wolves())
             {
+                GameSession.SetTestData(NoScatter);
                 long first = ThemeSession.Instance.TotalBets;
                 session.Click("Button_Plus");
                 Assert.Equal(ThemeSession.Instance.TotalBetsList[1], ThemeSession.Instance.TotalBets);
