@@ -53,17 +53,6 @@ namespace Tests
             return Object.FindObjectOfType<T>();
         }
 
-        /// <summary>Clicks the panel's button with free as the free spins' result; answers the spins sent so far.</summary>
-        static int StartFreeSpins(GameSession session, string free, string button = "start")
-        {
-            session.WaitForButton(button);
-            GameSession.SetTestData(free);
-            int spins = session.Server.Received("slots_spin");
-            session.Click(button);
-            Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));
-            return spins;
-        }
-
         /// <summary>Plays the free round down, collects on the statement and waits for normal play; answers the
         /// free spins played since spins.</summary>
         static int FinishFreeSpins(GameSession session, int spins)

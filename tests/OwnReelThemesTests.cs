@@ -14,18 +14,6 @@ namespace Tests
     {
         internal static GameSession Enter(string theme) { return EnterAtLevel(theme, 40); }
 
-        /// <summary>From a spin that won free spins: clicks the trigger's start with firstFree as the next spins' result
-        /// and waits for the free round; answers the spins sent so far.</summary>
-        static int StartFreeSpins(GameSession session, string firstFree = null, string start = "start")
-        {
-            session.WaitForButton(start);
-            GameSession.SetTestData(firstFree);
-            int spins = session.Server.Received("slots_spin");
-            session.Click(start);
-            Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));
-            return spins;
-        }
-
         /// <summary>Plays the rest of the free round (drawn spins), collects on the statement and waits for normal
         /// play; answers the free spins played since spins.</summary>
         static int FinishFreeSpins(GameSession session, int spins)

@@ -36,5 +36,17 @@ namespace Tests
             session.Click("Button_Spin");
             Assert.True(session.RunUntil(() => session.Server.Received("slots_spin") > spins && RotationController.Instance.Status == SpinState.STATUS_IDLE));
         }
+
+        /// <summary>From a spin that won free spins: clicks the panel's button with free as the free spins' result
+        /// and waits for the free round; answers the spins sent so far.</summary>
+        public static int StartFreeSpins(GameSession session, string free = null, string button = "start")
+        {
+            session.WaitForButton(button);
+            GameSession.SetTestData(free);
+            int spins = session.Server.Received("slots_spin");
+            session.Click(button);
+            Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));
+            return spins;
+        }
     }
 }
