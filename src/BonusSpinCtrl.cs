@@ -293,6 +293,7 @@ public class BonusSpinCtrl : MonoBehaviour
         {
             //接收到服务器消息
             EvleRio.UserData.wheelData.UpdateDailyBonusData(message);
+            EvleRio.UserData.user.AddCoins(EvleRio.UserData.wheelData.GetWheelWins());
         }
         else
         {

@@ -208,6 +208,7 @@ public class TimeBonus : MonoBehaviour
         {
             JsonData data = message.Data;
             TimeBonusData.GetTimeBonus().UpdateData(data);
+            UserData.user.AddCoins(TimeBonusData.GetTimeBonus().coins_win);
             ShowCollectCoins();
         }
         else if (message.Code == 100020)

@@ -29,18 +29,23 @@ namespace Tests
         }
 
         [Fact]
-        public void JackpotTickersCountUp()
+        public void JackpotTickersCountUpTheLightningLinkPairsToo()
         {
             using (var session = new GameSession())
             {
                 session.EnterLobby();
-                var ticker = Object.FindObjectsOfType<LobbyJackpot>().First(j => j.name == "jackpot_4");
+                var all = Object.FindObjectsOfType<LobbyJackpot>();
+                var tickers = all.Where(j => j.transform.parent.name == "home__prefabs__fab_lightning_link_right(Clone)")
+                    .Append(all.First(j => j.name == "jackpot_4")).ToList();
+                Assert.Equal(4, tickers.Count);
                 session.RunUntil(() => false, 0.5);
-                long before = long.Parse(ticker.GetComponent<Text>().text.Replace(",", ""));
+                var before = tickers.Select(Value).ToList();
                 session.RunUntil(() => false, 0.5);
-                Assert.True(long.Parse(ticker.GetComponent<Text>().text.Replace(",", "")) > before);
+                Assert.All(tickers.Zip(before, (t, b) => Value(t) > b && b > 0), Assert.True);
             }
         }
+
+        static long Value(LobbyJackpot ticker) { return long.Parse(ticker.GetComponent<Text>().text.Replace(",", "")); }
 
         [Fact]
         public void TheHighRollerRoomShowsItsOwnThemesAndJackpotsAndReturns()
@@ -74,6 +79,12 @@ namespace Tests
                 session.RunUntil(() => false, 1);
                 Assert.Equal(string.Format("{0:0,0}", coins + reward), Chips());
                 Assert.Null(Find("timing_btn"));
+
+                // The rooms' labels start from the user's coins, which hold the bonus.
+                session.Click("high_roller_btn");
+                Assert.True(session.RunUntil(() => Find("high_roller_btn") == null && Find("grand_text") != null && Find("chips_text") != null && Chips() == string.Format("{0:0,0}", coins + reward), 5));
+                session.Click("home_btn");
+                Assert.True(session.RunUntil(() => Find("grand_text") == null && Find("chips_text") != null && Chips() == string.Format("{0:0,0}", coins + reward), 5));
             }
         }
 
@@ -92,6 +103,7 @@ namespace Tests
                 Assert.Equal(UserData.wheelData.GetWheelWins(), win);
                 session.Click("collect_btn");
                 Assert.True(session.RunUntil(() => Find("wheel") == null && Chips() == string.Format("{0:0,0}", coins + win), 15));
+                Assert.Equal(coins + win, UserData.user.GetCoins());
             }
         }
 
@@ -176,14 +188,23 @@ namespace Tests
             using (var session = new GameSession())
             {
                 session.EnterLobby();
-                int tcp = session.Server.TcpPort, http = session.Server.HttpPort;
+                int tcp = session.Server.TcpPort, http = session.Server.HttpPort, registers = session.Server.Received("register"), connects = 0;
+                Application.LogCallback count = (text, trace, type) => { if (text.StartsWith("Connected to remote server")) connects++; };
+                Application.logMessageReceivedThreaded += count;
                 session.Server.Stop();
                 // The client finds the connection gone when it next sends, as its heartbeat does.
                 EvviRex.MessageSender.getInstance().Echo();
                 EvviRex.MessageSender.getInstance().Echo();
                 Assert.True(session.RunUntil(() => GameManager.Instance.NetErrorPop != null && GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+                // Refused connects are failures: nothing counts as connected while the server is down.
+                session.RunUntil(() => false, 3);
+                Assert.Equal(0, connects);
+                Assert.True(GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy);
                 session.Server.Start(tcp, http);
                 Assert.True(session.RunUntil(() => !GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+                Application.logMessageReceivedThreaded -= count;
+                Assert.Equal(1, connects);
+                Assert.Equal(registers + 1, session.Server.Received("register"));
             }
         }
     }

@@ -86,6 +86,31 @@ namespace Tests
         }
 
         [Fact]
+        public void TheFirstLoadFacebookBindsRewardShowsInTheLobbyAndIsPaidOnceWhenCollected()
+        {
+            using (var session = new GameSession())
+            {
+                session.Start();
+                Assert.True(session.RunUntil(() => Find("facebookBtn") != null));
+                session.Click("facebookBtn");
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<RewardPanel>() != null && Find("collect_btn") != null));
+                Assert.Null(Find("wheel"));
+                Assert.Equal("1,000,000", TextOf("coins"));
+                long coins = session.Server.GetCoins(session.DeviceId);
+                session.Click("collect_btn");
+                Assert.True(session.RunUntil(() => TextOf("chips_text") == string.Format("{0:0,0}", coins + 1000000), 10));
+                Assert.Equal(coins + 1000000, session.Server.GetCoins(session.DeviceId));
+
+                // The next visit: no reward pending, the day's wheel opens at once.
+                session.Quit();
+                session.Start();
+                Assert.True(session.RunUntil(() => Find("wheel") != null));
+                Assert.Null(Object.FindObjectOfType<RewardPanel>());
+                Assert.Equal(coins + 1000000, session.Server.GetCoins(session.DeviceId));
+            }
+        }
+
+        [Fact]
         public void TheShopListsTheGoodsAnUnpaidPurchaseAddsNothingAndAPaidOneIsCredited()
         {
             using (var session = new GameSession())

@@ -121,6 +121,7 @@ namespace EvviRex
                 }
                 else
                 {
+                    _socket.EndConnect(result);
                     NetworkState = NetState.Established;
                     connectedTime = TimeUtils.GetCurrentSeconds();
                 }

@@ -9,7 +9,7 @@ namespace TalviVan
     /// A lobby room, on the room's background prefab: the theme icons of the room (normal or High
     /// Roller, as LobbySceneManager.lobby_scene_type says) in one row on "theme_list" that scrolls by
     /// pages, with a dot for each page on "point_list". The row keeps its place across visits.
-    /// The normal room opens the daily bonus wheel while the player has free wheel spins.
+    /// The normal room shows the pending rewards, then the daily bonus wheel while the player has free wheel spins.
     /// </summary>
     public class LobbyScene : LobbySceneBase
     {
@@ -39,15 +39,19 @@ namespace TalviVan
             else
             {
                 isIconReady = true;
-                if (UserData.wheelData.GetFreeWheelTimes() > 0)
-                {
-                    StartCoroutine(OpenDailyBonus());
-                }
+                StartCoroutine(OpenDailyBonus());
             }
         }
 
+        /// <summary>The pending rewards (the Facebook bind's) one at a time, then the wheel.</summary>
         private IEnumerator OpenDailyBonus()
         {
+            var rewards = new List<string> { GameConf.FACEBOOK_REWARD_KEY }.FindAll(PlayerPrefs.HasKey);
+            yield return StartCoroutine(Common.MonoSingleton<RewardPop>.Instance.PopuRewardPanel(rewards));
+            if (UserData.wheelData.GetFreeWheelTimes() <= 0)
+            {
+                yield break;
+            }
             yield return StartCoroutine(ResourcesLoader.LoadAll(BundleType.lobby_dailybonus, false));
             Instantiate(LobbyResourcesLoader.DailyBonusLoader.GetGameObject("roulette__prefabs__fab_dailybonus"), GameObject.Find("TopView").transform, false);
         }

@@ -231,7 +231,7 @@ namespace GameServer
             });
         }
 
-        /// <summary>The reward is paid on the player's first bind only.</summary>
+        /// <summary>The reward is offered on the player's first bind only, and paid when it is collected (collect_bonus).</summary>
         Reply FacebookBind(Connection c, JsonObject args)
         {
             Player p = c.Player;
@@ -247,7 +247,7 @@ namespace GameServer
             {
                 p.Name = name;
             }
-            p.Coins += reward;
+            p.FacebookReward += reward;
             return Reply.Ok(new JsonObject { ["user_id"] = p.UserId, ["facebook_reward"] = reward });
         }
 
@@ -266,15 +266,23 @@ namespace GameServer
             return Reply.Ok(new JsonObject { ["reward"] = reward, ["timing"] = interval });
         }
 
-        /// <summary>A watched ad's reward (bonus_type "ad"), the game config's ad_reward.</summary>
+        /// <summary>A watched ad's reward (bonus_type "ad"), the game config's ad_reward, or the Facebook bind's reward, once.</summary>
         Reply CollectBonus(Connection c, JsonObject args)
         {
-            if (Text(args, "bonus_type") != "ad")
+            Player p = c.Player;
+            switch (Text(args, "bonus_type"))
             {
-                return Reply.Error(CodeBadRequest, "unknown bonus_type " + Text(args, "bonus_type"));
+                case "ad":
+                    p.Coins += Num(data["game_config"], "ad_reward");
+                    break;
+                case "facebook_reward":
+                    p.Coins += p.FacebookReward;
+                    p.FacebookReward = 0;
+                    break;
+                default:
+                    return Reply.Error(CodeBadRequest, "unknown bonus_type " + Text(args, "bonus_type"));
             }
-            c.Player.Coins += Num(data["game_config"], "ad_reward");
-            return Reply.Ok(new JsonObject { ["coins"] = c.Player.Coins });
+            return Reply.Ok(new JsonObject { ["coins"] = p.Coins });
         }
 
         /// <summary>

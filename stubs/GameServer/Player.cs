@@ -17,6 +17,8 @@ namespace GameServer
         public int SpinTimes;
         public long PaymentCount;
         public string FbId = "";
+        /// <summary>The Facebook bind's reward, offered at the bind and not yet collected.</summary>
+        public long FacebookReward;
         /// <summary>Unix seconds when the timing bonus can be collected.</summary>
         public long TimingBonusDue;
         public int WheelSpinsLeft;
