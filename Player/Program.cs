@@ -5,8 +5,10 @@
 //   click NAME   invokes the button (or toggle) on the active object of that name or path
 //   wait SECONDS lets the game run
 //   type NAME TEXT  types TEXT into the input field of that name (the test backdoor's test data)
+//   key NAME     presses the key (KeyCode NAME, e.g. Escape, Android's back key) for the next frame
 //   tree         prints the active hierarchy with its texts
 //   quit
+// UNITY_PLATFORM=Android runs the game as the Android device it is built for.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -30,6 +32,7 @@ namespace Player
             string root = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
             Scenes.Setup(root, Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(root, "data"));
             Host.RealTime = true;
+            if (Environment.GetEnvironmentVariable("UNITY_PLATFORM") == "Android") Host.Platform = RuntimePlatform.Android;
             var commands = new BlockingCollection<string>();
             new Thread(() =>
             {
@@ -73,6 +76,9 @@ namespace Player
                     string[] input = parts.Length > 1 ? parts[1].Split(new[] { ' ' }, 2) : new string[0];
                     Console.WriteLine(Type(input.Length > 0 ? input[0] : "", input.Length > 1 ? input[1] : ""));
                     return 0;
+                case "key":
+                    Console.WriteLine(Key(parts.Length > 1 ? parts[1] : ""));
+                    return 0;
                 case "tree":
                     Console.Write(Tree());
                     return 0;
@@ -80,7 +86,7 @@ namespace Player
                     Application.Quit();
                     return 0;
                 default:
-                    Console.WriteLine("commands: click NAME, type NAME TEXT, wait SECONDS, tree, quit");
+                    Console.WriteLine("commands: click NAME, type NAME TEXT, key NAME, wait SECONDS, tree, quit");
                     return 0;
             }
         }
@@ -113,6 +119,15 @@ namespace Player
             field.text = text;
             field.onEndEdit.Invoke(text);
             return "typed into " + PathOf(target);
+        }
+
+        /// <summary>Presses the key of that KeyCode name for the next frame.</summary>
+        public static string Key(string name)
+        {
+            KeyCode key;
+            if (!Enum.TryParse(name, out key)) return "no key " + name;
+            Host.PressKey(key);
+            return "pressed " + key;
         }
 
         static System.Collections.Generic.IEnumerable<Transform> Active(GameObject root)

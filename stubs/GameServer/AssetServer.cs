@@ -11,8 +11,9 @@ using PritaTra;
 namespace GameServer
 {
     /// <summary>
-    /// GET /path serves Bundles/path: a file as it is, a folder zipped, and path.bytes for a folder
-    /// the zip XXTEA-encrypted under the asset key. POST /api/error/log and /api/event/log log one line.
+    /// GET /path (or /android/path, as the game asks on Android) serves Bundles/path: a file as it is,
+    /// a folder zipped, and path.bytes for a folder the zip XXTEA-encrypted under the asset key.
+    /// POST /api/error/log and /api/event/log log one line.
     /// </summary>
     class AssetServer
     {
@@ -120,6 +121,10 @@ namespace GameServer
         /// <summary>The bytes for a path under the bundles folder, or null.</summary>
         byte[] Asset(string relative)
         {
+            if (relative.StartsWith("android/"))
+            {
+                relative = relative.Substring("android/".Length);
+            }
             string full = Path.GetFullPath(Path.Combine(root, relative)).TrimEnd(Path.DirectorySeparatorChar);
             if (full != root && !full.StartsWith(root + Path.DirectorySeparatorChar))
             {

@@ -1,6 +1,5 @@
 // Stands in for the Unity engine's audio, particles, rendering, camera, animation, physics 2D,
-// Playables, Assertions, scene management and the Android bridge: state only, nothing is played,
-// drawn or called on a device.
+// Playables, Assertions and scene management: state only, nothing is played or drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.StandIn;
@@ -172,26 +171,6 @@ namespace UnityEngine
         public static UnityEngine.Rendering.AmbientMode ambientMode { get; set; }
         public static Color ambientLight { get; set; }
     }
-
-    public class AndroidJavaObject : IDisposable
-    {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T Get<T>(string fieldName) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
-        public void Dispose() { }
-    }
-
-    /// <summary>No Java VM here: calls do nothing and return defaults.</summary>
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
-    }
-
-    public delegate void AndroidJavaRunnable();
 }
 
 namespace UnityEngine.Rendering

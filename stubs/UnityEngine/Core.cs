@@ -99,7 +99,7 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
         public static bool isMobilePlatform { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return Host.Platform; } }
         public static string version { get; set; } = "1.0.0";
         public static string identifier { get; set; } = "com.standin.slots";
         public static string productName { get; set; } = "Slots";
@@ -249,13 +249,19 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    /// <summary>No keyboard or touch screen here: the Player's commands act on buttons instead.</summary>
+    /// <summary>No keyboard or touch screen here: the Player's commands act on buttons, and its key command presses a key.</summary>
     public static class Input
     {
+        static KeyCode pressed, down;
+
+        /// <summary>The key is down for the next frame only.</summary>
+        internal static void Press(KeyCode key) { pressed = key; }
+        internal static void NextFrame() { down = pressed; pressed = KeyCode.None; }
+
         public static Touch[] touches { get { return new Touch[0]; } }
         public static int touchCount { get { return 0; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == down; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }

@@ -43,6 +43,17 @@ namespace UnityEngine.StandIn
 
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>What Application.platform answers: the Player's setting, LinuxPlayer unless set (and after Reset).</summary>
+        public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
+
+        /// <summary>Presses a key: Input.GetKeyDown is true for it in the next frame only.</summary>
+        public static void PressKey(KeyCode key) { Input.Press(key); }
+
+        static readonly List<Action> nextFrame = new List<Action>();
+
+        /// <summary>Runs an action at the start of the next frame, as the engine delivers a native plugin's message.</summary>
+        internal static void NextFrame(Action action) { lock (Lock) nextFrame.Add(action); }
+
         public static string ResourcesPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "Resources");
         public static string StreamingAssetsPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "Bundles");
         public static string DataPath { get; set; } =
@@ -283,6 +294,10 @@ namespace UnityEngine.StandIn
             {
                 mainThread = Environment.CurrentManagedThreadId;
                 Time.Advance(dt);
+                Input.NextFrame();
+                var due = nextFrame.ToArray();
+                nextFrame.Clear();
+                foreach (var action in due) action();
                 RunStarts();
                 while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
                 {
@@ -382,6 +397,11 @@ namespace UnityEngine.StandIn
                 pendingScene = null;
                 ActiveSceneName = string.Empty;
                 QuitRequested = false;
+                Platform = RuntimePlatform.LinuxPlayer;
+                nextFrame.Clear();
+                Input.Press(KeyCode.None);
+                Input.NextFrame();
+                AndroidJavaObject.Reset();
                 Time.Reset();
                 PlayerPrefs.Reload();
             }
