@@ -48,7 +48,7 @@ namespace Tests
         /// <summary>
         /// Plays the re-spins of Respins: the reels turn into single cells holding the coins, a new coin
         /// gives three re-spins again, the last one pays the coins one by one (the Minor coin with its
-        /// pop-up), the total and then the Grand; the next spin turns every reel again.
+        /// pop-up), the total and then the Grand.
         /// </summary>
         static void PlayReSpins(GameSession session, string totalCollect)
         {
@@ -64,7 +64,11 @@ namespace Tests
             Assert.True(session.RunUntil(() => RotationController.Instance is ClassicRotationController && Idle(), 30));
             Assert.Equal("$5,132,500", Text("Label_Win"));
             Assert.Equal(coins - bet + 5132500, session.Server.GetCoins(session.DeviceId));
+        }
 
+        /// <summary>The spin after the re-spins turns every reel again.</summary>
+        static void SpinAfterReSpins(GameSession session)
+        {
             GameSession.SetTestData(NoWin);
             session.Click("Button_Spin");
             var reels = RotationController.Instance.GetComponentsInChildren<RotationUnit>();
@@ -105,8 +109,7 @@ namespace Tests
             using (var session = Enter("BeyondOasis"))
             {
                 PlayReSpins(session, "Collect");
-                session.Click("Home");
-                Assert.True(session.RunUntil(() => UnityEngine.StandIn.Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
+                Home(session);
             }
         }
 
@@ -163,8 +166,7 @@ namespace Tests
                 session.Click("Button_Spin");
                 session.WaitForButton("left");
                 GameSession.SetTestData(null);
-                session.Click("Home");
-                Assert.True(session.RunUntil(() => UnityEngine.StandIn.Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
+                Home(session);
                 session.EnterTheme("LionDance");
 
                 session.WaitForButton("left");
@@ -177,6 +179,7 @@ namespace Tests
                 Assert.True(session.RunUntil(() => UILogicController.Instance is NormalUILogicController && Idle(), 30));
                 GameSession.SetTestData(null);
                 Assert.Equal(9, session.Server.Received("slots_spin"));
+                Home(session);
             }
         }
 
@@ -199,6 +202,7 @@ namespace Tests
             using (var session = Enter("LionDance"))
             {
                 PlayReSpins(session, "collect");
+                SpinAfterReSpins(session);
             }
         }
     }

@@ -38,6 +38,12 @@ namespace TalviVan
 
         private void Update()
         {
+            // After Home the session stays cleared: reading it here would make a new one and undo
+            // the exit the scene's teardown relies on.
+            if (ThemeSession.IsExit)
+            {
+                return;
+            }
             // The values are first shown here, once every subclass has run its Awake and Start and
             // so has its own data ready.
             if (!valuesShown)
