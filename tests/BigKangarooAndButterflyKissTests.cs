@@ -87,6 +87,8 @@ namespace Tests
                 session.Click("start");
                 Assert.True(session.RunUntil(() => session.Server.Received("slots_spin") > spins && ThemeSession.Instance.SpinResult != null && Idle(), 30));
                 Assert.Equal(4, ThemeSession.Instance.FreeSpinLeft());
+                // The wilds' wins of the trigger come back with the batch.
+                Assert.True(session.RunUntil(() => Find("value") != null && TextOf("value") == "1,200"));
             }
         }
 

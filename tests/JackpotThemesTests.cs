@@ -43,7 +43,7 @@ namespace Tests
         const string JackWalkingWild = "{\"respin_count\":2,\"total_wins\":300,\"spin_list\":["
             + "{\"item_list\":[[6,7,8],[7,8,9],[8,1,10],[9,10,6],[10,6,7]],\"hit_lines\":[],\"total_wins\":0,\"respin_left\":2},"
             + "{\"item_list\":[[6,7,8],[7,1,9],[8,9,10],[9,10,6],[10,6,7]],\"hit_lines\":[],\"total_wins\":0,\"respin_left\":1},"
-            + "{\"item_list\":[[6,1,8],[7,8,9],[8,8,10],[9,9,6],[10,10,7]],\"hit_lines\":[[1,8,3,300]],\"total_wins\":300,\"win_ratio\":0.12,\"respin_left\":0}]}";
+            + "{\"item_list\":[[6,1,8],[7,8,9],[8,8,10],[9,9,6],[10,10,7]],\"hit_lines\":[[1,8,3,300]],\"total_wins\":300,\"respin_left\":0}]}";
         const string JackFree = "{\"item_list\":[[6,7,8],[0,8,9],[8,0,10],[9,10,0],[10,6,7]],\"hit_lines\":[],\"total_wins\":0,\"free_spin_count\":3}";
         const string JackHarpAndKeys = "{\"item_list\":[[6,7,8],[7,14,9],[8,9,15],[9,10,6],[10,6,7]],\"hit_lines\":[],\"total_wins\":0,\"key\":3}";
 
@@ -227,6 +227,8 @@ namespace Tests
                 Assert.True(session.RunUntil(() => !ThemeSession.Instance.IsInRespin() && Settled(session), 60));
                 Assert.Equal(1, RotationController.Instance.GetItemImage(0, 1).Item.symbol.ItemID);
                 Assert.Equal(coins - bet + 300, session.Server.GetCoins(session.DeviceId));
+                // The last re-spin's win shows, by the win_ratio the server gives each spin of the list.
+                Assert.Equal("$300", Find("Label_Win").GetComponent<Text>().text);
 
                 // Three free spins of three beans each light the meter up to the harp; harps and beans play their feature.
                 PlayFreeSpins(session, JackFree, JackHarpAndKeys, () => Object.FindObjectOfType<JackAndGiantsSpecialFeaturePlayer>() != null, () =>

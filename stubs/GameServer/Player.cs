@@ -1,5 +1,6 @@
 // Stands in for the game's server: one player's state, kept in memory for the life of the server.
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 
 namespace GameServer
 {
@@ -42,5 +43,7 @@ namespace GameServer
         public long TotalBets;
         /// <summary>Won as super free spins (a result's supper_free_spin): the choice adds the pay table's super_free_spins.</summary>
         public bool Super;
+        /// <summary>The spin that won the batch, as it was sent: its theme's own data (wild_wins ...) comes back with the batch.</summary>
+        public JsonObject Extra;
     }
 }

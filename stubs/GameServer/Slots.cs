@@ -113,6 +113,7 @@ namespace GameServer
                     ["free_spin_left"] = b.Left,
                     ["choose_free_spin"] = b.Choose,
                     ["total_bets"] = b.TotalBets,
+                    ["extra_data"] = b.Extra.DeepClone(),
                 });
             }
             return Reply.Ok(new JsonObject
@@ -174,9 +175,13 @@ namespace GameServer
             {
                 result = (JsonObject)test.DeepClone();
                 wins = Num(result, "total_wins");
-                if (result["win_ratio"] == null)
+                // The client reads each spin's win type from its own win_ratio: the reply's and each of its spin_list.
+                foreach (JsonObject s in Spins(result).Append(result))
                 {
-                    result["win_ratio"] = (double)wins / bet;
+                    if (s["win_ratio"] == null)
+                    {
+                        s["win_ratio"] = (double)Num(s, "total_wins") / bet;
+                    }
                 }
                 // A single spin's jackpots (jackpot_list) are paid beside its total_wins, as the client adds them.
                 if (result["jackpot_list"] is JsonArray jackpots && result["spin_list"] == null)
@@ -212,7 +217,7 @@ namespace GameServer
             if (won > 0 || choose > 0)
             {
                 var prize = new FreeSpinBatch { Id = p.NextFreeSpinId++, Theme = t.Name, Count = won, Left = won, Choose = choose, TotalBets = bet,
-                    Super = Text(spin, "supper_free_spin", "False") != "False" };
+                    Super = Text(spin, "supper_free_spin", "False") != "False", Extra = (JsonObject)spin.DeepClone() };
                 p.FreeSpins.Add(prize);
                 spin["free_spin_id"] = prize.Id;
             }
