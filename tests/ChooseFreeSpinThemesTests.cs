@@ -85,15 +85,19 @@ namespace Tests
                 Trigger(session, Choose.Replace("}", ",\"wild_rewards\":\"true\",\"wild_multiplier\":3}"), "multiple_dice");
                 Assert.Equal("x3", Find("beishu").GetComponent<Text>().text);
                 GameSession.SetTestData(null);
+                long coins = session.Server.GetCoins(session.DeviceId);
                 session.Click("multiple_dice");
                 Assert.True(session.RunUntil(() => Object.FindObjectOfType<TalviVan.fortune88.Fortune88DiceController>() != null));
-                // A touch rolls each of the three stages; the centre die then rolls by itself.
+                // A touch rolls each of the three stages (again by itself while a roll wins a new die); the centre die then rolls.
                 for (int stage = 0; stage < 3; stage++)
                 {
-                    Assert.True(session.RunUntil(() => Find("touch") != null, 30));
+                    Assert.True(session.RunUntil(() => Find("touch") != null, 90));
                     session.Click("touch");
                 }
-                Assert.True(session.RunUntil(() => Object.FindObjectOfType<TalviVan.fortune88.Fortune88DiceController>() == null, 60));
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<TalviVan.fortune88.Fortune88DiceController>() == null, 90));
+                // Each stage's prize was counted onto the win, up to what the server paid.
+                string paid = string.Format("${0:0,0}", session.Server.GetCoins(session.DeviceId) - coins);
+                Assert.True(session.RunUntil(() => Find("Label_Win").GetComponent<Text>().text == paid));
                 Assert.Equal(0, ThemeSession.Instance.FreeSpinCount());
                 Assert.Equal(session.Server.GetCoins(session.DeviceId), EvleRio.UserData.user.GetCoins());
                 Assert.True(session.RunUntil(Idle));

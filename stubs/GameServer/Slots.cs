@@ -313,9 +313,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The dice bonus chosen instead of free spins (Fortune88): a round of three stages of one roll, then
-        /// the centre die's roll; a roll is 3 x 3 dice (1 wins) around the centre one. A stage pays the prize
-        /// of its winning dice: dice[n - 1] in 1/30 of the bet for n dice.
+        /// The dice bonus chosen instead of free spins (Fortune88): a round of three stages, then the centre
+        /// die's roll; a roll is 3 x 3 dice (1 wins) around the centre one. A stage rolls until a roll wins no
+        /// new die: a die that won is held (stays 1) while the others roll again. The client lets its held dice
+        /// go as the stage's last roll starts, so that roll wins none. A stage pays the prize of its winning
+        /// dice: dice[n - 1] in 1/30 of the bet for n dice.
         /// </summary>
         Reply DiceBonus(Connection c, FreeSpinBatch batch, int[] prizes)
         {
@@ -323,20 +325,26 @@ namespace GameServer
             long wins = 0;
             for (int stage = 0; stage <= 3; stage++)
             {
-                var roll = new JsonArray();
-                int won = 0;
-                for (int i = 0; i < 9; i++)
+                var rolls = new JsonArray();
+                var dice = new int[9];
+                int won = 0, before;
+                do
                 {
-                    int die = random.Next(4) == 0 ? 1 : 0;
-                    won += i == 4 ? 0 : die;
-                    if (i % 3 == 0)
+                    before = won;
+                    var roll = new JsonArray(new JsonArray(), new JsonArray(), new JsonArray());
+                    for (int i = 0; i < 9; i++)
                     {
-                        roll.Add(new JsonArray());
+                        if (dice[i] == 0 && random.Next(4) == 0)
+                        {
+                            dice[i] = 1;
+                            won += i == 4 ? 0 : 1;
+                        }
+                        roll[i / 3].AsArray().Add(dice[i]);
                     }
-                    roll[i / 3].AsArray().Add(die);
-                }
+                    rolls.Add(roll);
+                } while (stage < 3 && won > before);
                 wins += stage < 3 && won > 0 ? (long)(batch.TotalBets / 30d * prizes[won - 1]) : 0;
-                round.Add(stage < 3 ? new JsonArray(roll) : roll);
+                round.Add(stage < 3 ? rolls : rolls[0].DeepClone());
             }
             c.Player.FreeSpins.Remove(batch);
             c.Player.Coins += wins;
