@@ -73,8 +73,7 @@ namespace Tests
                 Assert.True(session.RunUntil(() => session.Server.Received("bind_fcm") == 1));
                 session.EnterTheme("Wolves");
                 Spin(session, null);
-                session.Click("Home");
-                Assert.True(session.RunUntil(() => Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
+                Home(session);
             }
         }
     }

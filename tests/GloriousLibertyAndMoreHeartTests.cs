@@ -141,12 +141,6 @@ namespace Tests
             Assert.True(session.RunUntil(() => UILogicController.Instance is NormalUILogicController && Idle(), 30));
         }
 
-        static void GoHome(GameSession session)
-        {
-            session.Click("Home");
-            Assert.True(session.RunUntil(() => Host.ActiveSceneName == "lobby" && GameObject.Find("chips_text") != null));
-        }
-
         [Fact]
         public void GloriousLibertyPaysALineItsRespinsWithAJackpotTheCollectMeterAndFreeSpins()
         {
@@ -177,7 +171,7 @@ namespace Tests
 
                 // Three full columns of scatters.
                 PlayFreeSpins(session, "{\"item_list\":[[0,0,0],[0,0,0],[0,0,0],[8,10,6],[9,6,7]],\"hit_lines\":[],\"total_wins\":0,\"bonus_count\":0,\"bonus_features\":[],\"free_spin_count\":3}", NoWin);
-                GoHome(session);
+                Home(session);
             }
         }
 
@@ -205,7 +199,7 @@ namespace Tests
                 // Scatters in three columns; the free spins show one big symbol across the middle columns.
                 PlayFreeSpins(session, "{\"item_list\":[[0,5,6],[7,8,9],[8,0,6],[9,10,7],[6,7,0]],\"hit_lines\":[],\"total_wins\":0,\"bonus_count\":0,\"bonus_features\":[],\"free_spin_count\":3}",
                     "{\"item_list\":[[4,6,8],[5,5,5],[5,5,5],[5,5,5],[8,9,10]],\"hit_lines\":[],\"total_wins\":0,\"bonus_count\":0,\"bonus_features\":[]}");
-                GoHome(session);
+                Home(session);
             }
         }
 

@@ -86,12 +86,6 @@ namespace Tests
             Assert.True(session.RunUntil(() => Chips() == string.Format("{0:0,0}", coins - bet + 5000)));
         }
 
-        static void GoHome(GameSession session)
-        {
-            session.Click("Home");
-            Assert.True(session.RunUntil(() => Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
-        }
-
         [Fact]
         public void SheDevilShowsAWinWithTheScatterFeatureThenPlaysItsFreeSpinsAndRespins()
         {
@@ -106,7 +100,7 @@ namespace Tests
                 Assert.True(session.RunUntil(() => Object.FindObjectOfType<SheDevilLineAnimationplayer>() != null));
                 Assert.True(session.RunUntil(() => Find("Label_Win").GetComponent<Text>().text == "$50,000" && Idle()));
                 PlayFreeSpinsAndRespins(session, "SheDevil");
-                GoHome(session);
+                Home(session);
             }
         }
 
@@ -135,7 +129,7 @@ namespace Tests
                 PlayFreeSpinsAndRespins(session, "SheDevil_Fast");
                 // The list's fast-cash info (on its last spin) moves the jackpot bar: mini 50,000 + 700.
                 Assert.Equal("50,700", Find("JackpotBar").transform.Find("mini").GetComponent<Text>().text);
-                GoHome(session);
+                Home(session);
             }
         }
 

@@ -68,8 +68,7 @@ namespace Tests
                 Assert.Equal(2, session.Server.Received("slots_spin") - spins);
                 session.Click("collect");
                 Assert.True(session.RunUntil(() => UILogicController.Instance is NormalUILogicController && Idle(), 30));
-                session.Click("Home");
-                Assert.True(session.RunUntil(() => Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
+                Home(session);
             }
         }
 

@@ -160,8 +160,7 @@ namespace Tests
             {
                 Spin(session);
                 int profiles = session.Server.Received("get_profile");
-                session.Click("Home");
-                Assert.True(session.RunUntil(() => Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
+                Home(session);
                 Assert.True(session.Server.Received("get_profile") > profiles);
                 Assert.True(session.RunUntil(() => Chips() == string.Format("{0:0,0}", session.Server.GetCoins(session.DeviceId))));
             }
