@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using EvleRio;
 using TalviVan;
 using UnityEngine;
@@ -39,12 +38,7 @@ namespace Tests
                 Assert.True(session.RunUntil(() => Chips() == string.Format("{0:0,0}", coins)));
                 Assert.Equal(coins, session.Server.GetCoins(session.DeviceId));
 
-                var log = new List<string>();
-                Application.LogCallback toLog = (text, trace, type) => log.Add(text);
-                Application.logMessageReceived += toLog;
-                session.Click("ad_btn");
-                Application.logMessageReceived -= toLog;
-                Assert.Contains("No advertisements to play", log);
+                Assert.Contains("No advertisements to play", GameSession.Logged(() => session.Click("ad_btn")));
                 Assert.Equal(1, session.Server.Received("click_advertisement"));
             }
         }

@@ -112,6 +112,16 @@ namespace Tests
             Xunit.Assert.True(RunUntil(() => GameObject.Find(name).GetComponent<UnityEngine.UI.Button>().interactable));
         }
 
+        /// <summary>The lines the game logs, from any thread, while the action runs: all, or those of that type.</summary>
+        public static System.Collections.Generic.List<string> Logged(Action during, LogType? type = null)
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (text, trace, t) => { if (type == null || t == type) lock (lines) lines.Add(text); };
+            Application.logMessageReceivedThreaded += log;
+            try { during(); } finally { Application.logMessageReceivedThreaded -= log; }
+            return lines;
+        }
+
         public bool RunUntil(Func<bool> condition, double seconds = 20)
         {
             return Host.RunUntil(condition, TimeSpan.FromSeconds(seconds));

@@ -170,22 +170,25 @@ namespace Tests
             using (var session = new GameSession())
             {
                 session.EnterLobby();
-                int tcp = session.Server.TcpPort, http = session.Server.HttpPort, registers = session.Server.Received("register"), connects = 0;
-                Application.LogCallback count = (text, trace, type) => { if (text.StartsWith("Connected to remote server")) connects++; };
-                Application.logMessageReceivedThreaded += count;
-                session.Server.Stop();
-                // The client finds the connection gone when it next sends, as its heartbeat does.
-                EvviRex.MessageSender.getInstance().Echo();
-                EvviRex.MessageSender.getInstance().Echo();
-                Assert.True(session.RunUntil(() => GameManager.Instance.NetErrorPop != null && GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+                int tcp = session.Server.TcpPort, http = session.Server.HttpPort, registers = session.Server.Received("register");
+                var down = GameSession.Logged(() =>
+                {
+                    session.Server.Stop();
+                    // The client finds the connection gone when it next sends, as its heartbeat does.
+                    EvviRex.MessageSender.getInstance().Echo();
+                    EvviRex.MessageSender.getInstance().Echo();
+                    Assert.True(session.RunUntil(() => GameManager.Instance.NetErrorPop != null && GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+                    session.RunUntil(() => false, 3);
+                });
                 // Refused connects are failures: nothing counts as connected while the server is down.
-                session.RunUntil(() => false, 3);
-                Assert.Equal(0, connects);
+                Assert.DoesNotContain(down, line => line.StartsWith("Connected to remote server"));
                 Assert.True(GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy);
-                session.Server.Start(tcp, http);
-                Assert.True(session.RunUntil(() => !GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
-                Application.logMessageReceivedThreaded -= count;
-                Assert.Equal(1, connects);
+                var back = GameSession.Logged(() =>
+                {
+                    session.Server.Start(tcp, http);
+                    Assert.True(session.RunUntil(() => !GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+                });
+                Assert.Single(back, line => line.StartsWith("Connected to remote server"));
                 Assert.Equal(registers + 1, session.Server.Received("register"));
             }
         }

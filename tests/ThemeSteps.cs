@@ -31,13 +31,11 @@ namespace Tests
         /// <summary>Clicks Home and waits for the lobby; the theme's teardown logs no exception.</summary>
         public static void Home(GameSession session)
         {
-            var thrown = new System.Collections.Generic.List<string>();
-            Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) thrown.Add(text); };
-            Application.logMessageReceived += log;
-            session.Click("Home");
-            Assert.True(session.RunUntil(() => UnityEngine.StandIn.Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
-            Application.logMessageReceived -= log;
-            Assert.Empty(thrown);
+            Assert.Empty(GameSession.Logged(() =>
+            {
+                session.Click("Home");
+                Assert.True(session.RunUntil(() => UnityEngine.StandIn.Host.ActiveSceneName == "lobby" && Find("chips_text") != null));
+            }, LogType.Exception));
         }
 
         /// <summary>Spins with this result as the reply and waits until the reels stopped on it.</summary>

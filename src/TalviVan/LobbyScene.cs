@@ -39,12 +39,12 @@ namespace TalviVan
             else
             {
                 isIconReady = true;
-                StartCoroutine(OpenDailyBonus());
+                StartCoroutine(OpenRewardsAndDailyBonus());
             }
         }
 
         /// <summary>The pending rewards (the Facebook bind's) one at a time, then the wheel.</summary>
-        private IEnumerator OpenDailyBonus()
+        private IEnumerator OpenRewardsAndDailyBonus()
         {
             var rewards = new List<string> { GameConf.FACEBOOK_REWARD_KEY }.FindAll(PlayerPrefs.HasKey);
             yield return StartCoroutine(Common.MonoSingleton<RewardPop>.Instance.PopuRewardPanel(rewards));
