@@ -60,9 +60,9 @@ namespace CalneTia
         public static IEnumerator DownloadTextFile(string path)
         {
             string url = GameConfig.GetResourcePath() + path;
-            WWW request = WWW.LoadFromCacheOrDownload(url, 0);
+            WWW request = new WWW(url);
             yield return request;
-            if (request.isDone)
+            if (string.IsNullOrEmpty(request.error))
             {
                 FileUtils.SaveToFile(request.text, path);
             }
@@ -81,9 +81,14 @@ namespace CalneTia
         /// </summary>
         private void _MultiDownloading()
         {
-            while (_DownloadFileQueue.Count > 0)
+            while (true)
             {
-                string curTask = _DownloadFileQueue.Dequeue();
+                string curTask;
+                lock (locker)
+                {
+                    if (_DownloadFileQueue.Count == 0) break;
+                    curTask = _DownloadFileQueue.Dequeue();
+                }
                 if (curTask == null) break;
                 bool b = false;
                 try
@@ -106,7 +111,10 @@ namespace CalneTia
                 else
                 {
                     Debug.LogError("Failed to download: " + curTask);
-                    _DownloadFileQueue.Enqueue(curTask);
+                    lock (locker)
+                    {
+                        _DownloadFileQueue.Enqueue(curTask);
+                    }
                 }
             }
         }
