@@ -83,7 +83,7 @@ namespace CalneTia
                 var instanceObj = assetBundle.LoadAsset(GetAssetName(localPath));
                 AddResource(localPath, instanceObj);
                 assetBundle.Unload(false);
-                www.assetBundle.Unload(false);
+                www.Dispose();
             }
         }
 
