@@ -19,7 +19,7 @@ namespace EvleRio
             if (this.extra_discount == 0 && this.origin_coins != 0)
             {
                 
-                this.extra_discount = Mathf.Round((this.sale_coins - this.origin_coins) / this.origin_coins) * 100;
+                this.extra_discount = Mathf.Round((float)(this.sale_coins - this.origin_coins) * 100f / this.origin_coins);
             }
         }
 
