@@ -13,7 +13,7 @@ public class ImageText:Text {
 	private bool hasChange;
 	private string left_text;
 	private string right_text;
-	private static readonly Regex TagRegex = new Regex(@"<(\S+)>", RegexOptions.Multiline);
+	private static readonly Regex TagRegex = new Regex(@"<([^\s<>:]*:[^\s<>]*)>", RegexOptions.Multiline);
 	private List<GameObject> objs=new List<GameObject>();
 	private List<ImageInfo> m_imageInfos=new List<ImageInfo>();
 	protected override void OnPopulateMesh(VertexHelper toFill) {
