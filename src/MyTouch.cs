@@ -20,6 +20,8 @@ class MyTouch : MonoBehaviour {
 			if (fingerId == -999 && touch.phase == TouchPhase.Began) {//一指触控按下
 				fingerId = touch.fingerId;
 				particlePerfab = Resources.Load<GameObject> ("particle/prefab/home/finger").GetComponent<ParticleSystem> ();
+				if (particles != null)
+					Destroy (particles.gameObject, 1.5f);
 				particles = Instantiate (particlePerfab, Vector3.zero, Quaternion.identity);
 				particles.transform.parent = transform;
 				particles.transform.localScale = new Vector3 (1f, 1f, 1f);
