@@ -60,6 +60,10 @@ public class RateUsPop : BasePop
 
     private static bool IsRateUs()
     {
+        if (PlayerPrefs.GetInt("RateUs", 0) == 1)
+        {
+            return false;
+        }
         Debug.Log("判断评价弹窗是否弹出      UserData.user.GetSpinTimes()" + UserData.user.GetSpinTimes() +"   最大spin数："+ RateData.GetInstance().max_spin_times + "    最小spin数："+ RateData.GetInstance().min_spin_times);
         // Both bounds are exclusive: with min 20 and max 500, spin counts 21 to 499 qualify.
         if (UserData.user.GetSpinTimes() > RateData.GetInstance().min_spin_times && UserData.user.GetSpinTimes() < RateData.GetInstance().max_spin_times)
