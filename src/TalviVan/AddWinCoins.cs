@@ -140,7 +140,7 @@ namespace TalviVan
                 isStoped = true;
                 StopCoroutine(_addingCoroutine);
                 Debug.Log("label_name:" + transform.name + "   停止加钱    target_Coins:" + GetTargetCoins());
-                SetLabelCoins0(GetTargetCoins());
+                SetLabelCoins0(_targetCoins);
                 _addingCoroutine = null;
             }
             else
