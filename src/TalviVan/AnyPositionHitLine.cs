@@ -48,8 +48,8 @@ namespace TalviVan
         }
 
         /// <summary>
-        /// Only a higher priority sorts first; equal or lower returns 0, so ties keep no defined
-        /// order.
+        /// A higher priority sorts first and a lower one after; equal returns 0, so ties keep no
+        /// defined order.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -57,6 +57,10 @@ namespace TalviVan
             if (GetPriority() > slotsHitLine.GetPriority())
             {
                 return -1;
+            }
+            else if (GetPriority() < slotsHitLine.GetPriority())
+            {
+                return 1;
             }
             else
             {
