@@ -169,7 +169,7 @@ namespace TalviVan
                 newItemList.Add(itemList[i]);
             }
             float offsetRow = 0;
-            float prevPanelY = prevPanel.transform.localPosition.y + ResultGameObject.GetComponent<RectTransform>().rect.height / 2f;
+            float prevPanelY = prevPanel.transform.localPosition.y + prevPanel.GetComponent<RectTransform>().rect.height / 2f;
             for (int i = itemList.Count - 1; i >= 0; i--)
             {
                 prevPanelY =prevPanelY-itemList[i].symbol.Rows*row_Height;
