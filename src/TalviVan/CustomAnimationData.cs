@@ -182,8 +182,8 @@ namespace TalviVan
             else if (result.z == 0)
             {
                 // A zero cross product also occurs when the direction points straight up, which
-                // this branch treats as angle 0.
-                angle = 0;//证明两向量重合
+                // this branch turns into 180.
+                angle = dot < 0 ? 180 : 0;//证明两向量重合
             }
             else
             {
