@@ -35,6 +35,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ADefaultThemeOpensStraightIntoThatTheme()
+        {
+            using (var session = new GameSession())
+            {
+                session.EnterLobby();
+                session.EnterTheme("Wolves");
+                session.Quit();
+                string config = System.IO.Path.Combine(Host.ResourcesPath, "game.json");
+                System.IO.File.WriteAllText(config, System.IO.File.ReadAllText(config).Replace("\"default_theme\": \"\"", "\"default_theme\": \"Wolves\""));
+                session.Start();
+                Assert.True(session.RunUntil(() => InScene("Theme") && UILogicController.Instance != null
+                    && RotationController.Instance != null && RotationController.Instance.Status == SpinState.STATUS_IDLE, 60));
+            }
+        }
+
+        [Fact]
         public void NothingIsSentUntilRegisterSucceeds()
         {
             using (var session = new GameSession())

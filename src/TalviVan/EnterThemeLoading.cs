@@ -129,12 +129,13 @@ namespace TalviVan
                 Debug.Log("本地   Left_title.text:" + Left_title.text + "   left_descript.text:" + left_descript.text + "    right_title.text:" + right_descript.text);
 
             }
-            else if (FileUtils.IsFileExist("diagram__loading_" + theme.GetThemeNameNotVIP().ToLower()))
+            else if (FileUtils.IsFileExist("diagram__diagram_" + theme.GetThemeNameNotVIP().ToLower()))
             {
                 left_image.color = new Color(1, 1, 1, 1);
                 right_image.color = new Color(1, 1, 1, 1);
-                // loadingLoader is assigned in Start only when the default_theme file exists. If
-                // Start has not reached that point, it is still null here.
+                // loadingLoader is assigned in Start when this file exists. Until Start has
+                // reached that point it is still null, so this waits for it.
+                yield return new WaitUntil(() => loadingLoader != null);
                 left_image.overrideSprite = loadingLoader.GetSprite("diagram__diagram_" + theme.GetThemeNameNotVIP().ToLower() + "__left");
                 left_image.SetNativeSize();
                 right_image.overrideSprite = loadingLoader.GetSprite("diagram__diagram_" + theme.GetThemeNameNotVIP().ToLower() + "__right");
@@ -284,8 +285,7 @@ namespace TalviVan
             enter_Event = new UserEvent("loading");
             if (string.IsNullOrEmpty(GameConfig.default_theme))
             {
-                // theme stays null when a default theme is set, and IsHaveJackpot(theme) would
-                // then dereference null.
+                // When a default theme is set, theme is assigned later in LoadByDefultTheme.
                 theme = ThemeManager.GetInstance().GetThemeByName(Theme.CurrentThemeName);
             }
 
@@ -315,9 +315,8 @@ namespace TalviVan
                 yield return StartCoroutine(LoadByDefultTheme());
             }
 
-            // The file check uses default_theme, but the bundle key uses theme, which is null when
-            // default_theme is set.
-            if (FileUtils.IsFileExist("diagram__diagram_" + GameConfig.default_theme))
+            // The file check and the bundle key both use theme.
+            if (FileUtils.IsFileExist("diagram__diagram_" + theme.GetThemeNameNotVIP().ToLower()))
             {
                 yield return StartCoroutine(ResourcesLoader.LoadAll(BundleType.lobby_aloneloading2theme, true, "diagram__diagram_" + theme.GetThemeNameNotVIP().ToLower()));
                 loadingLoader = ResourcesLoader.GetAssetBundleLoader(BundleType.lobby_aloneloading2theme);
@@ -346,7 +345,7 @@ namespace TalviVan
 
         IEnumerator LoadByDefultTheme()
         {
-            ThemeListBtnManager.theme = new Theme(1, GameConfig.default_theme.ToLower(), string.Empty, 1, string.Empty, string.Empty, null, 1, string.Empty);
+            theme = ThemeListBtnManager.theme = new Theme(1, GameConfig.default_theme.ToLower(), string.Empty, 1, string.Empty, string.Empty, null, 1, string.Empty);
             if (IsHaveJackpot(theme))
             {
                 yield return StartCoroutine(ResourcesLoader.LoadAll(BundleType.slots_basejackpot));
