@@ -193,6 +193,7 @@ namespace TalviVan
             // The info is updated for the won jackpot first so that InitJackpotBarValue reads the
             // reset amounts.
             fastCashJackpotInfo.updata(jackpotResult);
+            InitValue();
             InitJackpotBarValue();
         }
         /// <summary>
