@@ -58,6 +58,10 @@ namespace TalviVan
             {
                 return -1;
             }
+            else if (GetPriority() < slotsHitLine.GetPriority())
+            {
+                return 1;
+            }
             else
             {
                 return 0;
