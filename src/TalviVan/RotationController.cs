@@ -82,9 +82,10 @@ namespace TalviVan{
             if (Status != SpinState.STATUS_IDLE) {
                 return;
             }
-            // Cancels a DoStop still queued from an earlier StopRotation so it cannot stop this
-            // spin.
+            // Cancels a DoStop or DoErrorStop still queued from an earlier StopRotation so it
+            // cannot stop this spin.
             CancelInvoke(nameof(DoStop));
+            CancelInvoke(nameof(DoErrorStop));
             Status = SpinState.STATUS_SPINING;
             _SpinResult = null;
             CurRotationGroups = GetRotationGroups();
