@@ -105,9 +105,9 @@ namespace TalviVan
                 JsonData normalJson = JsonUtil.GetJsonData(jsonData, "normal");
                 // Both the "normal" and "free" sections are indexed by column, so each must hold
                 // one list of strips for every column.
-                normalJson = normalJson[GetColumn()];
+                normalJson = normalJson == null ? null : normalJson[GetColumn()];
                 JsonData freeJson = JsonUtil.GetJsonData(jsonData, "free");
-                freeJson = freeJson[GetColumn()];
+                freeJson = freeJson == null ? null : freeJson[GetColumn()];
 
                 if (normalJson == null || freeJson == null)
                 {
