@@ -224,14 +224,14 @@ namespace TalviVan
             else
             {
 
-                if (id == last_id)
+                if (id == last_id && item_id_list.Count > 1)
                 {
                     item_id_list.RemoveAt(last_id);
                     id = UnityEngine.Random.Range(0, item_id_list.Count);
                     last_id = id;
                 }
 
-                if (id == last_last_id)
+                if (id == last_last_id && item_id_list.Count > 1)
                 {
                     item_id_list.RemoveAt(last_last_id);
                     id = UnityEngine.Random.Range(0, item_id_list.Count);
