@@ -63,8 +63,8 @@ namespace TalviVan
 		}
 
 		/// <summary>
-		/// Counts equal neighbours from row down to the end of the column, not only a run that
-		/// begins at row; for [3,3,5,3,3] from row 0 it gives 3.
+		/// Counts the run of equal neighbours that begins at row and stops at the first different
+		/// item; for [3,3,5,3,3] from row 0 it gives 2.
 		/// </summary>
 		static int ContinousCount(int[] columnItems, int row)
         {
@@ -74,6 +74,10 @@ namespace TalviVan
                 if (columnItems[row] == columnItems[row+1])
                 {
                     count++;
+                }
+                else
+                {
+                    break;
                 }
             }
             return count;
