@@ -166,16 +166,21 @@ namespace TalviVan
 
                 // Unit test mode comes from the live game config, while every other toggle is
                 // restored from PlayerPrefs. A missing PlayerPrefs key means off or empty.
+                int savedRespin = PlayerPrefs.GetInt("TestConfigRespin", 0);
+                int savedBigWin = PlayerPrefs.GetInt("TestConfigBigWin", 0);
+                string savedFreeSpin = PlayerPrefs.GetString("TestConfigFreeSpin", string.Empty);
+                string savedJackpot = PlayerPrefs.GetString("TestConfigJackpot", string.Empty);
+                string savedTestData = PlayerPrefs.GetString("TestConfigTestData", "{}");
                 this.unitTest.isOn = EvleRio.GameConfig.unit_test == 0 ? false : true;
-                this.respin.isOn = PlayerPrefs.GetInt("TestConfigRespin", 0) == 0 ? false : true;
-                this.bigWin.isOn = PlayerPrefs.GetInt("TestConfigBigWin", 0) == 0 ? false : true;
-                this.freeSpin.isOn = PlayerPrefs.GetString("TestConfigFreeSpin", string.Empty) == "FreeSpin";
-                this.chooseFreeSpin.isOn = PlayerPrefs.GetString("TestConfigFreeSpin", string.Empty) == "ChooseFreeSpin";
-                this.mini.isOn = PlayerPrefs.GetString("TestConfigJackpot", string.Empty) == "Mini";
-                this.minor.isOn = PlayerPrefs.GetString("TestConfigJackpot", string.Empty) == "Minor";
-                this.major.isOn = PlayerPrefs.GetString("TestConfigJackpot", string.Empty) == "Major";
-                this.grand.isOn = PlayerPrefs.GetString("TestConfigJackpot", string.Empty) == "Grand";
-                this.inputTestData.text = PlayerPrefs.GetString("TestConfigTestData", "{}");
+                this.respin.isOn = savedRespin == 0 ? false : true;
+                this.bigWin.isOn = savedBigWin == 0 ? false : true;
+                this.freeSpin.isOn = savedFreeSpin == "FreeSpin";
+                this.chooseFreeSpin.isOn = savedFreeSpin == "ChooseFreeSpin";
+                this.mini.isOn = savedJackpot == "Mini";
+                this.minor.isOn = savedJackpot == "Minor";
+                this.major.isOn = savedJackpot == "Major";
+                this.grand.isOn = savedJackpot == "Grand";
+                this.inputTestData.text = savedTestData;
                 // The isOn and text assignments above already fire the value-changed listeners.
                 // This final call makes sure the preview shows the fully restored state.
                 RefreshCurrentTestData();
