@@ -51,8 +51,8 @@ namespace TalviVan
         private bool inited;
 
         /// <summary>
-        /// Counters reset on every init. If a base or theme config is missing, its lists keep their
-        /// previous values, which may be null, and IsEnd or NextCondition would then fail on them.
+        /// Counters reset on every init. If a base or theme config is missing, its lists are set to
+        /// empty lists.
         /// </summary>
         public void InitHelper()
         {
@@ -64,6 +64,8 @@ namespace TalviVan
             {
                 Debug.LogWarning("[[[[[[[[[[[[[[[      Not find base test config      ]]]]]]]]]]]]]]]");
                 Debug.LogError("[[[[[[[[[[[[[[[      Not find base test config      ]]]]]]]]]]]]]]]");
+                this.normalUnitList = new List<TestSpinUnit>();
+                this.freeUnitList = new List<TestSpinUnit>();
             }
             else
             {
@@ -80,6 +82,8 @@ namespace TalviVan
             {
                 Debug.LogWarning("[[[[[[[[[[[[[[[      Not find theme " + EvleRio.Theme.CurrentThemeName + " test config      ]]]]]]]]]]]]]]]");
                 Debug.LogError("[[[[[[[[[[[[[[[      Not find theme " + EvleRio.Theme.CurrentThemeName + " test config      ]]]]]]]]]]]]]]]");
+                this.themeNormalUnitList = new List<TestSpinUnit>();
+                this.themeFreeUnitList = new List<TestSpinUnit>();
             }
             else
             {
