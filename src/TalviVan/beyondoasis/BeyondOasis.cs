@@ -126,7 +126,8 @@ namespace TalviVan.beyondoasis
 
         /// <summary>
         /// Reads a scaled label such as "1.5K" and returns 1500, or 2.5M returning 2500000. Only
-        /// the suffix checks run in the order K, M, B, and text with no suffix returns 0.
+        /// the suffix checks run in the order K, M, B, and text with no suffix is read as a whole
+        /// number, returning 0 if it is not one.
         /// float.Parse uses the current culture and throws on text that is not a number.
         /// </summary>
         public static long AddBonusCoins(Transform bonus_tf)
@@ -147,6 +148,10 @@ namespace TalviVan.beyondoasis
             else if (otherText_str.Contains("B"))
             {
                 coins = (long)(float.Parse(otherText_str.Remove(otherText_str.LastIndexOf('B'), 1)) * 1000000000);
+            }
+            else
+            {
+                long.TryParse(otherText_str, out coins);
             }
             return coins;
         }
