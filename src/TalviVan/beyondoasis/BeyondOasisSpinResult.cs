@@ -118,6 +118,10 @@ namespace TalviVan.beyondoasis
                     {
                         return feature;
                     }
+                    if (position.Column != 0)
+                    {
+                        continue;
+                    }
                 }
                 if ((feature.col == position.Column) && (feature.row == position.Row))
                 {
