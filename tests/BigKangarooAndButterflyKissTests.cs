@@ -102,6 +102,11 @@ namespace Tests
                 Spin(session, Choose);
                 session.WaitForButton("free_choose_btn_5", 30);
                 Assert.False(Find("free_choose_btn_random").GetComponent<Button>().interactable);
+                // A refused choice gives the counts back, not the bonus button this entry has not.
+                session.Server.FailNext("slots_feature_game", 1);
+                session.Click("free_choose_btn_5");
+                session.WaitForButton("free_choose_btn_5", 30);
+                Assert.False(Find("free_choose_btn_random").GetComponent<Button>().interactable);
                 GameSession.SetTestData(Plain);
                 session.Click("free_choose_btn_5");
                 Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));
@@ -130,6 +135,11 @@ namespace Tests
                 Assert.True(prize > 0);
                 Assert.Equal(session.Server.GetCoins(session.DeviceId), EvleRio.UserData.user.GetCoins());
                 Assert.True(session.RunUntil(() => TextOf("butterflyBonusText") == string.Format("{0:0,0}", prize)));
+                // Once the bonus is paid a refused choice gives back only the counts.
+                session.Server.FailNext("slots_feature_game", 1);
+                session.Click("free_choose_btn_5");
+                session.WaitForButton("free_choose_btn_5", 30);
+                Assert.False(Find("free_choose_btn_random").GetComponent<Button>().interactable);
                 GameSession.SetTestData(bonus);
                 session.Click("free_choose_btn_5");
                 Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));

@@ -148,8 +148,8 @@ namespace TalviVan.butterflykiss{
 
         private IEnumerator ChooseFreeSpin(ReceiveMessage message)
         {
-            // Code 0 means success. Any other code re-enables the random button so the player can
-            // retry.
+            // Code 0 means success. Any other code re-enables the buttons allowed for this type (only
+            // the counts once the bonus is paid) so the player can retry.
             if (0 == message.Code)
             {
                 // A reply with "totalwins" is a bonus payout. The coins count up over 2 seconds
@@ -181,7 +181,11 @@ namespace TalviVan.butterflykiss{
             else
             {
                 PlatformHelper.GetPlatformHelper().Toast("Sorry, Time out receiving message ! Please click again.");
-                mButton_Choose_Random.interactable = true;
+                mButton_Choose_Random.interactable = butterflyBonus != 0 && totalwins == 0;
+                for (int i = 0; i < buttons.Count; i++)
+                {
+                    buttons[i].interactable = butterflyBonus != 1 || totalwins != 0;
+                }
             }
         }
     }
