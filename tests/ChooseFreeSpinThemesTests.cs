@@ -65,6 +65,10 @@ namespace Tests
             using (var session = Enter("DragonsDeluxe"))
             {
                 Trigger(session, Choose, "free_choose_btn_random");
+                // A refused choice lets the player choose again.
+                session.Server.FailNext("slots_feature_game", 1);
+                session.Click("free_choose_btn_random");
+                session.WaitForButton("free_choose_btn_6", 30);
                 GameSession.SetTestData(WildFirst);
                 session.Click("free_choose_btn_random");
                 // The reveal shows the count the server drew, found again from its wild multipliers.

@@ -130,6 +130,12 @@ namespace TalviVan.dragonsdeluxe
 				StartCoroutine (ReceiveData (message.Data));
 			} else {
 				Debug.LogError (message.ToString ());
+				// Lets the player choose again.
+				isRundom = false;
+				foreach (var button in this.gameObject.GetComponentsInChildren<UnityEngine.UI.Button>()) {
+					button.enabled = true;
+					button.interactable = true;
+				}
 			}
 		}
 
