@@ -441,6 +441,7 @@ namespace TalviVan.fortune88
                 if (data_c == 0 && data_b < 3)
                 {
                     diceCount = 0;
+                    winDice.Clear();
                     for (int j = 0; j < 8; j++)
                     {
                         selects[j].gameObject.SetActive(false);
