@@ -53,6 +53,10 @@ namespace TalviVan.fortune88
                 beishu.gameObject.SetActive(true);
                 beishu.text = "x" + fortune88SpinResult.wild_multiplier;
             }
+            else
+            {
+                beishu.gameObject.SetActive(false);
+            }
 
             // The badge is refreshed after every spin so new retriggers appear right away.
             RefreshRetrigger();
