@@ -49,7 +49,10 @@ namespace TalviVan.fudaole
             CreateMystery(fudaoleSpinResult, symbolList);
             foreach (var itemImage in envelopItemImageList)
             {
-                Destroy(itemImage.Image);
+                if (itemImage.Image != null)
+                {
+                    Destroy(itemImage.Image.gameObject);
+                }
             }
 
             envelopItemImageList.Clear();
@@ -103,7 +106,10 @@ namespace TalviVan.fudaole
         {
             foreach (var mystery in mysterys)
             {
-                Destroy(mystery.Image);
+                if (mystery.Image != null)
+                {
+                    Destroy(mystery.Image.gameObject);
+                }
             }
 
             mysterys.Clear();
