@@ -211,9 +211,18 @@ namespace TalviVan.goldenfrog
 						// total, so the extra spins animation covers the gap; e.g. total 25 may
 						// show 15 or 20.
 						free_spin_count = chooseButtons [UnityEngine.Random.Range(0, 5)].chooseCount;
-						// Loops forever if no fixed package count lies in [resultFreeCount-10,
-						// resultFreeCount).
-						while ((free_spin_count >= resultFreeCount) || (Mathf.Abs (resultFreeCount - free_spin_count) > 10)) {
+						// If no fixed package count lies in [resultFreeCount-10, resultFreeCount),
+						// the server total is shown directly.
+						bool canMatch = false;
+						for (int i = 0; i < (chooseButtons.Length - 1); i++) {
+							if (chooseButtons [i].chooseCount < resultFreeCount && (resultFreeCount - chooseButtons [i].chooseCount) <= 10) {
+								canMatch = true;
+							}
+						}
+						if (canMatch == false) {
+							free_spin_count = resultFreeCount;
+						}
+						while (canMatch && ((free_spin_count >= resultFreeCount) || (Mathf.Abs (resultFreeCount - free_spin_count) > 10))) {
 							free_spin_count = chooseButtons [UnityEngine.Random.Range(0, 5)].chooseCount;
 						}
 
