@@ -103,8 +103,7 @@ namespace TalviVan.jackandgiants
             return items;
         }
         /// <summary>
-        /// Counts every adjacent equal pair from row to the end, not only the run that starts at
-        /// row.
+        /// Counts the run of equal IDs that starts at row.
         /// </summary>
         private int ContinousCount(int[] columnItems, int row)
         {
@@ -114,6 +113,10 @@ namespace TalviVan.jackandgiants
                 if (columnItems[row] == columnItems[row + 1])
                 {
                     count++;
+                }
+                else
+                {
+                    break;
                 }
             }
             return count;
