@@ -19,10 +19,6 @@ namespace TalviVan.kingofsunset
             var startBtn = TranformHelper.FindTransformWithName(transform, "start").GetComponent<Button>();
             startBtn.onClick.AddListener(delegate
             {
-                GameObject.Find("BackGround").GetComponent<UILogicController>().SwitchFreeScene();
-            });
-            startBtn.onClick.AddListener(delegate
-            {
                 OnStartClick();
             });
         }
