@@ -183,8 +183,7 @@ public class LionDanceSpinResult : SpinResult
         {
             Symbol symbol = SlotsResourcesLoader.GetSymbol(columnItems[i]);
             Item item = new Item(symbol);
-            // ContinousCount counts every later adjacent equal pair, not only the run starting at
-            // this row.
+            // ContinousCount counts the run of equal IDs starting at this row.
             int num = ContinousCount(columnItems, i);
             if (num > symbol.Rows)
             {
@@ -211,6 +210,10 @@ public class LionDanceSpinResult : SpinResult
             if (columnItems[row] == columnItems[row + 1])
             {
                 num++;
+            }
+            else
+            {
+                break;
             }
         }
 
