@@ -131,7 +131,10 @@ namespace TalviVan.peachtreasures
 		/// </summary>
 		public void RefreshWonTimes(int jackpot_count)
 		{
-			wonTimes.text = jackpot_count.ToString();
+			if (wonTimes != null)
+			{
+				wonTimes.text = jackpot_count.ToString();
+			}
 			if (jackpot_count > 1)
 			{
 				if (jackpotBar != null)
