@@ -13,7 +13,7 @@ namespace TalviVan.pelicanstreasure
         }
 
         /// <summary>
-        /// Init runs on each enable, so listeners add up each time the screen is shown again.
+        /// Init runs on each enable, each time the screen is shown again.
         /// </summary>
         void OnEnable()
         {
@@ -24,10 +24,8 @@ namespace TalviVan.pelicanstreasure
         protected override void Init()
         {
             Button button = TranformHelper.FindTransformWithName(transform, "start").GetComponent<Button>();
-            button.onClick.AddListener(() =>
-            {
-                OnStartClick();
-            });
+            button.onClick.RemoveListener(OnStartClick);
+            button.onClick.AddListener(OnStartClick);
         }
         private void OnStartClick()
         {
