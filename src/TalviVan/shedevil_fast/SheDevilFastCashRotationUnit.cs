@@ -20,10 +20,10 @@ namespace TalviVan.shedevil_fast
         {
             RotationCells = new GameObject[3];
             ItemImageListArray = new List<ItemImage>[3];
-            CalculateX2SpeedFrameScale();
             rows = ThemeConfigPool.GetCurrentConfig().fastcash.row;
             result_row = ThemeConfigPool.GetCurrentConfig().fastcash.result_row;
             viewPortHeight = ThemeConfigPool.GetCurrentConfig().fastcash.view_height;
+            CalculateX2SpeedFrameScale();
             row_Height = ThemeConfigPool.GetCurrentConfig().fastcash.row_height;
             columnPanel = SlotsPrefabs.ColumnPanel;
             InitThreeRotationCell();
@@ -76,7 +76,9 @@ namespace TalviVan.shedevil_fast
                 SetImageProp(item.symbol.ItemID, image);
 
                 // Every call adds a new background of symbol 24 and moves the symbol image under
-                // it, so the symbol keeps the background's position.
+                // it, so the symbol keeps the background's position. On reuse the row's old
+                // background becomes the symbol; its old symbol child was already destroyed by
+                // DestroyPanelImageChild, which every caller runs first.
                 Image image1 = GameObject.Instantiate(SlotsPrefabs.image, panel.transform);
                 SetImageProp(24, image1);
                 image1.transform.localPosition = new Vector3(0, y + cur_row_Height / 2 + y_interval, 0);
