@@ -7,14 +7,19 @@ namespace TalviVan.zhaocaijinbao
     /// </summary>
     public class ZhaocaijinbaoFreeUILogicController : FreeUILogicController
     {
+        private bool jackpotBarShifted = false;
+
         protected override void OnEnable() {
             base.OnEnable ();
             if (GetComponent<Zhaocaijinbao> () == null) {
                 gameObject.AddComponent<Zhaocaijinbao> ();
             }
-            GameObject go = TranformHelper.FindTransformWithName (transform, "JackpotBar").gameObject;
-            // This runs on every enable, so the bar moves up another 57 units each time.
-            go.transform.position = new Vector3 (go.transform.position.x, go.transform.position.y + 57, 0);
+            if (!jackpotBarShifted) {
+                GameObject go = TranformHelper.FindTransformWithName (transform, "JackpotBar").gameObject;
+                // The bar is moved up 57 units only on the first enable.
+                go.transform.position = new Vector3 (go.transform.position.x, go.transform.position.y + 57, 0);
+                jackpotBarShifted = true;
+            }
         }
     }
 }
