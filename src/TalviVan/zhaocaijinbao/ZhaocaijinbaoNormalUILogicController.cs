@@ -7,6 +7,8 @@ namespace TalviVan.zhaocaijinbao
     {
         public ZhaocaijinbaoNormalUILogicController() : base() { }
 
+        private bool jackpotBarShifted;
+
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -15,7 +17,11 @@ namespace TalviVan.zhaocaijinbao
                 gameObject.AddComponent<Zhaocaijinbao>();
             }
             GameObject jackpotBar = TranformHelper.FindTransformWithName(transform, "JackpotBar").gameObject;
-            jackpotBar.transform.position = new Vector3(jackpotBar.transform.position.x, jackpotBar.transform.position.y + 57, 0);
+            if (!jackpotBarShifted)
+            {
+                jackpotBar.transform.position = new Vector3(jackpotBar.transform.position.x, jackpotBar.transform.position.y + 57, 0);
+                jackpotBarShifted = true;
+            }
         }
 
     }
