@@ -199,6 +199,7 @@ public class TimeBonus : MonoBehaviour
         iTween.Stop(light_fram.gameObject);
 
         // Coins are also shown after adFinished, which only SetCollectCoins sets.
+        adFinished = false;
         StartCoroutine(WaitForAdFinished());
     }
 
