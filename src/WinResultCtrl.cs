@@ -89,10 +89,10 @@ public class WinResultCtrl : MonoBehaviour
         iTween.ValueTo(spinBonus.gameObject, iTween.Hash("name", "spinbonus", "from", 0, "to", (float)EvleRio.UserData.wheelData.GetWheelBonusWin(), "delay", ANIMATION_DELAY, "time", ANIMATION_TIME, "onupdate", "ShowSpinBonus", "onupdatetarget", gameObject,
                                                   "oncomplete", "SpinEndCaLLBack", "oncompleteparams", "end", "oncompletetarget", gameObject));
 	}//初始化数据
-    void ShowSpinBonus(int value)
+    void ShowSpinBonus(float value)
     {
         // youWin shows the running total, starting with the spin bonus alone.
-        youWin.text = string.Format("{0:0,0}", value);
+        youWin.text = string.Format("{0:0,0}", (int)value);
     }
     void SpinEndCaLLBack()
     {
@@ -205,9 +205,9 @@ public class WinResultCtrl : MonoBehaviour
                                                         "oncomplete", "ReturnBonus", "oncompleteparams", "end", "oncompletetarget", gameObject));
     }
 
-    void ShowReturnBonus(int value)
+    void ShowReturnBonus(float value)
     {
-        youWin.text = string.Format("{0:0,0}", value + EvleRio.UserData.wheelData.GetWheelBonusWin());
+        youWin.text = string.Format("{0:0,0}", (int)value + EvleRio.UserData.wheelData.GetWheelBonusWin());
     }
     void ReturnBonus()
     {
@@ -313,9 +313,9 @@ public class WinResultCtrl : MonoBehaviour
         iTween.ValueTo(levelBonus.gameObject, iTween.Hash("name", "levelbonusyouwin", "from", 0, "to", (float)EvleRio.UserData.wheelData.GetLevelBonusWin(), "delay", ANIMATION_DELAY, "time", ANIMATION_TIME, "onupdate", "ShowLevelBonus", "onupdatetarget", gameObject,
         "oncomplete", "RegisterSpinButton", "oncompleteparams", "end", "oncompletetarget", gameObject));
     }
-    void ShowLevelBonus(int value)
+    void ShowLevelBonus(float value)
     {
-        youWin.text = string.Format("{0:0,0}", EvleRio.UserData.wheelData.GetWheelBonusWin() + EvleRio.UserData.wheelData.GetReturnBonusWin() + value);
+        youWin.text = string.Format("{0:0,0}", EvleRio.UserData.wheelData.GetWheelBonusWin() + EvleRio.UserData.wheelData.GetReturnBonusWin() + (int)value);
     }
     void RegisterSpinButton()
     {
@@ -342,7 +342,7 @@ public class WinResultCtrl : MonoBehaviour
 	void StopAlliTween()
 	{ 
 		//主动停止iTween动画
-		iTween.Stop(gameObject);
+		iTween.Stop(gameObject, true);
 	}
 
 	void ShowAllData()

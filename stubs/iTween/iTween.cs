@@ -141,6 +141,14 @@ public partial class iTween : MonoBehaviour
 		foreach (var t in target.GetComponents<iTween>()) t.Dispose();
 	}
 
+	/// <summary>Stops the tweens on the target and, when told, on its children.</summary>
+	public static void Stop(GameObject target, bool includechildren)
+	{
+		Stop(target);
+		if (includechildren)
+			foreach (Transform child in target.transform) Stop(child.gameObject, true);
+	}
+
 	/// <summary>Stops the tweens given that "name".</summary>
 	public static void StopByName(string name)
 	{
