@@ -243,10 +243,10 @@ public class PlayingScene : MonoBehaviour
         }
 
         // A non-1920x1080 theme gets a ReMainingView, scaled by 2/3, under View_2 and moves the
-        // play bar labels into it. This is only done once, and it assumes View_2 exists.
+        // play bar labels into it. This is only done once, and only when View_2 exists.
         if (themeConfig.resolution.Width != 1920 || themeConfig.resolution.Height != 1080)
         {
-            if (GameObject.Find("ReMainingView") == null)
+            if (GameObject.Find("ReMainingView") == null && view_2_transform != null)
             {
                 var viewport3 = Instantiate(SlotsPrefabs.Viewport2, view_2_transform.transform);
                 viewport3.name = "ReMainingView";
@@ -314,6 +314,7 @@ public class PlayingScene : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
+        UILogicController.OnUILogicEnableEvent -= OnLightningLinkUILogicEnable;
         Instance = null;
     }
 
