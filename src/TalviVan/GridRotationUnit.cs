@@ -424,7 +424,9 @@ namespace TalviVan{
             if (GetPriority() < itemImage.GetPriority()) {
                 return -1;
             }
-            // Returns 0 when this priority is equal or higher, so this is not a full ordering.
+            if (GetPriority() > itemImage.GetPriority()) {
+                return 1;
+            }
             return 0;
         }
 
