@@ -28,6 +28,7 @@ namespace TalviVan.shedevil_fast
             if(fastCashJsonData != null)
             {
                 fastCashJackpotInfo.updata(fastCashJsonData);
+                InitValue();
                 InitJackpotBarValue();
             }
         }
