@@ -174,7 +174,7 @@ namespace TalviVan.gloriousliberty
 
         /// <summary>
         /// Reads the coin value back from the abbreviated label, for example "1.5K" gives 1500 and
-        /// "2M" gives 2000000. Text with no K, M, B or T suffix yields 0 and adds nothing. The
+        /// "2M" gives 2000000. Text with no suffix is read as a whole number, 0 if it is not one. The
         /// value goes through a float, so large labels can lose precision.
         /// </summary>
         private long AddBonusCoins(Transform bonus_tf)
@@ -197,6 +197,10 @@ namespace TalviVan.gloriousliberty
             else if (betstr.Contains("T"))
             {
                 coins = (long) (float.Parse(betstr.Remove(betstr.LastIndexOf('T'), 1)) * 1000000000000);
+            }
+            else
+            {
+                long.TryParse(betstr, out coins);
             }
             
             AddTotalWinCoins.Instance.AddCoins(coins, 0.5f);

@@ -222,6 +222,10 @@ namespace TalviVan.moreheart
             {
                 coins = (long)(float.Parse(str.Remove(str.LastIndexOf('B'), 1)) * 1000000000);
             }
+            else
+            {
+                long.TryParse(str, out coins);
+            }
             AddTotalWinCoins.Instance.AddCoins(coins, 0.5f, 0);
             return coins;
         }
