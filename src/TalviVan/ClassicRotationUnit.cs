@@ -121,7 +121,10 @@ namespace TalviVan
         {
             foreach (var itemImage in MultiplierItemImageList)
             {
-                Destroy(itemImage.Image);
+                if (itemImage.Image != null)
+                {
+                    Destroy(itemImage.Image.gameObject);
+                }
             }
             MultiplierItemImageList.Clear();
         }

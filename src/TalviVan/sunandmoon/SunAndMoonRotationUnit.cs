@@ -72,7 +72,10 @@ namespace TalviVan.sunandmoon
             foreach (var temp in pyramid)
             {
                 //销毁image
-                Destroy(temp.Image);
+                if (temp.Image != null)
+                {
+                    Destroy(temp.Image.gameObject);
+                }
             }
             // The list is cleared so that a later Stop does not destroy the same images twice.
             pyramid.Clear();
