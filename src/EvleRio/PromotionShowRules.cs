@@ -51,10 +51,10 @@ namespace EvleRio
             open_scenes = new List<string>();
             if (JsonUtil.Contains(data,"open_scenes"))
             {
-                JsonData scenesjt = JsonUtil.GetJsonData(data,"open_scenes");
-                for (int i = 0; i < scenesjt.Count; i++)
+                JsonData scenes = JsonUtil.GetJsonData(data,"open_scenes");
+                for (int i = 0; i < scenes.Count; i++)
                 {
-                    open_scenes.Add(JsonMapper.ToJson(scenesjt[i]).Replace("\"", string.Empty));
+                    open_scenes.Add(JsonMapper.ToJson(scenes[i]).Replace("\"", string.Empty));
                 }
             }
         }

@@ -134,9 +134,9 @@ namespace TalviVan {
 
             for (int i = 0; i < data.Count; i++) {
                 var list = new List<Position>();
-                var lproup = data[i];
+                var group = data[i];
                 for (int j = 0; j < data[i].Count; j++) {
-                    var pObj = lproup[j];
+                    var pObj = group[j];
                     var p = new Position(int.Parse(pObj[0].ToString()), int.Parse(pObj[1].ToString()));
                     list.Add(p);
                 }

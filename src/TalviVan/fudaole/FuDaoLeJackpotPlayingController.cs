@@ -157,13 +157,13 @@ namespace TalviVan.fudaole
             float y = my.transform.position.y + sub.y / 2 + 100;
             mid.transform.position = new Vector2(x, y);
             mid.name = "middle";
-            Vector3[] whys = new Vector3[] {
+            Vector3[] path = new Vector3[] {
                 mid.transform.position,target.transform.position
             };
 
             iTween.MoveTo(my.gameObject, iTween.Hash(
                 "time", 0.2f,
-                "path", whys,
+                "path", path,
                 "easetype", "linear",
                 "oncomplete", "EndClick",
                 "oncompleteparams", "end",
@@ -262,10 +262,10 @@ namespace TalviVan.fudaole
                 yield return new WaitForSecondsRealtime(3);
                 up.DestroyPop();
                 yield return new WaitForSecondsRealtime(2);
-                pr();
+                CloseAfterSwitch();
             }
         }
-        void pr()
+        void CloseAfterSwitch()
         {
             base.Close();
         }

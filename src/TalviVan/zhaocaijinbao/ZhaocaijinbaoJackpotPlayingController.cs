@@ -199,7 +199,7 @@ namespace TalviVan.zhaocaijinbao
             up.DestroyPop();
 
             yield return new WaitForSecondsRealtime(SWITCH_TIME);
-            sf();
+            CloseAfterSwitch();
         }
 
         private void SetText(GameObject parent, string textName, long coin, string slogan)
@@ -213,7 +213,7 @@ namespace TalviVan.zhaocaijinbao
             text.text = slogan + string.Format("{0:0,0}", coin);
         }
 
-        void sf()
+        void CloseAfterSwitch()
         {
             Close();
         }
