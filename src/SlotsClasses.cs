@@ -146,11 +146,11 @@ public partial class SlotsClasses
     /// subclass or the other part of this class supplies.
     /// </summary>
     /// <summary>
-    /// The reels' speed-up and scatter rules; RotationUnitHelper01 is the default rule.
+    /// The reels' speed-up and scatter rules; AdjacentScatterRotationUnitHelper is the default rule.
     /// </summary>
     public virtual Type GetRotationUnitHelper()
     {
-        return typeof(RotationUnitHelper01);
+        return typeof(AdjacentScatterRotationUnitHelper);
     }
 
     public virtual IRotationUnitHelper GetRotationUnitHelperInst()

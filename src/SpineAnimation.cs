@@ -125,7 +125,7 @@ public class SpineAnimation : MonoBehaviour, ISymbolAnimation
         }
     }
 
-    public IEnumerator Play2(float totalTime, float delayTime, bool loops)
+    public IEnumerator PlayAndWait(float totalTime, float delayTime, bool loops)
     {
         animationCoroutine = StartCoroutine(PlayAnimationLoops(totalTime, delayTime, loops));
         yield return animationCoroutine;

@@ -138,7 +138,7 @@ namespace Tests
                     Assert.True(helper.IsSpeedUp(scatters, 2));
                     Assert.False(helper.IsSpeedUp(scatters, 3));
                 }
-                Assert.True(new RotationUnitHelper01().IsSpeedUp(scatters, 3));
+                Assert.True(new AdjacentScatterRotationUnitHelper().IsSpeedUp(scatters, 3));
             }
         }
 

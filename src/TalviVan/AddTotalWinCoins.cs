@@ -25,9 +25,9 @@ namespace TalviVan
         /// <summary>
         /// A total of zero is shown as a blank label, not "$0".
         /// </summary>
-        public override void SetLabelCoins0(long coins)
+        public override void ShowLabelCoins(long coins)
         {
-            base.SetLabelCoins0(coins);
+            base.ShowLabelCoins(coins);
 
             if (coins == 0)
             {

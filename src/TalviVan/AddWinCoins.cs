@@ -91,7 +91,7 @@ namespace TalviVan
             {
                 if (isStoped)
                 {
-                    SetLabelCoins0(_targetCoins);
+                    ShowLabelCoins(_targetCoins);
                     yield break;
                 }
                 // Real time is used so the count keeps going when timeScale is 0.
@@ -104,16 +104,16 @@ namespace TalviVan
                 {
                     alreadyAddedCoins = addedCoins;
                 }
-                SetLabelCoins0(initCoins + alreadyAddedCoins);
+                ShowLabelCoins(initCoins + alreadyAddedCoins);
             }
             // Always ends exactly on the target, whatever rounding happened on the way.
-            SetLabelCoins0(_targetCoins);
+            ShowLabelCoins(_targetCoins);
             isAddCoins = false;
             Debug.LogFormat("--- transform: {0}, init coins:{1}, added: {2}, now:{3}", transform.name, initCoins, addedCoins, GetLabelCoins());
             isStoped = true;
         }
 
-        public virtual void SetLabelCoins0(long coins)
+        public virtual void ShowLabelCoins(long coins)
         {
             // Values under 10, including negatives, skip grouping. Otherwise the "0,0" format
             // would pad 5 to "05".
@@ -129,7 +129,7 @@ namespace TalviVan
 
         public void SetLabelCoins(long coins)
         {
-            SetLabelCoins0(coins);
+            ShowLabelCoins(coins);
             _targetCoins = coins;
         }
 
@@ -140,7 +140,7 @@ namespace TalviVan
                 isStoped = true;
                 StopCoroutine(_addingCoroutine);
                 Debug.Log("label_name:" + transform.name + "   停止加钱    target_Coins:" + GetTargetCoins());
-                SetLabelCoins0(_targetCoins);
+                ShowLabelCoins(_targetCoins);
                 _addingCoroutine = null;
             }
             else

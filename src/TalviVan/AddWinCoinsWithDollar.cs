@@ -5,7 +5,7 @@ namespace TalviVan
         /// <summary>
         /// Same formatting as the base class, with a leading "$" on every value.
         /// </summary>
-        public override void SetLabelCoins0(long coins)
+        public override void ShowLabelCoins(long coins)
         {
             if (coins < 10)
             {
@@ -24,7 +24,7 @@ namespace TalviVan
                 return 0;
             }
 
-            // Drops the first character, expected to be the "$" written by SetLabelCoins0.
+            // Drops the first character, expected to be the "$" written by ShowLabelCoins.
             return long.Parse(_coinsLabel.text.Substring(1).Replace(",", string.Empty));
         }
     }

@@ -204,7 +204,7 @@ namespace TalviVan
             // The session bet is written first, then the colour check, the save and the notify run
             // in that order.
             ThemeSession.Instance.TotalBets = ThemeSession.Instance.TotalBetsList[bet_Index];
-            label_total_Bet.text = SetTotalBetText(ThemeSession.Instance.TotalBets);
+            label_total_Bet.text = FormatTotalBetText(ThemeSession.Instance.TotalBets);
 
             CheckUserCoins();
             TotalBet.SaveTotalBets();
@@ -212,7 +212,7 @@ namespace TalviVan
             UILogicController.Instance.OnTotalBetChanged(index);
         }
 
-        protected virtual string SetTotalBetText(long totalBet)
+        protected virtual string FormatTotalBetText(long totalBet)
         {
             //大于一千万
             if (totalBet >= 10000000)

@@ -98,9 +98,9 @@ namespace TalviVan
             // Sent to the back so later UI siblings stay drawn on top.
             coinsImage.transform.SetAsFirstSibling();
             // If coinsName is not a loaded animation, BuildFrameAnimation returns null and the
-            // Play2 call below throws.
-            FrameAnimation fireworkAnimation = SymbolAnimationBuilder.BuildFrameAnimation(coinsImage, coinsName);
-            yield return StartCoroutine(fireworkAnimation.Play2(GetMinimumPlayingTime(), 0, 1));
+            // PlayAndWait call below throws.
+            FrameAnimation coinsAnimation = SymbolAnimationBuilder.BuildFrameAnimation(coinsImage, coinsName);
+            yield return StartCoroutine(coinsAnimation.PlayAndWait(GetMinimumPlayingTime(), 0, 1));
             Destroy(coinsImage.gameObject);
         }
 

@@ -105,7 +105,7 @@ namespace TalviVan
             // Placed first among the siblings so later elements draw over the fireworks.
             firework.transform.SetAsFirstSibling();
             FrameAnimation fireworkAnimation = SymbolAnimationBuilder.BuildFrameAnimation(firework, fireName);
-            yield return StartCoroutine(fireworkAnimation.Play2(GetMinimumPlayingTime(), 0, 1));
+            yield return StartCoroutine(fireworkAnimation.PlayAndWait(GetMinimumPlayingTime(), 0, 1));
             Destroy(firework.gameObject);
         }
 

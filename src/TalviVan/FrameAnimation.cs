@@ -90,7 +90,7 @@ namespace TalviVan
             StartCoroutine(PlayAnimationLoops(totalTime, delayTime, loops));
         }
 
-        public IEnumerator Play2(float totalTime, float delayTime, int loops)
+        public IEnumerator PlayAndWait(float totalTime, float delayTime, int loops)
         {
             yield return StartCoroutine(PlayAnimationLoops(totalTime, delayTime, loops));
         }

@@ -402,7 +402,7 @@ namespace TalviVan
             var speedUpAnimation = SymbolAnimationBuilder.BuildFrameAnimation(speed_up, "baseSpeedUp");
             // The frame animation plays over half the suspense time; the object is destroyed after
             // the coroutine ends.
-            yield return StartCoroutine(speedUpAnimation.Play2(rotationRules.X2_CONSTANT_TIME / 2.0f, 0, 2));
+            yield return StartCoroutine(speedUpAnimation.PlayAndWait(rotationRules.X2_CONSTANT_TIME / 2.0f, 0, 2));
             UnityEngine.GameObject.Destroy(speed_up.gameObject);
         }
 

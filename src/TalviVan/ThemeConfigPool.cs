@@ -111,7 +111,7 @@ namespace TalviVan {
         /// <summary>
         /// This is the same as GetRotation. It is used for the symbol_rotation block.
         /// </summary>
-        private Rotation GetRotation2(JsonData data) {
+        private Rotation GetSymbolRotation(JsonData data) {
             return new Rotation() {
                 Symbols = GetArrays(JsonUtil.GetJsonData(data, "symbols")),
                 Item_height = float.Parse(data["item_height"].ToString()),
@@ -219,8 +219,8 @@ namespace TalviVan {
                 var rotationData = JsonUtil.GetJsonData(data,"rotation");
                 Debug.Log("rotationData:" + JsonMapper.ToJson(rotationData));
                 // The rotation block must exist and carry item_height and item_width, because
-                // GetRotation2 indexes them directly.
-                result.rotation = GetRotation2(rotationData);
+                // GetSymbolRotation indexes them directly.
+                result.rotation = GetSymbolRotation(rotationData);
             }
             return result;
         }

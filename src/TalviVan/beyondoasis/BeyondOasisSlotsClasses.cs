@@ -12,7 +12,7 @@ namespace TalviVan.beyondoasis
         public override Type GetRotationUnitHelper()
         {
             // Uses the shared helper type rather than a theme type.
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
 
         public override Type GetNormalUILogicController()

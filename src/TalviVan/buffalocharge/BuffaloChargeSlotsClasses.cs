@@ -15,7 +15,7 @@ namespace TalviVan.buffalocharge{
 
         public override Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
 
         public override Type GetSpecialHitLineItemsPlayer()

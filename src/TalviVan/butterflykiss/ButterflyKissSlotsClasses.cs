@@ -9,7 +9,7 @@ namespace TalviVan.butterflykiss{
     {      
         public override Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper01);
+            return typeof(AdjacentScatterRotationUnitHelper);
         }
         public override Type GetSpinResult()
         {

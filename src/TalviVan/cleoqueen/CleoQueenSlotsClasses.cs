@@ -4,14 +4,14 @@ using TalviVan.buffalocharge;
 
 namespace TalviVan.cleoqueen{
     /// <summary>
-    /// Uses the shared RotationUnitHelper02 and its own trigger; everything else uses the base
+    /// Uses the shared AnyScatterRotationUnitHelper and its own trigger; everything else uses the base
     /// defaults.
     /// </summary>
     public class CleoQueenSlotsClasses : SlotsClasses
     {
         public override Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
         public override Type GetTriggerFreeSpin()
         {

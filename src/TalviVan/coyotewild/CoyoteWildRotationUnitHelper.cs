@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TalviVan.coyotewild
 {	
-	public class CoyoteWildRotationUnitHelper : RotationUnitHelper02 {
+	public class CoyoteWildRotationUnitHelper : AnyScatterRotationUnitHelper {
 		/// <summary>
 		/// Column 4 keeps its normal speed even when other columns speed up.
 		/// </summary>

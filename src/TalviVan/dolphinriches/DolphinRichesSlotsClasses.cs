@@ -15,7 +15,7 @@ namespace TalviVan.dolphinriches
 
         public override Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
 
     }

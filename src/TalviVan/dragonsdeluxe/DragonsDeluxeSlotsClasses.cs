@@ -5,7 +5,7 @@ namespace TalviVan.dragonsdeluxe
 {
 	/// <summary>
 	/// Wires the Dragons Deluxe UI controllers, spin result and trigger, and uses
-	/// RotationUnitHelper01.
+	/// AdjacentScatterRotationUnitHelper.
 	/// </summary>
 	public class DragonsDeluxeSlotsClasses : SlotsClasses {
 
@@ -20,7 +20,7 @@ namespace TalviVan.dragonsdeluxe
 
         public override Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper01);
+            return typeof(AdjacentScatterRotationUnitHelper);
         }
 
         public override Type GetSpinResult()

@@ -12,7 +12,7 @@ namespace TalviVan.dragonsfortune
 
 		public override Type GetRotationUnitHelper ()
 		{
-			return typeof(RotationUnitHelper02);
+			return typeof(AnyScatterRotationUnitHelper);
 		}
 
 		public override Type GetTriggerFreeSpin ()

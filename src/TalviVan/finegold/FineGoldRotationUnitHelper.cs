@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TalviVan.finegold
 {
-    public class FineGoldRotationUnitHelper : RotationUnitHelper02
+    public class FineGoldRotationUnitHelper : AnyScatterRotationUnitHelper
     {
         /// <summary>
         /// Six is the value this theme returns for the helper's least count.

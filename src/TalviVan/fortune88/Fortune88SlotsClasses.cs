@@ -3,14 +3,14 @@ using UnityEngine;
 namespace TalviVan.fortune88
 {
     /// <summary>
-    /// This maps each slot role to the Fortune 88 types and uses the shared RotationUnitHelper02 as
+    /// This maps each slot role to the Fortune 88 types and uses the shared AnyScatterRotationUnitHelper as
     /// it is.
     /// </summary>
     public class Fortune88SlotsClasses : SlotsClasses
     {
         public override System.Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
 
         public override System.Type GetFreeUILogicController()

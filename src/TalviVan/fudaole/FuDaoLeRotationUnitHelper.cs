@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TalviVan.fudaole
 {
-    public class FuDaoLeRotationUnitHelper: RotationUnitHelper02
+    public class FuDaoLeRotationUnitHelper: AnyScatterRotationUnitHelper
     {
         protected override bool IsColumnNeverSpeedUp(int column)
         {

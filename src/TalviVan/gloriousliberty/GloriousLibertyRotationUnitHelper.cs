@@ -6,7 +6,7 @@ namespace TalviVan.gloriousliberty
     /// Scatter rules: item 0 counts for a column only when it fills that whole column, and columns
     /// need not be adjacent.
     /// </summary>
-    public class GloriousLibertyRotationUnitHelper : RotationUnitHelper02
+    public class GloriousLibertyRotationUnitHelper : AnyScatterRotationUnitHelper
     {
         public GloriousLibertyRotationUnitHelper() : base()
         {

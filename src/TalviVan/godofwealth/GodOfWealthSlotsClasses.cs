@@ -24,7 +24,7 @@ namespace TalviVan.godofwealth
 
         public override Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper01);
+            return typeof(AdjacentScatterRotationUnitHelper);
         }
     }
 }

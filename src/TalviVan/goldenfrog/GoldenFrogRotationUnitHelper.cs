@@ -2,7 +2,7 @@ using UnityEngine;
 using EvleRio;
 namespace TalviVan.goldenfrog
 {
-	public class GoldenFrogRotationUnitHelper : RotationUnitHelper01
+	public class GoldenFrogRotationUnitHelper : AdjacentScatterRotationUnitHelper
 	{
 		public override bool IsScatter (int itemId)
 		{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TalviVan.goldenrhino
 {
-	public class GoldenRhinoRotationUnitHelper : RotationUnitHelper01
+	public class GoldenRhinoRotationUnitHelper : AdjacentScatterRotationUnitHelper
 	{
 		/// <summary>
 		/// Both item 0 and item 1 count as scatter.

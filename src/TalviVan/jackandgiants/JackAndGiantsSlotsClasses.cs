@@ -11,7 +11,7 @@ namespace TalviVan.jackandgiants
         public override Type GetRotationUnitHelper()
         {
             // Uses the shared helper type without a theme subclass.
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
 
         public override Type GetPlayBarUIController()

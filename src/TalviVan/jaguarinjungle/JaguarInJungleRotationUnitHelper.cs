@@ -6,7 +6,7 @@ namespace TalviVan.jaguarinjungle
     /// <summary>
     /// In free spins a reel also speeds up when any earlier reel shows one symbol in every row.
     /// </summary>
-    public class JaguarInJungleRotationUnitHelper : RotationUnitHelper02
+    public class JaguarInJungleRotationUnitHelper : AnyScatterRotationUnitHelper
     {
         public override bool IsSpeedUp(SpinResult result, int column)
         {

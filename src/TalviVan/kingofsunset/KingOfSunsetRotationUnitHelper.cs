@@ -4,7 +4,7 @@ namespace TalviVan.kingofsunset
     /// Scatter rules for this theme. Scatter sounds escalate with the number of scatters landed so
     /// far.
     /// </summary>
-    public class KingOfSunsetRotationUnitHelper : RotationUnitHelper02
+    public class KingOfSunsetRotationUnitHelper : AnyScatterRotationUnitHelper
     {
         /// <summary>
         /// Item IDs 0 and 1 both count as scatters.

@@ -1,6 +1,6 @@
 namespace TalviVan.lightningofzeus
 {
-	public class LightningOfZeusRotationUnitHelper : RotationUnitHelper01
+	public class LightningOfZeusRotationUnitHelper : AdjacentScatterRotationUnitHelper
 	{ 
 
 		/// <summary>

@@ -22,8 +22,8 @@ namespace TalviVan.liondance
         /// </summary>
         public override Type GetRotationUnitHelper()
         {
-            // Uses the shared RotationUnitHelper02 with no theme override.
-            return typeof(RotationUnitHelper02);
+            // Uses the shared AnyScatterRotationUnitHelper with no theme override.
+            return typeof(AnyScatterRotationUnitHelper);
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TalviVan.lions100
 {
-    public class Lions100RotaionUnitHelper : RotationUnitHelper01
+    public class Lions100RotaionUnitHelper : AdjacentScatterRotationUnitHelper
     {
         protected override bool IsColumnNeverSpeedUp(SpinResult result, int column)
         {

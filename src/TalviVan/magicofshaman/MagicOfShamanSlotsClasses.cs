@@ -3,7 +3,7 @@ using System;
 namespace TalviVan.magicofshaman
 {
     /// <summary>
-    /// Type registry for MagicOfShaman. It uses the shared RotationUnitHelper02, and its lines are
+    /// Type registry for MagicOfShaman. It uses the shared AnyScatterRotationUnitHelper, and its lines are
     /// all-line.
     /// </summary>
     public class MagicOfShamanSlotsClasses : SlotsClasses
@@ -12,7 +12,7 @@ namespace TalviVan.magicofshaman
             return typeof(MagicOfShamanTriggerFreeSpin);
         }
         public override Type GetRotationUnitHelper(){
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
         public override bool IsAllLine(){
             return true;

@@ -6,7 +6,7 @@ namespace TalviVan.moreheart
     /// <summary>
     /// A column is never sped up in every respin stop, and in free spins for every column except 4.
     /// </summary>
-    public class MoreheartRotationUnitHelper : RotationUnitHelper02
+    public class MoreheartRotationUnitHelper : AnyScatterRotationUnitHelper
     {
         // 下层图标不会加速停留的列
         protected override bool IsColumnNeverSpeedUp(int column)

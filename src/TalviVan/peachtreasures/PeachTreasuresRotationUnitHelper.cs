@@ -1,6 +1,6 @@
 namespace TalviVan.peachtreasures
 {
-	public class PeachTreasuresRotationUnitHelper : RotationUnitHelper02
+	public class PeachTreasuresRotationUnitHelper : AnyScatterRotationUnitHelper
 	{
 		/// <summary>
 		/// Reel 4 never speeds up during free spins.

@@ -13,7 +13,7 @@ namespace TalviVan.pearlofpolynesian
 		}
 		public override Type GetRotationUnitHelper()
 		{
-			return typeof(RotationUnitHelper01);
+			return typeof(AdjacentScatterRotationUnitHelper);
 		}
 		public override Type GetClassicRotationUnit()
 		{

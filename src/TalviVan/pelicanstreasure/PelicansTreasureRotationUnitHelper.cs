@@ -1,6 +1,6 @@
 namespace TalviVan.pelicanstreasure
 {
-	public class PelicansTreasureRotationUnitHelper:RotationUnitHelper01
+	public class PelicansTreasureRotationUnitHelper:AdjacentScatterRotationUnitHelper
 	{
 		protected override bool IsColumnNeverSpeedUp(SpinResult result, int column)
 		{

@@ -6,7 +6,7 @@ namespace TalviVan.rioparty{
 			return true;
 		}
 		public override Type GetRotationUnitHelper(){
-			return typeof(RotationUnitHelper02);
+			return typeof(AnyScatterRotationUnitHelper);
 		}
 		public override Type GetTriggerFreeSpin(){
 			return typeof(RioPartyChooseFreeSpin);

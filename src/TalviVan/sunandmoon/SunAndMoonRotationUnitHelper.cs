@@ -3,7 +3,7 @@ namespace TalviVan.sunandmoon
     /// <summary>
     /// 转轮单体帮助器
     /// </summary>
-    public class SunAndMoonRotationUnitHelper : RotationUnitHelper01
+    public class SunAndMoonRotationUnitHelper : AdjacentScatterRotationUnitHelper
     {
         /// <summary>
         /// At least 2 is the count this helper reports to the base class.

@@ -20,7 +20,7 @@ namespace TalviVan.twocan
 
         public override Type GetRotationUnitHelper()
         {
-            return typeof(RotationUnitHelper02);
+            return typeof(AnyScatterRotationUnitHelper);
         }
 
         public override Type GetSpinResult()

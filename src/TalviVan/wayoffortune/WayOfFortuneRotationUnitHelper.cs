@@ -7,7 +7,7 @@ namespace TalviVan.wayoffortune
     /// Theme rotation rules: IDs 0 to 4 count as scatter, and reel 2 never speeds up when it shows
     /// the triple wild.
     /// </summary>
-    public class WayOfFortuneRotationUnitHelper : RotationUnitHelper01
+    public class WayOfFortuneRotationUnitHelper : AdjacentScatterRotationUnitHelper
     {
         public override bool IsScatter(int itemId)
         {

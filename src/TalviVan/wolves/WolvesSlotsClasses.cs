@@ -29,8 +29,8 @@ namespace TalviVan.wolves
 
         public override Type GetRotationUnitHelper()
         {
-            // Uses the shared RotationUnitHelper02 rather than a theme-specific helper.
-            return typeof(RotationUnitHelper02);
+            // Uses the shared AnyScatterRotationUnitHelper rather than a theme-specific helper.
+            return typeof(AnyScatterRotationUnitHelper);
         }      
 
         public override Type GetClassicRotationUnit()

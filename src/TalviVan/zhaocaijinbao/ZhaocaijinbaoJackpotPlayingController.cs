@@ -139,7 +139,7 @@ namespace TalviVan.zhaocaijinbao
         }
         IEnumerator PlayDiamondAn(Image dim)
         {
-            string diamondName = SetDimAniName();
+            string diamondName = NextDiamondAnimationName();
             EndClick();
             yield return new WaitForSecondsRealtime(WAIT_TIME);
             FrameAnimation diamondAnimation = SymbolAnimationBuilder.BuildFrameAnimation(dim, diamondName);
@@ -148,7 +148,7 @@ namespace TalviVan.zhaocaijinbao
             yield return new WaitForSecondsRealtime(WAIT_TIME);
             dim.overrideSprite = SlotsResourcesLoader.GetSprite(ThemeListBtnManager.theme.GetResourceName().ToLower() + "/jackpot/" + diamondName);
         }
-        private string SetDimAniName()
+        private string NextDiamondAnimationName()
         {
             switch (curGemsList[times++])
             {

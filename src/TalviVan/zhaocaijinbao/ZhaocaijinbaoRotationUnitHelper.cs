@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace TalviVan.zhaocaijinbao
 {
-    public class ZhaocaijinbaoRotationUnitHelper : RotationUnitHelper02
+    public class ZhaocaijinbaoRotationUnitHelper : AnyScatterRotationUnitHelper
     {
         public ZhaocaijinbaoRotationUnitHelper() : base() { }
 

@@ -7,7 +7,7 @@ namespace TalviVan
     /// <summary>
     /// 默认rotation规则，每个Column只有一个Item
     /// </summary>
-    public class RotationUnitHelper01 : IRotationUnitHelper
+    public class AdjacentScatterRotationUnitHelper : IRotationUnitHelper
     {
         /// <summary>
         /// Minimum scatter count for a feature; speed-up begins one column earlier, when this many

@@ -7,7 +7,7 @@ namespace TalviVan
     /// <summary>
     /// 默认rotation规则，每个Column只有一个Item
     /// </summary>
-    public class RotationUnitHelper02 : IRotationUnitHelper
+    public class AnyScatterRotationUnitHelper : IRotationUnitHelper
     {
         protected virtual int GetLeastCount()
         {

@@ -9,14 +9,14 @@ using UnityEngine;
 
 namespace CalneTia
 {
-    public class AssetsDownloader0
+    public class ThreadedAssetsDownloader
     {
         /// <summary>
         /// 下载线程数量
         /// </summary>
         const int MAX_THREAD_SIZE = 5;
 
-        public AssetsDownloader0(string resPath)
+        public ThreadedAssetsDownloader(string resPath)
         {
             _AssetsFilePath = resPath;
         }
