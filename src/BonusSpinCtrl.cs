@@ -176,7 +176,7 @@ public class BonusSpinCtrl : MonoBehaviour
             float speed_t = (float)(TimeUtils.GetMilliSeconds() - rotateTime) / 1000;
             // Speed falls linearly from 720 to 300 over 2 seconds. At 1s it is 510, and after 2s
             // it is held at 300.
-            float speed = MAX_SPEED_1 - speed_t * (720 - MIN_SPEED_1) / DELERATE_ROTATE_TIME_1;
+            float speed = MAX_SPEED_1 - speed_t * (MAX_SPEED_1 - MIN_SPEED_1) / DELERATE_ROTATE_TIME_1;
             if (speed < MIN_SPEED_1)
             {
                 speed = MIN_SPEED_1;

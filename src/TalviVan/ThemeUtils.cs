@@ -18,7 +18,7 @@ namespace TalviVan {
 					// big. A lone small icon at the end of the list gets no placeholder.
 					if (smallCount % 2 == 1 && i + 1 < themeList.Count && themeList[i + 1].IconType != "small") {
 						smallCount++;
-						result.Add (new Theme (2000, "NullTheme", null, 0, "small", null, null, 1, null));
+						result.Add (new Theme (LobbySceneBase.Empty_ID, "NullTheme", null, 0, "small", null, null, 1, null));
 					}
 				}
 			}

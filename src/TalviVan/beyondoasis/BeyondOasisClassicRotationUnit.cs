@@ -23,7 +23,7 @@ namespace TalviVan.beyondoasis
             foreach (ItemImage item in res) {
                 // Items 2 and 14 are the bonus symbols; they get a random placeholder value while
                 // spinning, and every other symbol gets a mask.
-                if (item.Item.symbol.ItemID == 2 || item.Item.symbol.ItemID == 14)
+                if (item.Item.symbol.ItemID == BeyondOasis.BONUS_ID || item.Item.symbol.ItemID == BeyondOasis.BONUS_ID_2)
                 {
                     DrawRandomBonus(item);
                 }
@@ -83,7 +83,7 @@ namespace TalviVan.beyondoasis
             }
             for (int i = 0; i < symbolList.Count; i++)
             {
-                if (symbolList[i].Item.symbol.ItemID != 2 && symbolList[i].Item.symbol.ItemID != 14)
+                if (symbolList[i].Item.symbol.ItemID != BeyondOasis.BONUS_ID && symbolList[i].Item.symbol.ItemID != BeyondOasis.BONUS_ID_2)
                 {
                     continue;
                 }

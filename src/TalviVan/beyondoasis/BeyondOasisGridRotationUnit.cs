@@ -72,7 +72,7 @@ namespace TalviVan.beyondoasis
             image.overrideSprite = SlotsResourcesLoader.GetSymbolSprite(itemID);
             image.SetNativeSize();
             image.transform.localScale = new Vector3(1f, 1f, 1f);
-            if (item.symbol.ItemID == 2 || item.symbol.ItemID == 14) {
+            if (item.symbol.ItemID == BeyondOasis.BONUS_ID || item.symbol.ItemID == BeyondOasis.BONUS_ID_2) {
                 DrawBonusFeature(image);
             } else
             {
@@ -131,7 +131,7 @@ namespace TalviVan.beyondoasis
             {
                 return;
             }
-            if (symbol.Item.symbol.ItemID != 2 && symbol.Item.symbol.ItemID != 14)
+            if (symbol.Item.symbol.ItemID != BeyondOasis.BONUS_ID && symbol.Item.symbol.ItemID != BeyondOasis.BONUS_ID_2)
             {
                 return;
             }

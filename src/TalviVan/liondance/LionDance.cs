@@ -78,7 +78,7 @@ namespace TalviVan.liondance
         /// </summary>
         public static List<ItemImage> GetFixedList()
         {
-            List<ItemImage> tempList = RotationController.Instance.FindItemImageList(2);
+            List<ItemImage> tempList = RotationController.Instance.FindItemImageList(BONUS_ID);
             return tempList;
         }
 

@@ -68,7 +68,7 @@ namespace TalviVan.moreheart
         protected virtual IEnumerator OnSwitchRespinStart()
         {
             SlotsSoundPlayer.Instance.Play(@"heartbeat");
-            yield return new WaitForSeconds(3);
+            yield return new WaitForSeconds(ANIMATION_TIME);
             var res = SlotsResourcesLoader.GetGameObject($"{EvleRio.ThemeManager.GetInstance().GetThemeResourcesName()}__prefabs__respinstart");
             respinStart = GameObject.Instantiate(res, PlayBarUIController.Instance.TopView);
             SlotsSoundPlayer.Instance.Play(@"respin_start", respinStart);
