@@ -260,7 +260,7 @@ public class BonusSpinCtrl : MonoBehaviour
 		frameLight.SetActive(true);
 		shadow.SetActive(true);
 		// Frame light alpha ping-pongs between 1 and 0.5 every 0.2s until the object is destroyed.
-		iTween.ValueTo(frameLight, iTween.Hash("from", (int)1, "to", 0.5f, "time", 0.2f, "loopType", iTween.LoopType.pingPong, "onupdate", "OnUpdateFade", "onupdatetarget", gameObject));
+		iTween.ValueTo(frameLight, iTween.Hash("from", 1, "to", 0.5f, "time", 0.2f, "loopType", iTween.LoopType.pingPong, "onupdate", "OnUpdateFade", "onupdatetarget", gameObject));
     }
 
 	void OnUpdateFade(float value)

@@ -97,7 +97,7 @@ public class JsonUtil {
 		for (int i = 0; i < array.Count; i++) {
 			// Each element must itself be an array of ints; an empty outer array gives an empty
 			// list.
-			result.Add (TransformJArrayToIntArray ((JsonData) array[i]));
+			result.Add (TransformJArrayToIntArray (array[i]));
 		}
 		return result;
 	}

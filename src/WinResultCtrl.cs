@@ -275,23 +275,23 @@ public class WinResultCtrl : MonoBehaviour
         }
         else if (level > 50 && level <= 200)
         {
-            return 1 / 5.5f + 1 / 5.5f * (((float)level - 50) / ((float)200 - 50));
+            return 1 / 5.5f + 1 / 5.5f * (((float)level - 50) / (200f - 50));
         }
         else if (level > 200 && level <= 350)
         {
-            return 2 / 5.5f + 1 / 5.5f * (((float)level - 200) / ((float)350 - 200));
+            return 2 / 5.5f + 1 / 5.5f * (((float)level - 200) / (350f - 200));
         }
         else if (level > 350 && level <= 500)
         {
-            return 3 / 5.5f + 1 / 5.5f * (((float)level - 350) / ((float)500 - 350));
+            return 3 / 5.5f + 1 / 5.5f * (((float)level - 350) / (500f - 350));
         }
         else if (level > 500 && level <= 650)
         {
-            return 4 / 5.5f + 1 / 5.5f * (((float)level - 500) / ((float)650 - 500));
+            return 4 / 5.5f + 1 / 5.5f * (((float)level - 500) / (650f - 500));
         }
         else if (level > 650 && level <= 800)
         {
-            return 5 / 5.5f + (0.5f / 5.5f) * (((float)level - (float)650) / ((float)800 - (float)650));
+            return 5 / 5.5f + (0.5f / 5.5f) * (((float)level - 650f) / (800f - 650f));
         }
         else if (level > 800f)
         {

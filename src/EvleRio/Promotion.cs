@@ -46,7 +46,7 @@ namespace EvleRio
             saleitem_list = new List<SaleItem>();
             for (int i = 0; i < jsonArray.Count; i++)
             {
-                JsonData jd = (JsonData)jsonArray[i];
+                JsonData jd = jsonArray[i];
                 SaleItem si = new SaleItem(jd);
                 saleitem_list.Add(si);
             }

@@ -15,7 +15,7 @@ namespace TalviVan.shedevil
             JsonData jsonData = data["spin_list"];
             for (int i = 0; i < jsonData.Count; i++)
             {
-                this.resultList.Add((SpinResult)new SheDevilSpinResult(jsonData[i]));
+                this.resultList.Add(new SheDevilSpinResult(jsonData[i]));
                 if (i == 0)
                 {
                     resultList[i].UpdateLevelCoins(JsonUtil.GetJsonData(data, "exp_info"));
