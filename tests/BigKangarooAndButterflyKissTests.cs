@@ -94,6 +94,15 @@ namespace Tests
 
         const string Plain = "{\"item_list\":[[6,7,9],[7,8,2],[8,9,6],[9,2,7],[2,6,8]],\"hit_lines\":[],\"total_wins\":0}";
 
+        /// <summary>The server refuses a count choice: the counts come back, the bonus button does not.</summary>
+        static void RefusedChoiceGivesBackOnlyTheCounts(GameSession session)
+        {
+            session.Server.FailNext("slots_feature_game", 1);
+            session.Click("free_choose_btn_5");
+            session.WaitForButton("free_choose_btn_5", 30);
+            Assert.False(Find("free_choose_btn_random").GetComponent<Button>().interactable);
+        }
+
         [Fact]
         public void ButterflyKissChoosesItsFreeSpins()
         {
@@ -102,11 +111,8 @@ namespace Tests
                 Spin(session, Choose);
                 session.WaitForButton("free_choose_btn_5", 30);
                 Assert.False(Find("free_choose_btn_random").GetComponent<Button>().interactable);
-                // A refused choice gives the counts back, not the bonus button this entry has not.
-                session.Server.FailNext("slots_feature_game", 1);
-                session.Click("free_choose_btn_5");
-                session.WaitForButton("free_choose_btn_5", 30);
-                Assert.False(Find("free_choose_btn_random").GetComponent<Button>().interactable);
+                // This entry has no bonus button to give back.
+                RefusedChoiceGivesBackOnlyTheCounts(session);
                 GameSession.SetTestData(Plain);
                 session.Click("free_choose_btn_5");
                 Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));
@@ -135,11 +141,8 @@ namespace Tests
                 Assert.True(prize > 0);
                 Assert.Equal(session.Server.GetCoins(session.DeviceId), EvleRio.UserData.user.GetCoins());
                 Assert.True(session.RunUntil(() => TextOf("butterflyBonusText") == string.Format("{0:0,0}", prize)));
-                // Once the bonus is paid a refused choice gives back only the counts.
-                session.Server.FailNext("slots_feature_game", 1);
-                session.Click("free_choose_btn_5");
-                session.WaitForButton("free_choose_btn_5", 30);
-                Assert.False(Find("free_choose_btn_random").GetComponent<Button>().interactable);
+                // Once the bonus is paid only the counts are left.
+                RefusedChoiceGivesBackOnlyTheCounts(session);
                 GameSession.SetTestData(bonus);
                 session.Click("free_choose_btn_5");
                 Assert.True(session.RunUntil(() => UILogicController.Instance is FreeUILogicController));
