@@ -51,6 +51,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AHostNameThatDoesNotResolveShowsTheLostNetworkPopup()
+        {
+            using (var session = new GameSession())
+            {
+                string config = System.IO.Path.Combine(Host.ResourcesPath, "game.json");
+                System.IO.File.WriteAllText(config, System.IO.File.ReadAllText(config).Replace("\"remote_host\": \"127.0.0.1\"", "\"remote_host\": \"nohost.invalid\""));
+                session.Start();
+                Assert.True(session.RunUntil(() => GameManager.Instance.NetErrorPop != null && GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
+            }
+        }
+
+        [Fact]
         public void NothingIsSentUntilRegisterSucceeds()
         {
             using (var session = new GameSession())

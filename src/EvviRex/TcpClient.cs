@@ -150,7 +150,7 @@ namespace EvviRex
                 }
                 else
                 {
-                    LogError("Connected Failed, IP: " + ipEnd.Address + ", AddressFamily: " + ipEnd.Port);
+                    LogError("Connected Failed, IP: " + ipEnd?.Address + ", AddressFamily: " + ipEnd?.Port);
                     HandleFailed(100010);
                 }
             }
