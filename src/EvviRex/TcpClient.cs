@@ -205,7 +205,10 @@ namespace EvviRex
         /// <param name="callback"></param>
         public void SocketSend(string cmd, JsonData data, MessageCallback callback)
         {
-            _message_queue.Enqueue(new SentMessage(cmd, data, callback));
+            lock (_message_queue)
+            {
+                _message_queue.Enqueue(new SentMessage(cmd, data, callback));
+            }
             if("echo" != cmd)
             {
                 Debug.Log("Enqueue: " + cmd);
@@ -328,9 +331,16 @@ namespace EvviRex
                 // loop _message_queue & send in order
                 if (NetworkState == NetState.Ready && _message_queue.Count > 0)
                 {
-                    SentMessage toSent = _message_queue.Peek();
+                    SentMessage toSent;
+                    lock (_message_queue)
+                    {
+                        toSent = _message_queue.Peek();
+                    }
                     Send(toSent);
-                    _message_queue.Dequeue();
+                    lock (_message_queue)
+                    {
+                        _message_queue.Dequeue();
+                    }
                 }
 
                 //Thread sleep 50ms
