@@ -89,6 +89,7 @@ namespace TalviVan.jackandgiants
         public override void SwitchNormalScene()
         {
             GameObject.Destroy(Collection_Key);
+            PlayerPrefs.DeleteKey("Jack_Free");
             base.SwitchNormalScene();
         }
 
@@ -97,15 +98,17 @@ namespace TalviVan.jackandgiants
         /// </summary>
         private void InitCollectionKey()
         {
+            // The flag stands while a free game is under way and is cleared when it ends, so it is
+            // found only when a free game left unfinished is entered again.
             if (PlayerPrefs.HasKey("Jack_Free"))
-            {
-                key_All = 0;
-            }
-            else
             {
                 // Saved count from the theme data, e.g. key 4 lights points 1 to 4 and shows the
                 // bag reward at 3.
                 key_All = JsonUtil.GetInt(ThemeSession.Instance.ThemeSpecialData, "key");
+            }
+            else
+            {
+                key_All = 0;
                 PlayerPrefs.SetString("Jack_Free", "true");
             }
             for (int j = 0; j < key_All; j++)
