@@ -16,6 +16,11 @@ namespace CalneTia
         /// </summary>
         const int MAX_THREAD_SIZE = 5;
 
+        /// <summary>
+        /// Download attempts per file
+        /// </summary>
+        const int MAX_DOWNLOAD_TIMES = 3;
+
         public ThreadedAssetsDownloader(string resPath)
         {
             _AssetsFilePath = resPath;
@@ -75,6 +80,7 @@ namespace CalneTia
         private readonly object locker = new object();
         private readonly string _AssetsFilePath = string.Empty;
         private readonly Queue<string> _DownloadFileQueue = new Queue<string>();
+        private readonly Dictionary<string, int> _FailedTimes = new Dictionary<string, int>();
 
         /// <summary>
         /// 多线程下载
@@ -113,7 +119,12 @@ namespace CalneTia
                     Debug.LogError("Failed to download: " + curTask);
                     lock (locker)
                     {
-                        _DownloadFileQueue.Enqueue(curTask);
+                        // A file that keeps failing is given up, and stays counted as left to download.
+                        _FailedTimes[curTask] = _FailedTimes.TryGetValue(curTask, out int times) ? times + 1 : 1;
+                        if (_FailedTimes[curTask] < MAX_DOWNLOAD_TIMES)
+                        {
+                            _DownloadFileQueue.Enqueue(curTask);
+                        }
                     }
                 }
             }
