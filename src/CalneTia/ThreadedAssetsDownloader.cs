@@ -120,8 +120,9 @@ namespace CalneTia
                     lock (locker)
                     {
                         // A file that keeps failing is given up, and stays counted as left to download.
-                        _FailedTimes[curTask] = _FailedTimes.TryGetValue(curTask, out int times) ? times + 1 : 1;
-                        if (_FailedTimes[curTask] < MAX_DOWNLOAD_TIMES)
+                        _FailedTimes.TryGetValue(curTask, out int times);
+                        _FailedTimes[curTask] = ++times;
+                        if (times < MAX_DOWNLOAD_TIMES)
                         {
                             _DownloadFileQueue.Enqueue(curTask);
                         }
