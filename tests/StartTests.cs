@@ -14,6 +14,13 @@ namespace Tests
     {
         static bool InScene(string name) { return Host.ActiveSceneName == name; }
 
+        /// <summary>Replaces a setting's text in the game's Resources/game.json, which the next start reads.</summary>
+        static void EditConfig(string from, string to)
+        {
+            string config = System.IO.Path.Combine(Host.ResourcesPath, "game.json");
+            System.IO.File.WriteAllText(config, System.IO.File.ReadAllText(config).Replace(from, to));
+        }
+
         [Fact]
         public void StartRegistersLoadsAndShowsTheServersCoinsInTheLobby()
         {
@@ -42,8 +49,7 @@ namespace Tests
                 session.EnterLobby();
                 session.EnterTheme("Wolves");
                 session.Quit();
-                string config = System.IO.Path.Combine(Host.ResourcesPath, "game.json");
-                System.IO.File.WriteAllText(config, System.IO.File.ReadAllText(config).Replace("\"default_theme\": \"\"", "\"default_theme\": \"Wolves\""));
+                EditConfig("\"default_theme\": \"\"", "\"default_theme\": \"Wolves\"");
                 session.Start();
                 Assert.True(session.RunUntil(() => InScene("Theme") && UILogicController.Instance != null
                     && RotationController.Instance != null && RotationController.Instance.Status == SpinState.STATUS_IDLE, 60));
@@ -55,8 +61,7 @@ namespace Tests
         {
             using (var session = new GameSession())
             {
-                string config = System.IO.Path.Combine(Host.ResourcesPath, "game.json");
-                System.IO.File.WriteAllText(config, System.IO.File.ReadAllText(config).Replace("\"remote_host\": \"127.0.0.1\"", "\"remote_host\": \"nohost.invalid\""));
+                EditConfig("\"remote_host\": \"127.0.0.1\"", "\"remote_host\": \"nohost.invalid\"");
                 session.Start();
                 Assert.True(session.RunUntil(() => GameManager.Instance.NetErrorPop != null && GameManager.Instance.NetErrorPop.gameObject.activeInHierarchy));
             }
